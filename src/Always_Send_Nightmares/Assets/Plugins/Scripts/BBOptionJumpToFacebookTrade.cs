@@ -1,0 +1,100 @@
+using UnityEngine;
+
+public class BBOptionJumpToFacebookTrade : MonoBehaviour {
+	public string sectionName;
+	
+
+	private void optionBlockDidPress() {
+		if (CloudFacebookService.instance.facebookIsLoggedIn()) {
+			FacebookLogin loginObject = FindObjectOfType(typeof(FacebookLogin)) as FacebookLogin;
+			if (loginObject.friendsList.Count == 0) {
+				GameObject panel = GameObject.Find("FacebookLoadingPanel");
+				if (panel == null) {
+					return;
+				}
+				panel.SendMessage("movePanelIn");
+				
+				BBNotificationServer.instance.addObserver(gameObject, "FacebookDidGetFriends");
+				loginObject.SendMessage("tryToGetFriends", SendMessageOptions.DontRequireReceiver);
+			
+			} else {
+				doJump();
+			}
+			
+		} else {
+			GameObject panel = GameObject.Find("FacebookLoadingPanel");
+			if (panel == null) {
+				return;
+			}
+			panel.SendMessage("movePanelIn");
+			
+			BBNotificationServer.instance.postNotification("ChangeFacebookLoadingText", BBConfigManager.instance.stringForKey("please wait facebook"));	
+			
+			BBNotificationServer.instance.addObserver(gameObject, "FacebookDidLogin");
+			BBNotificationServer.instance.addObserver(gameObject, "FacebookLoginDidFail");
+			BBNotificationServer.instance.postNotification("TryFacebookLogin");
+		}
+		
+	}
+		
+	public void FacebookDidGetFriends() {
+		finish();
+		doJump();
+	}
+		
+	
+	public void doJump() {
+		
+		BBOptionBlock optionBlock = GetComponent<BBOptionBlock>();
+		if (optionBlock == null) {
+			return;
+		}
+		if (optionBlock.linkRecord.ContainsKey("cardID")) {
+			string cardID = optionBlock.linkRecord["cardID"] as string;
+			BBHashTable record = new BBHashTable();
+			record["configKey"] = "card to trade";
+			record["configValue"] = cardID;
+			record["type"] = "pickupConfig";
+			
+			BBGameController.instance.character.applyTag(record);
+			
+			BBHashTable record2 = new BBHashTable();
+			record2["configKey"] = "card name to trade";
+			record2["configValue"] = BBConfigManager.instance.stringForKey("trading card title "+cardID);
+			record2["type"] = "pickupConfig";
+			
+			BBGameController.instance.character.applyTag(record2);
+			
+		}
+		
+		BBMasterLayout.instance.loadSectionWithName(sectionName);
+	}
+	
+	public void FacebookDidLogin() {
+		BBNotificationServer.instance.removeObserver(gameObject, "FacebookDidLogin");
+		BBNotificationServer.instance.removeObserver(gameObject, "FacebookLoginDidFail");
+		BBNotificationServer.instance.postNotification("TryFacebookLogin");
+		BBNotificationServer.instance.postNotification("OptionBlockShouldMoveOut");
+		
+		
+		finish();
+		doJump();
+	}
+
+	public void FacebookLoginDidFail() {
+		BBNotificationServer.instance.removeObserver(gameObject, "FacebookDidLogin");
+		BBNotificationServer.instance.removeObserver(gameObject, "FacebookLoginDidFail");
+			
+		finish();
+		
+		
+	}
+	
+	public void finish() {
+		GameObject panel = GameObject.Find("FacebookLoadingPanel");
+		if (panel == null) {
+			return;
+		}
+		panel.SendMessage("movePanelOut");
+	}
+} 

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CombatImageMidground : MonoBehaviour
+{
+	public Renderer imageTarget;
+	
+	void updateCombatImage(string prefix)
+	{
+		imageTarget.material.mainTexture = 	BBCombatImageController.instance.midgroundImageWithPrefix(prefix);
+	}
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+using App42.ServiceApi.Json.Lib;
+
+public class BBBookMMVersion : MonoBehaviour {
+
+	private BBUILabelContent labelContent;
+	
+
+	// Use this for initialization
+	void Start () {
+		BBNotificationServer.instance.addObserver(gameObject,"BBCurrentSectionDidChangeInBook");
+
+		
+	}
+	
+	
+	public void BBCurrentSectionDidChangeInBook()
+	{
+		
+		if(labelContent == null)
+		{
+			 labelContent = GetComponent<BBUILabelContent>();
+		}
+		
+		
+		if(labelContent == null)
+		{
+			return;
+		}
+		
+		
+		int bookVersion = BBBookController.instance.book.version;
+
+		
+		labelContent.setLabelContent("vers."+bookVersion);
+
+	}
+
+
+}

@@ -1,0 +1,160 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Facebook;
+
+public class FacebookAvatarImage : MonoBehaviour
+{
+	
+	public Camera screenshotCam;
+	
+	public GameObject otherParts;
+	public GameObject delegateObject;
+	
+	public GameObject renderingObject;
+	
+	public void Start()
+	{
+		otherParts.SetActive(false);
+		screenshotCam.enabled = false;
+	}
+	
+	public void takeImage(GameObject avatarImageDelegate)
+	{
+		
+
+		this.delegateObject = avatarImageDelegate;
+		
+		this.otherParts.SetActive(true);
+		otherParts.BroadcastMessage("updateDisplay", SendMessageOptions.DontRequireReceiver);
+		otherParts.BroadcastMessage("MarkAsChanged", SendMessageOptions.DontRequireReceiver);
+		
+		screenshotCam.enabled = true;
+		captureImage();
+	}
+	
+    public void captureImage()
+    {
+        Debug.Log("captureImage");
+
+        int imageHeight = 384;
+        int imageWidth = 512;
+        Texture2D testScreenshot = new Texture2D(imageHeight, imageWidth, TextureFormat.ARGB32, false);
+        testScreenshot.wrapMode = TextureWrapMode.Clamp;
+		screenshotCam.enabled= true;
+        screenshotCam.targetTexture = new RenderTexture(imageWidth, imageWidth, 24);
+        screenshotCam.Render();
+        RenderTexture.active = screenshotCam.targetTexture;
+		
+		
+		testScreenshot.ReadPixels(new Rect((imageWidth-imageHeight)/2f, 0, imageHeight, imageWidth), 0, 0);
+		
+		
+        testScreenshot.Apply(false, false);
+
+		this.renderingObject.renderer.material.mainTexture = testScreenshot;
+		
+		StartCoroutine(encodeScreenshot(testScreenshot));
+		
+    }
+	
+	IEnumerator encodeScreenshot(Texture2D testScreenshot)
+	{
+		yield return null;
+		Debug.Log("ENCODING JPEG");
+		JPGEncoder jpgEncoder = new JPGEncoder(testScreenshot, 100);
+		jpgEncoder.doEncoding();
+		while (!jpgEncoder.isDone)
+		{
+			Debug.Log("waiting...");
+			yield return null;
+		}
+		
+		otherParts.SetActive(false);
+		screenshotCam.enabled = false;
+		
+		Debug.Log("POSTING JPEG TO FACEBOOK");
+		
+		delegateObject.SendMessage("textureDidEncode",jpgEncoder.GetBytes(), SendMessageOptions.DontRequireReceiver);
+	}
+	
+	
+	public void tryToPostPNG(byte[] contents)
+	{
+		WWWForm wwwForm = new WWWForm();
+	        wwwForm.AddBinaryData("source", contents, "image.png", " image/png");
+
+			wwwForm.AddField("message", "(THIS IS A TEST) This is my new hero on Appointment with F.E.A.R.! https://fanpage.example/hero");
+
+		string url = "/AppointmentWithFEAR/photos";
+
+		FB.API(url, Facebook.HttpMethod.POST, jpegCallback, wwwForm);
+	}
+
+	public void tryToPostJPEGToS3(byte[] contents)
+	{
+		
+		
+		WWWForm wwwForm = new WWWForm();
+        wwwForm.AddBinaryData("source", contents, "image.jpg", " image/jpeg");
+
+		wwwForm.AddField("message", "(THIS IS A TEST) This is my new hero on Appointment with F.E.A.R.! https://fanpage.example/hero");
+
+		string url = "/AppointmentWithFEAR/photos";
+
+		FB.API(url, Facebook.HttpMethod.POST, jpegCallback, wwwForm);
+	}
+	
+	public void tryToPostJPEG(byte[] contents)
+	{
+
+		
+		WWWForm wwwForm = new WWWForm();
+        wwwForm.AddBinaryData("source", contents, "image.jpg", " image/jpeg");
+		
+		string message = BBConfigManager.instance.stringForKey("facebook wall post content");
+		
+		message = message.Replace("<playerName>", BBGameController.instance.character.playerName);
+		
+
+		wwwForm.AddField("message", message);
+		
+
+		string url = "/me/photos";
+
+		FB.API(url, Facebook.HttpMethod.POST, jpegCallback, wwwForm);
+		
+
+	}
+	
+	void jpegCallback(FBResult result)
+	{
+		if (result.Error != null)
+		{
+			delegateObject.SendMessage("imageDidFail", SendMessageOptions.DontRequireReceiver);
+			return;
+		}
+		Debug.Log("result:" + result.Text);
+		
+		
+		this.delegateObject.SendMessage("imageDidSucceed", SendMessageOptions.DontRequireReceiver);
+
+	}
+	
+	
+    void postCallback(FBResult result)
+    {
+        if (result.Error != null)
+        {
+			delegateObject.SendMessage("imageDidFail", SendMessageOptions.DontRequireReceiver);
+            return;
+        }
+        Debug.Log("result:" + result.Text);
+		
+		
+		this.delegateObject.SendMessage("imageDidSucceed", SendMessageOptions.DontRequireReceiver);
+    }
+
+
+}

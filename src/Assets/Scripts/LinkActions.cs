@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LinkActions : MonoBehaviour
+{
+
+	void performAction_colorLink( BBHashTable chunk  )
+	{
+	}
+}

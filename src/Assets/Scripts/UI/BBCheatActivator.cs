@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BBCheatActivator : MonoBehaviour {
+
+	void Awake () {
+		if(!BBConfigManager.instance.cheatsOn)
+		{
+			Destroy(gameObject);
+		}
+	}
+}

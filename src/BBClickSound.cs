@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BBClickSound : MonoBehaviour {
+
+	void OnClick()
+	{
+		BBSoundFX.instance.PlayClickSound ();
+	}
+}

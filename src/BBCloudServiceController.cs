@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BBCloudServiceController : MonoBehaviour
+{
+    private void bootstrap()
+    {
+      }
+}

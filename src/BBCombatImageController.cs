@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class BBCombatImageController : MonoBehaviour
+{
+    public Texture[] combatHitImages;
+    public Texture defaultHit;
+    public Texture defaultMiss;
+
+    public static BBCombatImageController instance
+    {
+        get
+        {
+            if (sharedInstance == null)
+            {
+                sharedInstance = FindObjectOfType(typeof(BBCombatImageController)) as BBCombatImageController;
+                if (sharedInstance == null)
+                {
+                    Debug.Log("Could not locate a BBCombatImageController object. You have to have exactly one BBCombatImageController in the scene.");
+                    return null;
+                }
+            }
+            return sharedInstance;
+        }
+    }
+
+    public Texture backgroundImageWithPrefix(string prefix)
+    {
+        if (prefix.StartsWith("melee_miss"))
+        {
+            prefix = "combat_miss";
+        }
+        string str = prefix.ToLower() + "_background";
+        List<Texture> list = new List<Texture>();
+        for (int i = 0; i < this.combatHitImages.Length; i++)
+        {
+            if (this.combatHitImages[i].name.ToLower().StartsWith(str))
+            {
+                list.Add(this.combatHitImages[i]);
+            }
+        }
+        if (list.Count == 0)
+        {
+            return this.defaultHit;
+        }
+        int num2 = Random.Range(0, list.Count);
+        return list[num2];
+    }
+
+    public Texture midgroundImageWithPrefix(string prefix)
+    {
+        if (prefix.StartsWith("melee_miss"))
+        {
+            prefix = "combat_miss";
+        }
+        string str = prefix.ToLower() + "_graphic";
+        List<Texture> list = new List<Texture>();
+        for (int i = 0; i < this.combatHitImages.Length; i++)
+        {
+            if (this.combatHitImages[i].name.ToLower().StartsWith(str))
+            {
+                list.Add(this.combatHitImages[i]);
+            }
+        }
+        if (list.Count == 0)
+        {
+            return this.defaultHit;
+        }
+        int num2 = Random.Range(0, list.Count);
+        return list[num2];
+    }
+
+    public Texture foregroundImageWithPrefix(string prefix)
+    {
+        if (prefix.StartsWith("melee_miss"))
+        {
+            prefix = "combat_miss";
+        }
+        string str = prefix.ToLower() + "_text";
+        List<Texture> list = new List<Texture>();
+        for (int i = 0; i < this.combatHitImages.Length; i++)
+        {
+            if (this.combatHitImages[i].name.ToLower().StartsWith(str))
+            {
+                list.Add(this.combatHitImages[i]);
+            }
+        }
+        if (list.Count == 0)
+        {
+            return this.defaultHit;
+        }
+        int num2 = Random.Range(0, list.Count);
+        return list[num2];
+    }
+
+    private static BBCombatImageController sharedInstance = null;
+}

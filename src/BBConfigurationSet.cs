@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+
+public class BBConfigurationSet
+{
+    public Dictionary<string, object> configTable = new Dictionary<string, object>();
+
+     public BBConfigurationSet()
+    {
+    }
+
+    public BBConfigurationSet(string rawJSON)
+    {
+        this.loadConfig(rawJSON);
+    }
+
+    public object this[string key]
+    {
+        get
+        {
+            return this.configTable[key.ToLower()];
+        }
+        set
+        {
+            this.configTable[key.ToLower()] = value;
+        }
+    }
+
+     public void addEntriesFromDictionary(Dictionary<string, string> otherSet)
+    {
+        foreach (string str in otherSet.Keys)
+        {
+            this.configTable[str.ToLower()] = otherSet[str];
+        }
+    }
+
+    public void addEntriesFromHashTable(BBHashTable otherSet)
+    {
+        foreach (string str in otherSet.Keys)
+        {
+            this.configTable[str.ToLower()] = otherSet[str];
+        }
+    }
+
+    public void addEntriesFromSet(BBConfigurationSet otherSet)
+    {
+        foreach (string str in otherSet.configTable.Keys)
+        {
+            this.configTable[str.ToLower()] = otherSet.configTable[str];
+        }
+    }
+
+     public bool containsKey(string key)
+    {
+        return this.configTable.ContainsKey(key.ToLower());
+    }
+
+    public void removeConfigForKey(string key)
+    {
+        this.configTable.Remove(key.ToLower());
+    }
+
+     public void setConfigForKey(object config, string key)
+    {
+        this.configTable[key.ToLower()] = config;
+    }
+
+     public object configForKey(string key)
+    {
+        if (this.configTable.ContainsKey(key.ToLower()))
+        {
+            return this.configTable[key.ToLower()];
+        }
+        return null;
+    }
+
+     public void loadConfig(string rawJSON)
+    {
+        BBHashTable table = (BBHashTable) BBJSONParser.JsonDecode(rawJSON);
+        foreach (string str in table.Keys)
+        {
+            this.configTable[str.ToLower()] = table[str];
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+        
+public class BBGameEngineCommand : MonoBehaviour 
+{
+	public BBGameEngineCommand ()
+	{
+	}
+	
+	
+	public static void handleCommand(string raw)
+	{
+		
+	}
+
+	
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+    public class BBShareCard : BBBelreLinPrefab
+    {
+            public override void prefabShouldStart(BBHashTable linkRecord)
+            {
+                BBNotificationServer.instance.addObserver(this.gameObject,"BBOptionBlockDidPress");
+
+                BBMasterLayout.instance.startInjectionList();
+                this.injectBreak();
+
+                string currentCard = BBConfigManager.instance.stringForKey("card to trade");
+
+                this.injectText("Card to trade:"+currentCard,string.Empty);
+
+                BBMasterLayout.instance.injectTags();
+            }
+
+            public void insertTurnto(string content, int sectionID)
+            {
+                BBHashTable subblock = new BBHashTable();
+                subblock["link"] = content;
+                subblock["sectionID"] = sectionID.ToString();
+
+                BBHashTable block = new BBHashTable();
+                block["value"] = subblock;
+                block["type"] = "turnto";
+                BBMasterLayout.instance.addInjectionTag(block);
+            }
+
+            public void insertOptionBlock(string content, string notification)
+            {
+                BBHashTable d = new BBHashTable();
+                d["value"] = content;
+                d["type"] = "dynamicOption";
+                d["dynamicNotification"] = notification;
+                BBMasterLayout.instance.addInjectionTag(d);
+
+                BBNotificationServer.instance.addObserver(this.gameObject,notification);
+            }
+
+            public void BBOptionBlockDidPress(GameObject notificationObject)
+            {
+                BBOptionBlock block = notificationObject.GetComponent<BBOptionBlock>();
+                BBMasterLayout.instance.goToCheckpointAreYouSure(block.notificationMessage);
+            }
+
+    }

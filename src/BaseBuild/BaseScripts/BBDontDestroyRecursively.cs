@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BBDontDestroyRecursively : MonoBehaviour
+{
+	void Start()
+	{
+		DontDestroyOnLoad( this.gameObject );
+	}
+}

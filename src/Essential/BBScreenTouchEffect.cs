@@ -1,0 +1,50 @@
+using UnityEngine;
+
+public class BBScreenTouchEffect : MonoBehaviour
+{
+	public ParticleSystem system;
+	private Vector3 touchPosition = Vector3.zero;
+	private Vector2 touchPosition2 = Vector3.zero;
+
+	void Update()
+	{
+
+		if(Input.GetMouseButtonUp(0)) // 0 is left
+		{
+		
+			touchPosition.x = Input.mousePosition.x;
+			touchPosition.y = Input.mousePosition.y;
+
+			playEffect(this.touchPosition);	
+		}
+		
+		if (Input.touchCount > 0)
+		{
+			if (Input.GetTouch(0).phase == TouchPhase.Ended)
+			{
+				touchPosition2 = Input.GetTouch(0).position;
+
+				touchPosition.x = touchPosition2.x;
+				touchPosition.y = touchPosition2.y;
+				
+				playEffect(this.touchPosition);
+			}
+				
+		}
+
+
+	}
+	
+	
+	private void playEffect(Vector3 position)
+	{
+		BBSoundFX.instance.PlayClickSound();
+		
+		system.transform.localPosition = position;
+		system.gameObject.SetActive(true);
+		system.Play(true);
+	}
+
+
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+	public class Workspace : MonoBehaviour {
+	void Awake()
+	{
+		Destroy(gameObject);
+	}
+}

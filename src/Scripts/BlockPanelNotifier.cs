@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BlockPanelNotifier : MonoBehaviour {
+	public void moveInDidFinish() {
+		
+		
+	}
+	public void moveOutDidBegin() {
+		
+		
+	}
+}

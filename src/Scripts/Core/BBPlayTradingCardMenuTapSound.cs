@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BBPlayTradingCardMenuTapSound : MonoBehaviour {
+	void OnClick() {
+		BBSoundFX.instance.PlayTradingCardMenuTapSound();
+	}
+}

@@ -1,0 +1,81 @@
+using UnityEngine;
+
+public class GainCardAnimator : MonoBehaviour {
+	
+	public AnimationCurve xCurve;
+	public AnimationCurve yCurve;
+	public AnimationCurve scaleCurve;
+	public ParticleSystem hitEffect;
+	
+	public float time;
+	public GameObject animatedCard;
+	
+	
+	public string soundName = "cardToMenuPlink";
+	
+	public float spinAmount = 720f;
+	
+	public void Start(){
+		animatedCard.SetActive(false);
+	}
+	
+	public void startAnimation(){
+		
+		
+		
+		BBTradingCardController.instance.tradingCardCamera.enabled = true;
+		
+		animatedCard.SetActive(true);
+		
+		float zPos = animatedCard.transform.localPosition.z;
+		
+		animatedCard.transform.parent = transform.parent;
+		
+		animatedCard.transform.localScale = Vector3.one;
+		animatedCard.transform.localPosition = Vector3.zero;
+		
+		animatedCard.transform.parent = transform;
+		
+		float startAngle = 0;
+		
+		Vector3 startPos = animatedCard.transform.localPosition;
+		
+		float xStart = startPos.x;
+		float yStart = startPos.y;
+		
+		startPos.z = zPos;
+		
+		Vector3 euler = animatedCard.transform.localEulerAngles;
+		
+		
+		BBAnimationHelper.lerpMe(this, time, delegate(float lerpValue) {
+			
+			startPos.x = xCurve.Evaluate(lerpValue) * xStart;
+			startPos.y = yCurve.Evaluate(lerpValue) * yStart;
+			
+			animatedCard.transform.localPosition = startPos;
+			
+			animatedCard.transform.localScale = Vector3.one * scaleCurve.Evaluate(lerpValue);
+			
+			
+			
+			startAngle = Mathf.Lerp(0f, spinAmount, lerpValue);
+			euler.z = startAngle;
+			animatedCard.transform.localEulerAngles = euler;	
+			
+			
+		}, delegate() {
+			animatedCard.SetActive(false);
+			
+			hitEffect.gameObject.SetActive(true);
+			hitEffect.Play(true);
+			
+			BBSoundFX.instance.playSound(soundName);
+			
+			BBTradingCardController.instance.finishAnimatedCard();
+			
+		});
+		
+	}
+	
+}

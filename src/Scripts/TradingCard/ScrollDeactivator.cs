@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ScrollDeactivator : MonoBehaviour {
+	
+	
+	
+	public void didScroll(){
+		Debug.Log("didScroll");
+	}
+	
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class BBColorPickerSelection : MonoBehaviour
+{
+	public GameObject startSelected;
+	void Start ()
+	{
+		selectMe(startSelected);
+		startSelected.SendMessage("setColor",SendMessageOptions.DontRequireReceiver);
+	}
+	
+	public void selectMe(GameObject objectToSelect)
+	{
+		Vector3 durrr = objectToSelect.transform.localPosition;
+		durrr.z = transform.localPosition.z;
+		transform.localPosition = durrr;
+	}
+}

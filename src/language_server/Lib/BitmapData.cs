@@ -1,0 +1,22 @@
+public class BitmapData
+{
+	public int width;
+	public int height;
+	UnityEngine.Color[] pixels;
+
+	public BitmapData(UnityEngine.Texture2D texture)
+	{
+		this.height = texture.height;
+		this.width = texture.width;
+		pixels = texture.GetPixels();
+	}
+
+	public UnityEngine.Color getPixelColor(int x, int y) {
+		if(x >= width) x = width-1;
+	 	if(y >= height) y = height-1;
+		if(x<0) x = 0;
+		if(y<0) y = 0;
+		return pixels[y*width+x];
+	}
+
+}

@@ -1,0 +1,23 @@
+using System.IO;
+
+public class ByteArray {
+	private MemoryStream stream;
+	private BinaryWriter writer;
+
+	public ByteArray() {
+		stream = new MemoryStream();
+		writer = new BinaryWriter(stream);
+	}
+
+	public void writeByte(byte value) {
+		writer.Write(value);
+	}
+
+	public byte[] GetAllBytes() {
+		byte[] retBuf = new byte[stream.Length];
+		stream.Position = 0;
+		stream.Read(retBuf, 0, retBuf.Length);
+		return retBuf;
+	}
+
+}

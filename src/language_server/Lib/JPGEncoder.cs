@@ -1,0 +1,4 @@
+class BitString {
+	public int len;
+	public int val;
+}
