@@ -150,7 +150,7 @@ public class BBBelreLinPrefab : MonoBehaviour {
 	/* 
  * injector methods
  */ 
-	public void injectText(string content, string position){
+	public void injectText(string content, string position = ""){
 		BBMasterLayout.instance.addInjectionTag(position, string.Empty);
 		BBMasterLayout.instance.addInjectionTag("text", content);
 	}

@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+// Boot to the book: the loading panel and the cloud controller before the cloud, the book download and
+// the book after it, and the controllers that BBMasterLayout bootstraps when the download completes.
+// The bookstore address is a setting: `-bookURL <url>` (a file: folder or a server on this machine); none means offline.
+public static partial class Scenes {
+
+	static void AddCloud(GameObject control, List<GameObject> preCloud, List<GameObject> postCloud) {
+		GameObject loading = Child(control, "LoadingPanel");
+		BBLoadingPanel panel = loading.AddComponent<BBLoadingPanel>();
+		panel.blackout = Child(loading, "Blackout");
+		panel.panelContainer = Child(loading, "Container");
+		Child(panel.panelContainer, "Label").AddComponent<TextMesh>().text = "Loading...";
+		panel.progressQuad = Child(panel.panelContainer, "Progress").AddComponent<BBProgressBar>();
+		preCloud.Add(loading);
+
+		GameObject cloud = Child(control, "CloudController");
+		CloudController controller = cloud.AddComponent<CloudController>();
+		controller.storageService = controller.loggingService = true;
+		cloud.AddComponent<BBCloudServiceController>();
+		preCloud.Add(cloud);
+
+		GameObject book = Child(control, "BookController");
+		BBCloudDownload download = Child(control, "CloudDownload").AddComponent<BBCloudDownload>();
+		download.configURL = download.bookURL = Setting("-bookURL");
+		download.bookConfigSets = new[] { new CloudConfigSet { bookID = "mainBook", baseVersion = 1 } };
+		book.AddComponent<BBBookController>().cloudDownloader = download;
+		postCloud.Add(book);
+		postCloud.Add(download.gameObject);
+
+		Child(control, "GameController").AddComponent<BBGameController>();
+		Child(control, "AchievementController").AddComponent<BBAchievementController>();
+		Child(control, "TradingCardController").AddComponent<BBTradingCardController>().tradingCardRoot = Child(control, "TradingCards");
+	}
+
+	static string Setting(string flag) {
+		int i = Array.IndexOf(BuildTimeConfig.args, flag);
+		return i >= 0 && i + 1 < BuildTimeConfig.args.Length ? BuildTimeConfig.args[i + 1] : "";
+	}
+}

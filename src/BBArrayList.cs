@@ -1,0 +1,5 @@
+using System.Collections;
+
+// The list type the JSON parser makes for arrays.
+public class BBArrayList : ArrayList {
+}
