@@ -56,6 +56,8 @@ public class Display {
 		int n;
 		if (int.TryParse(line, out n) && n >= 1 && n <= Tappables.Count) {
 			EngineHost.Click(Tappables[n - 1]);
+		} else {
+			Gamepad.Press(line);
 		}
 	}
 
@@ -75,7 +77,10 @@ public class Display {
 			found.Add(own);
 		}
 		foreach (Transform child in t) {
-			Collect(child, found, shown);
+			Collider inner = child.GetComponent<Collider>();
+			if (inner == null || !inner.enabled) {
+				Collect(child, found, shown);
+			}
 		}
 	}
 

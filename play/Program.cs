@@ -9,7 +9,7 @@ public static class Program {
 	public static int Main(string[] args) {
 		string resources = args.Length > 0 && !args[0].StartsWith("-") ? args[0] : FindResources();
 		EngineHost.ResourcesPath = resources;
-		EngineHost.DataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "gamebook");
+		EngineHost.DataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "gamebook");
 		Scenes.Register();
 		Application.LoadLevel(0);
 		var display = new Display(Console.Out);

@@ -47,6 +47,7 @@ public static partial class Scenes {
 		T link = Block<T>(name);
 		link.gameObject.AddComponent<BoxCollider>();
 		link.gamepadSprite = Child(link.gameObject, "Selected");
+		link.gamepadSprite.AddComponent<TextMesh>().text = "(A)";
 		return link.gameObject;
 	}
 }

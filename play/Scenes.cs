@@ -22,19 +22,37 @@ public static partial class Scenes {
 		GameObject control = EngineHost.Prefab("_SCENE_CONTROL");
 		control.AddComponent<BBConfigManager>();
 		control.AddComponent<BBNotificationServer>();
-		control.AddComponent<BBAnimationHelper>();
+		BBAnimationHelper curves = control.AddComponent<BBAnimationHelper>();
+		curves.linear = new AnimationCurve(new Keyframe(0, 0, 1, 1), new Keyframe(1, 1, 1, 1));
+		curves.easeIn = new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(1, 1, 2, 2));
+		curves.easeOut = new AnimationCurve(new Keyframe(0, 0, 2, 2), new Keyframe(1, 1, 0, 0));
+		curves.easeInEaseOut = new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(1, 1, 0, 0));
+		curves.overshoot = new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(0.7f, 1.1f, 0, 0), new Keyframe(1, 1, 0, 0));
+		curves.massiveOvershoot = new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(0.6f, 1.4f, 0, 0), new Keyframe(1, 1, 0, 0));
+		curves.ring = new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(0.5f, 1.2f, 0, 0), new Keyframe(1, 1, 0, 0));
 		BBBootstrapper bootstrapper = control.AddComponent<BBBootstrapper>();
 		bootstrapper.buildTimeConfig = EngineHost.Prefab("BuildTimeConfig");
 		bootstrapper.buildTimeConfig.AddComponent<BuildTimeConfig>();
 		var preCloud = new List<GameObject>();
 		var postCloud = new List<GameObject>();
 		// Each area adds its controllers here, from its own file (Scenes.<Area>.cs).
+		AddInput(control, preCloud);
+		AddCloud(control, preCloud, postCloud);
+		AddReading(control, preCloud);
+		AddPanels(control, preCloud);
+		AddSound(control, preCloud);
+		AddCharacter(control);
+		AddCombat(control);
+		AddAchievements(control, preCloud);
+		AddAvatar(control, preCloud);
+		AddCards(control);
 		bootstrapper.preCloudObjects = preCloud.ToArray();
 		bootstrapper.postCloudObjects = postCloud.ToArray();
 
 		GameObject creator = Root("ControllerCreator");
 		creator.AddComponent<BBControllerCreator>().sceneControlPrefab = control;
 		// Each area adds its scene objects here, from its own file.
+		AddMood(control);
 		Wake();
 	}
 

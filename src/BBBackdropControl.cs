@@ -29,6 +29,7 @@ public class BBBackdropControl : MonoBehaviour {
 
 	void Start(){
 		BBNotificationServer.instance.addObserver (gameObject, "BBMoodDidChange");
+		BBNotificationServer.instance.addObserver (gameObject, "BBBackdropDidChange");
 		BBBackdropDidChange ();
 	}
 

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class BBCombatDonutController : MonoBehaviour {
+public class BBCombatDonutController : BBBelreLinPrefab {
 	public BBCombatant player;
 	public BBCombatant enemy;
 	public BBCombatant currentCombatant;
@@ -61,6 +61,19 @@ public class BBCombatDonutController : MonoBehaviour {
 		this.gameObject.BroadcastMessage("snapToOrientation", SendMessageOptions.DontRequireReceiver);
 	
 		combatIsOver = false;
+	}
+	
+	public override bool performActionOnPrefabWithChunk (string action, BBHashTable chunk) {
+		if (action != "combat") {
+			return base.performActionOnPrefabWithChunk(action, chunk);
+		}
+		tagRecord = chunk;
+		setupCombatants(BBGameController.instance.currentEnemyID);
+		beginCombat(() => {
+			closeDown();
+			BBNotificationServer.instance.postNotification("BBActionDidComplete");
+		});
+		return true;
 	}
 	
 	public void closeDown () {

@@ -110,6 +110,17 @@ public class BBGameController : MonoBehaviour
 		saveCharacter();
 
 	}
+
+	public void goBack()
+	{
+		BBMasterLayout.instance.goBack();
+	}
+
+	public void restart()
+	{
+		PlayerPrefs.DeleteKey("BBCharacterSavePathV2");
+		Application.LoadLevel(0);
+	}
 	
 	public void BBTurntoWasPressed()
 	{

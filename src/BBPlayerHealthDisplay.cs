@@ -94,7 +94,7 @@ using UnityEngine;
             string category = "enemy health ";
             string type = "full";
 
-            if(healthPercentage >= 0.1f)
+            if(healthPercentage < 0.25f)
             {
                 type = "very low";
             }

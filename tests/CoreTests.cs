@@ -17,6 +17,8 @@ public class CoreTests {
 		Assert.Equal("mainScene", Application.loadedLevelName);
 		Assert.Single(GameObject.FindObjectsOfType(typeof(BBConfigManager)));
 		Assert.NotNull(GameObject.Find("_SCENE_CONTROL"));
+		// CloudController, first of the pre-cloud objects, has checked the network on its bootstrap.
+		Assert.Equal("0", BBConfigManager.instance.stringForKey("internetIsAvailable"));
 		Assert.Empty(EngineHost.Errors);
 	}
 

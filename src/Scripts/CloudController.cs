@@ -99,7 +99,7 @@ public class CloudController : MonoBehaviour {
 			
 			CloudServices.logEvent("MainInterface","launched app");
 		
-			BBAnimationHelper.playOnNextFrame(this, () => BBNotificationServer.instance.postNotification("BBCloudControllerDidLoad"));
+			BBAnimationHelper.playOnNextFrame(this, getDeviceRecord);
 		};
 		Action isNotConnectedCallback = () => {
 			internetIsAvailable = false;

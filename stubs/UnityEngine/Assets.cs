@@ -11,6 +11,7 @@ namespace UnityEngine {
 		public Texture mainTexture { get; set; }
 		public Color color { get => colors.TryGetValue("_Color", out var c) ? c : Color.white; set => SetColor("_Color", value); }
 		public void SetColor(string propertyName, Color color) => colors[propertyName] = color;
+		public Color GetColor(string propertyName) => colors.TryGetValue(propertyName, out var c) ? c : default(Color);
 	}
 
 	public class Texture : Object {

@@ -68,6 +68,7 @@ namespace UnityEngine {
 
 	public class ParticleSystem : Component {
 		[NonSerialized] internal bool playing;
+		public bool isPlaying => playing;
 		public void Play(bool withChildren) => Each(withChildren, p => p.playing = true);
 		public void Stop(bool withChildren) => Each(withChildren, p => p.playing = false);
 		void Each(bool withChildren, Action<ParticleSystem> a) {

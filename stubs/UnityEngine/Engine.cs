@@ -55,7 +55,7 @@ namespace UnityEngine {
 		static MethodInfo[] Methods(Type t, string name) {
 			if (methods.TryGetValue((t, name), out var found)) return found;
 			var list = new List<MethodInfo>();
-			for (var b = t; b != null && b != typeof(MonoBehaviour); b = b.BaseType)
+			for (var b = t; b != null && b != typeof(Behaviour); b = b.BaseType)
 				foreach (var mi in b.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (mi.Name == name && mi.GetParameters().Length <= 1 && !mi.ContainsGenericParameters) list.Add(mi);
 			return methods[(t, name)] = list.ToArray();

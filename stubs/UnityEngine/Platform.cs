@@ -82,7 +82,7 @@ namespace UnityEngine {
 		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 		public static float GetAxis(string axisName) => 0;
-		public static string inputString => "";
+		public static string inputString => new string(down.Where(k => k >= (KeyCode)32 && k < (KeyCode)127).Select(k => (char)k).ToArray());
 		internal static void Set(KeyCode key, bool isDown) { if (isDown ? held.Add(key) : held.Remove(key)) changed.Add(key); }
 		internal static void NextFrame() {
 			down = new HashSet<KeyCode>(changed.Where(held.Contains));
@@ -215,7 +215,7 @@ namespace UnityEngine {
 		public WWW(string url) : this(url, (WWWForm)null) { }
 		public WWW(string url, WWWForm form) {
 			if (url.StartsWith("file:", StringComparison.OrdinalIgnoreCase)) {
-				var path = Uri.UnescapeDataString(url.Substring(5).TrimStart('/'));
+				var path = Uri.UnescapeDataString(url.Substring(5).Split('?')[0].TrimStart('/'));
 				path = "/" + path;
 				if (!System.IO.File.Exists(path) && System.IO.File.Exists(path.Substring(1))) path = path.Substring(1);
 				try { body = System.IO.File.ReadAllBytes(path); } catch (Exception e) { error = e.Message; }

@@ -165,7 +165,7 @@ public class BBAchievementController : MonoBehaviour {
 	}
 	
 	public bool hasGainAchievementID(string achieveID){
-		if(allItemsCollected.ContainsKey(achieveID.ToLower())){ // legacy for testing in app completed achievement behavour
+		if(allItemsCollected.ContainsKey(achieveID.ToLower()) || allItemsCollected.ContainsKey(achieveID.ToLower() + "_hasgained")){ // legacy for testing in app completed achievement behavour
 			return true;
 		}
 		return false;

@@ -31,6 +31,7 @@ public class BBBootstrapper : MonoBehaviour {
 		}
 		// We are done.
 		BBNotificationServer.instance.postNotification("BBBootstrapDidFinish");
+		BBNotificationServer.instance.postNotification("BBLateLoadHasCompleted");
 		Screen.sleepTimeout = SleepTimeout.SystemSetting;
 	}
 }

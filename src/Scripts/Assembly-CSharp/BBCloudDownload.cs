@@ -290,7 +290,6 @@ public class BBCloudDownload : MonoBehaviour
 		if(this.showCloudDebugs == true )Debug.Log( "language >" + language + "<");
 		for( int i=0; i<this.bookConfigSets.Length; i++ )
 		{
-			this.startProcessing(this.bookConfigSets[i].bookID);
 			string[] split = this.bookConfigSets[ i ].bookID.Split( "."[0] );
 			if( language == "en" )
 			{
@@ -306,6 +305,7 @@ public class BBCloudDownload : MonoBehaviour
 					continue;
 				}
 			}
+			this.startProcessing(this.bookConfigSets[i].bookID);
 			this.downloadManifestForConfigSet( this.bookConfigSets[i] );
 		}
 	}

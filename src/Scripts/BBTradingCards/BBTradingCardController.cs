@@ -60,6 +60,10 @@ public class BBTradingCardController : MonoBehaviour {
 	}
 	
 	public void loadDeckFromLocal() {
+		BBHashTable cards = BBJSONParser.JsonDecode(BBSystemHelper.stringWithContentsOfFile(tradingCardFile())) as BBHashTable;
+		if (cards != null) {
+			loadDeck(cards);
+		}
 	}
 	
 	public void loadDeck(BBHashTable cards) {
@@ -79,6 +83,7 @@ public class BBTradingCardController : MonoBehaviour {
 		foreach (string deckCardId in cardDeck.Keys) {
 			deckTable[deckCardId] = cardDeck[deckCardId];
 		}
+		BBSystemHelper.saveStringToFile(BBJSONParser.JsonEncode(deckTable), tradingCardFile());
 		// save it in the cloud
 		CloudController.instance.saveTradingCardDeck(deckTable);
 	}

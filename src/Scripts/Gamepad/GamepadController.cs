@@ -391,7 +391,6 @@ public class GamepadController : MonoBehaviour{
       if(lastLeft <=0){
         dpadLeftCount = 0;
       }
-      return;
     }
     
     if(demoMode && !gamepadHasBeenPressed && inputDevice.LastChangeTick == 0){

@@ -69,7 +69,7 @@ public class BBPanelSlider : MonoBehaviour
 		{
 			BBNotificationServer.instance.removeObserver(gameObject,"BBCloseSettingsNotification");
 		}
-		BBAnimationHelper.lerpMe( slideInTime,
+		BBAnimationHelper.lerpMe( slideOutTime,
 			(float lerpValue)=>
 			{
 				if(linearSlide)

@@ -13,7 +13,7 @@ public class BBSoundEffect : MonoBehaviour
 
 	private void BBSoundSettingsChanged()
 	{
-		if (PlayerPrefs.GetInt("BBSoundEffectsOn", 0) == 0)
+		if (PlayerPrefs.GetInt("BBSoundEffectsOn", 1) == 0)
 		{
 			(GetComponent<AudioSource>()).volume = 0.0f;
 		}

@@ -156,7 +156,6 @@ public class BBSoundFX : MonoBehaviour
         {
             Debug.Log("change low");
 			PlayerPrefs.SetFloat("BBMusicLevel", 0.2f);
-            PlayerPrefs.SetInt("BBMusicOn", 2);
         }
 		else
         {
@@ -166,6 +165,7 @@ public class BBSoundFX : MonoBehaviour
         }
         Debug.Log("Music Level: " + PlayerPrefs.GetFloat("BBMusicLevel"));
         instance.OnSliderChangeMusic(PlayerPrefs.GetFloat("BBMusicLevel"));
+        if (soundKey.ToLower() == "low") { PlayerPrefs.SetInt("BBMusicOn", 2); }
         BBNotificationServer.instance.postNotification("BBMusicLevelInit");
         instance.soundPrefsDidUpdate();
     }

@@ -321,7 +321,6 @@ public class BBNarrativeCombatControl : BBBelreLinPrefab {
 			options["_enemyAttackDifficulty"] = "hard";
 		}
 		
-		options["_enemyAttackDifficulty"] = "easy";
 		
 		template = randomizedContentForKey("enemy attack "+options["_enemyAttackDifficulty"]+" action");
 		

@@ -37,7 +37,7 @@ public class SnapToEdge : ResolutionAdjustment
 
 		if(edge == UIWidget.Pivot.Bottom || edge == UIWidget.Pivot.BottomRight || edge == UIWidget.Pivot.BottomLeft)
 		{
-			edgePos.y -= halfScreenHeight + edgePadding.bottom; 
+			edgePos.y -= halfScreenHeight - edgePadding.bottom; 
 		}
 		
 		if(edge == UIWidget.Pivot.Right || edge == UIWidget.Pivot.TopRight || edge == UIWidget.Pivot.BottomRight)
@@ -47,7 +47,7 @@ public class SnapToEdge : ResolutionAdjustment
 		
 		if(edge == UIWidget.Pivot.Left || edge == UIWidget.Pivot.TopLeft || edge == UIWidget.Pivot.BottomLeft)
 		{
-			edgePos.x -= halfScreenWidth + edgePadding.left;
+			edgePos.x -= halfScreenWidth - edgePadding.left;
 		}
 		
 		if(fakeFearPaddingForLandscape == true)				// meh

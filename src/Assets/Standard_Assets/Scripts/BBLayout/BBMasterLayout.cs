@@ -373,10 +373,7 @@ public class BBMasterLayout : MonoBehaviour
 		
 		chunksWaitingForLayout.RemoveAt(0);
 	
-		if (debugChunks)
-		{
-			debugChunk(chunk);
-		}
+		debugChunk(chunk);
 		
 		string type = chunk["type"] as string;
 		
@@ -389,7 +386,7 @@ public class BBMasterLayout : MonoBehaviour
 				filterChunks();
 				if (chunksWaitingForLayout.Count == 0)
 				{
-					finishTags();
+					layoutNextChunk();
 					return;
 				}
 			}
@@ -412,6 +409,8 @@ public class BBMasterLayout : MonoBehaviour
 			{
 				var nextSectionID = BBSystemHelper.intFromHashObject(chunk["sectionNext"]);
 				loadSection(nextSectionID); 
+			} else {
+				layoutNextChunk();
 			}
 			return;
 		}
@@ -675,7 +674,7 @@ public class BBMasterLayout : MonoBehaviour
 		string key = components[1].Trim();
 		
 		// existing key will get overwritten when this is applied
-		BBConfigManager.instance.addTempConfigValueForKey(key, value);
+		BBConfigManager.instance.addTempConfigValueForKey(value, key);
 	}
 	
 	public void handleRandomValue(BBHashTable chunk) {
@@ -706,7 +705,7 @@ public class BBMasterLayout : MonoBehaviour
 	}
 
 	public void goToShortcutAreYouSure(string shortcutID, string shortcutName) {
-		string sectionName = "named section checkpointareyousure";
+		string sectionName = "named section shortcutareyousure";
 		BBHashTable chunk = new BBHashTable();
 		chunk["configKey"] = "shortcut to load";
 		chunk["configValue"] = shortcutID;

@@ -1,0 +1,121 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class ReadingTests {
+
+	static void Tap(string label) {
+		var display = new Display(TextWriter.Null);
+		string screen = display.Render();
+		Match m = Regex.Match(screen, @"^\[(\d+)\] " + Regex.Escape(label), RegexOptions.Multiline);
+		Assert.True(m.Success, label + " is not on the screen:\n" + screen);
+		EngineHost.Click(display.Tappables[int.Parse(m.Groups[1].Value) - 1]);
+		EngineHost.Frames(150);
+	}
+
+	// Boots play's scenes and reads a section written here (with ' for ") into the loaded book.
+	static void Read(string chunks, int sectionID = 19) {
+		World.Fresh();
+		World.Boot();
+		BBBookController.instance.book.masterTable["section_" + sectionID] = BBJSONParser.JsonDecode(chunks.Replace('\'', '"'));
+		BBMasterLayout.instance.loadSection(sectionID);
+		EngineHost.Frames(150);
+	}
+
+	static BBCharacter Character {
+		get { return BBGameController.instance.character; }
+	}
+
+	[Fact]
+	public void ReadsSectionOneAndTurnsToTheChosenSection() {
+		World.Fresh();
+		World.Boot();
+		string screen = World.Screen();
+		Assert.Contains("The road ends at the river. An old keep stands on the far bank.\nWhere will you go?", screen);
+		Assert.Contains("] Search the guardhouse", screen);
+		Assert.DoesNotContain("Unlock the tower", screen);
+		Tap("Search the guardhouse");
+		screen = World.Screen();
+		Assert.Contains("Under a bench you find an iron key.", screen);
+		Assert.DoesNotContain("The road ends", screen);
+		Tap("Back to the gate");
+		Tap("Unlock the tower");
+		screen = World.Screen();
+		Assert.Contains("From the top of the tower you see the sea.", screen);
+		Assert.DoesNotContain("The key turns.", screen);
+	}
+
+	[Fact]
+	public void FilterExpressionsReadItemsAndConfigAndSkipToTheNextFilter() {
+		Read("[{'type':'t','value':'a'},{'type':'f','value':'gold'},{'type':'t','value':'b'},{'type':'filter','value':'key & lamps > 2'},{'type':'t','value':'c'},{'type':'f','value':'none'},{'type':'t','value':'d'},{'type':'f','value':'gold'},{'type':'t','value':'e'}]");
+		Assert.Contains("\na d\n", World.Screen());
+		Assert.Empty(IdleWorkQueue.instance.workQueue);
+		Character.setItem("key", 1);
+		BBConfigManager.instance.addTempConfigValueForKey("3", "lamps");
+		Assert.Equal(1, BBFilter.evaluateString("key & lamps > 2"));
+		Assert.Equal(4, BBFilter.evaluateString("(key + lamps) * (not gold)"));
+		Assert.Equal(0, BBFilter.evaluateString("key & gold | !key"));
+		Assert.Equal(0, BBFilter.evaluateString("key &"));
+		Assert.False(BBFilter.checkFilter(new BBHashTable { { "value", "None" } }));
+		Assert.True(BBFilter.checkFilter(new BBHashTable { { "value", "gold" } }));
+	}
+
+	[Fact]
+	public void DiceRollIntoTheCharacter() {
+		Read("[{'type':'randomValue','gameID':'gold','dice':'3d1+2'},{'type':'randomValue','gameID':'key','dice':'d4-1'},{'type':'randomValue','gameID':'lamps'}]");
+		Assert.Equal(5, Character.inventoryItemQuantity("gold"));
+		Assert.InRange(Character.inventoryItemQuantity("key"), 0, 3);
+		Assert.Equal(0, Character.inventoryItemQuantity("lamps"));
+		for (int i = 0; i < 200; i++) {
+			Assert.InRange(BBRandomRoller.rollWithDice("2d6 - 1"), 1, 11);
+		}
+		Assert.Equal(0, BBRandomRoller.rollWithDice("2x6"));
+	}
+
+	[Fact]
+	public void WaitsHoldTheChunksThatFollowInOrder() {
+		Read("[{'type':'t','value':'one'},{'type':'openURL','value':'https://example.com'},{'type':'wft'},{'type':'t','value':'two'},{'type':'includeSection','value':10},{'type':'waitForTime','value':'10'},{'type':'p'},{'type':'dynamicOption','value':'Pull the lever'},{'type':'waitForAction'},{'type':'t','value':'three'}]");
+		Assert.Contains("one", World.Screen());
+		Assert.DoesNotContain("two", World.Screen());
+		Tap("Page");
+		Assert.Contains("two\nSomewhere a bell tolls.", World.Screen());
+		Assert.DoesNotContain("Pull the lever", World.Screen());
+		EngineHost.Frames(180);
+		Assert.DoesNotContain("three", World.Screen());
+		Tap("Pull the lever");
+		Assert.EndsWith("Pull the lever\nthree\n", World.Screen().Replace("\r", ""));
+	}
+
+	[Fact]
+	public void SkipToTheEndTapsThroughTheWaitsOfThisSectionOnly() {
+		Read("[{'type':'t','value':'one'},{'type':'wft'},{'type':'t','value':'two'},{'type':'wft'},{'type':'t','value':'three'}]");
+		BBMasterLayout.instance.goToSectionEnd();
+		EngineHost.Frames(30);
+		Assert.Contains("one\ntwo\nthree", World.Screen());
+		BBMasterLayout.instance.loadSection(2);
+		EngineHost.Frames(150);
+		Assert.DoesNotContain("A crow", World.Screen());
+	}
+
+	[Fact]
+	public void NamedSectionsAreIncludedWhenTheirExpressionHolds() {
+		Read("[{'type':'t','value':'start'},{'type':'ins','value':'farewell','expression':'key'},{'type':'includeNamedSection','value':'farewell'},{'type':'t','value':'end'}]");
+		Assert.Contains("start\nThe keeper bows you out. end", World.Screen());
+		Character.setItem("key", 1);
+		BBMasterLayout.instance.loadSection(19);
+		EngineHost.Frames(150);
+		Assert.Contains("start\nThe keeper bows you out.\nThe keeper bows you out. end", World.Screen());
+	}
+
+	[Fact]
+	public void ConfigChunksSetTemporaryEntriesUntilTheNextSection() {
+		Read("[{'type':'config','configKey':'Hall Name','configValue':'Hall of Dice'},{'type':'configBlock','value':'[Lady Luck] hall keeper\\n[2] lamps\\nno brackets'},{'type':'t','value':'The'},{'type':'showConfig','value':'hall name'}]");
+		Assert.Contains("The Hall of Dice", World.Screen());
+		Assert.Equal("Lady Luck", BBConfigManager.instance.stringForKey("hall keeper"));
+		Assert.Equal(2, BBConfigManager.instance.intForKey("lamps"));
+		BBMasterLayout.instance.loadSection(1);
+		EngineHost.Frames(150);
+		Assert.Null(BBConfigManager.instance.stringForKey("hall name"));
+	}
+}
