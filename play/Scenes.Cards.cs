@@ -61,7 +61,7 @@ public static partial class Scenes {
 		inline.widgetHolder = Child(packet, "Packet");
 		Child(inline.widgetHolder, "Label").AddComponent<TextMesh>().text = "A sealed packet: open it";
 		GameObject peep = Child(packet, "Peep");
-		peep.AddComponent<TextMesh>().text = "The seller peeps over the counter.";
+		peep.AddComponent<TextMesh>().text = "A crow peeps at the packet.";
 		peep.SetActive(false);
 		inline.peeps = new[] { peep };
 		GameObject detail = EngineHost.Prefab("TradingCardDetail");

@@ -29,7 +29,6 @@ public static partial class Scenes {
 
 		BBMasterPrefabHandler handler = control.GetComponentsInChildren<BBMasterPrefabHandler>(true)[0];
 		handler.prefabs = new List<GameObject>(handler.prefabs) { narrative, player, enemy, image, Donut() }.ToArray();
-		if (control.GetComponentsInChildren<BBSteamController>(true).Length == 0) Child(control, "SteamTMP").AddComponent<BBSteamController>(); // TMP-COMBAT remove
 	}
 
 	static Texture Art(string name) {

@@ -46,6 +46,7 @@ public static partial class Scenes {
 		AddAchievements(control, preCloud);
 		AddAvatar(control, preCloud);
 		AddCards(control);
+		AddFacebook(control, postCloud);
 		bootstrapper.preCloudObjects = preCloud.ToArray();
 		bootstrapper.postCloudObjects = postCloud.ToArray();
 

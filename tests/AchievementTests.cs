@@ -192,7 +192,7 @@ public class AchievementTests {
 	[Fact]
 	public void SteamAndTheLocalCountsAreJoinedAtStart() {
 		World.Fresh();
-		File.WriteAllText(EngineHost.DataPath + "ga.achievementAllItems", "{\"champion_hasgained\": 1, \"cup\": 1}");
+		File.WriteAllText(Path.Combine(EngineHost.DataPath, "ga.achievementAllItems"), "{\"champion_hasgained\": 1, \"cup\": 1}");
 		SteamAPI.Shutdown();
 		SteamUserStats.achievements.Clear();
 		SteamUserStats.achievements.Add("collector");

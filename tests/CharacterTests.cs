@@ -221,11 +221,13 @@ public class CharacterTests {
 		string data = Boot();
 		Read(21);
 		File.WriteAllText(Path.Combine(data, "step_1"), "[]");
+		File.WriteAllText(BBAchievementController.instance.filepath(), "{\"cup\":1}");
 		PlayerPrefs.SetString("savedMood", "storm");
 		Tap("Menu");
 		Tap("Factory reset");
 		Tap("Sounds like fun!", 300);
 		Assert.False(File.Exists(Path.Combine(data, "step_1")));
+		Assert.DoesNotContain("cup", File.Exists(BBAchievementController.instance.filepath()) ? File.ReadAllText(BBAchievementController.instance.filepath()) : "");
 		Assert.Equal("", PlayerPrefs.GetString("savedMood"));
 		Assert.Contains("The road ends at the river.", World.Screen());
 		Assert.Equal(0, Character.inventoryItemQuantity("lantern"));

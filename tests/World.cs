@@ -20,10 +20,17 @@ public static class World {
 		}
 	}
 
-	// An empty world; the data folder is new unless one is given (to start play again on the same saves).
+	static string lastFresh;
+
+	// An empty world; the data folder is new (the last one is removed) unless one is given, to start play again on the same saves.
 	public static string Fresh(string dataPath = null) {
+		if (dataPath == null && lastFresh != null && Directory.Exists(lastFresh)) {
+			Directory.Delete(lastFresh, true);
+		}
+		lastFresh = dataPath ?? Path.Combine(Path.GetTempPath(), "gamebook-test-" + Guid.NewGuid().ToString("N"));
+		dataPath = lastFresh;
 		EngineHost.ResourcesPath = Resources;
-		EngineHost.DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "gamebook-test-" + Guid.NewGuid().ToString("N"));
+		EngineHost.DataPath = dataPath;
 		Directory.CreateDirectory(EngineHost.DataPath);
 		BuildTimeConfig.args = new string[0];
 		EngineHost.Reset();

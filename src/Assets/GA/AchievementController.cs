@@ -295,7 +295,7 @@ public class BBAchievementController : MonoBehaviour {
 		string filename = "ga.achievementAllItems";
 		
 		string wpath = BBSystemHelper.documentsDirectory();
-		return wpath + filename;	
+		return wpath + "/" + filename;	
 	}
 
 	public string titleForID(string gameID){

@@ -22,6 +22,12 @@ public class FacebookLogin : MonoBehaviour
 	
 	public bool isLoggingIn;
 	
+	// started with the objects that wait for the cloud (CloudController.internetIsAvailable)
+	void bootstrap()
+	{
+		StartFacebook();
+	}
+	
     public void StartFacebook()
     {
 		

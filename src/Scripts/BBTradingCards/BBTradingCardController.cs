@@ -219,7 +219,7 @@ public class BBTradingCardController : MonoBehaviour {
 	}
 	
 	public string pickRandomCard(string rarityLevel, int chance) {
-		if (UnityEngine.Random.Range(0, 100) <= chance) {
+		if (UnityEngine.Random.Range(0, 100) < chance) {
 			if (rarityLevel == "common") {
 				return pickUnommonCard ();
 			}

@@ -78,7 +78,7 @@ public class BBOptionJumpToFacebookTrade : MonoBehaviour {
 		
 		
 		finish();
-		doJump();
+		optionBlockDidPress();
 	}
 
 	public void FacebookLoginDidFail() {

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+// Facebook: the sign-in (started with the post-cloud objects; its buttons, name and picture in the settings panel),
+// the loading panel whose text the flows change, the avatar photo (its camera's shot) with the share panel, the
+// option, friend, card and gift prefabs that the book names, and the host's friends for the sign-in stand-in.
+public static partial class Scenes {
+
+	static void AddFacebook(GameObject control, List<GameObject> postCloud) {
+		FB.friends.Clear();
+		FB.friends["10000000000000002"] = "Ann Reed";
+		FB.friends["10000000000000003"] = "Tom Hale";
+
+		FacebookLogin login = Child(control, "FacebookLogin").AddComponent<FacebookLogin>();
+		GameObject Tap(string text, string message) {
+			UIButtonMessage send = Label(settingsButtons, message, text).AddComponent<UIButtonMessage>();
+			send.target = login.gameObject;
+			send.functionName = message;
+			return send.gameObject;
+		}
+		login.loginButton = Tap("Log in to Facebook", "TryFacebookLogin");
+		login.logoutButton = Tap("Log out of Facebook", "TryFacebookLogout");
+		login.nameLabel = Text<BBTextMesh>(settingsButtons);
+		login.faceQuad = Child(settingsButtons, "FacebookPicture");
+		login.faceQuad.AddComponent<MeshRenderer>().material = new Material();
+		postCloud.Add(login.gameObject);
+
+		GameObject loading = Child(control, "FacebookLoadingPanel");
+		Mover(loading, BBTransitionType.pop, new Vector3(-10000f, 0f, 0f));
+		loading.AddComponent<BBTextMeshChanger>().myMesh = Text<BBTextMesh>(loading);
+
+		GameObject share = Child(control, "AvatarSharePanel");
+		Mover(share, BBTransitionType.pop, new Vector3(-10000f, 0f, 0f));
+		share.AddComponent<BBTextSetter>().myText = Text<BBTextMesh>(share);
+		Label(share, "Post", "Post it on Facebook").AddComponent<BBActionSendNotification>().notification = "BBShareAvatarOnWall";
+
+		FacebookAvatarImage photo = Child(control, "FacebookAvatarImage").AddComponent<FacebookAvatarImage>();
+		photo.screenshotCam = Child(photo.gameObject, "Camera").AddComponent<Camera>();
+		photo.screenshotCam.backgroundColor = new Color(0.2f, 0.4f, 0.8f);
+		photo.otherParts = Child(photo.gameObject, "Avatar");
+		photo.renderingObject = Child(photo.gameObject, "Photo");
+		photo.renderingObject.AddComponent<MeshRenderer>().material = new Material();
+
+		GameObject trade = Link<BBOptionBlock>("FacebookTrade");
+		trade.AddComponent<BBOptionJumpToFacebookTrade>().sectionName = "selectfacebookfriend";
+		BBMasterPrefabHandler handler = control.GetComponentsInChildren<BBMasterPrefabHandler>(true)[0];
+		handler.prefabs = new List<GameObject>(handler.prefabs) {
+			Link<BBOptionBlock>("ShareAvatar").AddComponent<BBShareAvatar>().gameObject,
+			Link<BBOptionBlock>("SharePost").AddComponent<BBSharePost>().gameObject,
+			trade,
+			EngineHost.Prefab("SelectFacebookFriend").AddComponent<BBSelectFacebookFriend>().gameObject,
+			EngineHost.Prefab("ShareCard").AddComponent<BBShareCard>().gameObject,
+			EngineHost.Prefab("FacebookTradeCard").AddComponent<BBFacebookTradeCard>().gameObject,
+			EngineHost.Prefab("CollectGifts").AddComponent<BBCollectGifts>().gameObject
+		}.ToArray();
+	}
+}
