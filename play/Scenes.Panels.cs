@@ -48,6 +48,13 @@ public static partial class Scenes {
 		settingsButtons.AddComponent<BBUIPanelCrusher>();
 		Label(settingsButtons, "Close", "Close").AddComponent<BBActionClosePanelWithDelay>().targetPanel = settings.GetComponent<BBPanelMover>();
 
+		Label(settingsButtons, "CheckForBook", "Check for a new book").AddComponent<BBActionCheckForNewMM>();
+		GameObject data = Child(control, "SectionDataPanel");
+		Mover(data, BBTransitionType.fromRight, new Vector3(2000f, 0f, 0f));
+		data.AddComponent<BBJSONDisplayController>().label = Text<BBTextMesh>(data);
+		Label(data, "Close", "Close the section data").AddComponent<BBActionClosePanelWithDelay>().targetPanel = data.GetComponent<BBPanelMover>();
+		Label(settingsButtons, "SectionData", "Section data").AddComponent<BBActionOpenPanelWithDelay>().targetObject = data;
+
 		GameObject menu = Label(control, "MenuButton", "Menu");
 		menu.AddComponent<BBActionOpenPanelWithDelay>().targetObject = settings;
 	}
