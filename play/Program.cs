@@ -27,7 +27,7 @@ public static class Program {
 	}
 
 	// src/Assets/Resources, looked for above the working folder and above the program.
-	static string FindResources() {
+	public static string FindResources() {
 		foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }) {
 			for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent) {
 				string path = Path.Combine(dir.FullName, "src", "Assets", "Resources");

@@ -3,7 +3,8 @@ using UnityEngine;
 
 // Avatar creation: the colour palette; the hero-create panel (gender, power and look pickers over the avatar prefab
 // of that gender and power); the avatar panel (the tinted sprite avatar, and the avatar prefab it makes when a
-// showAvatar block moves it in); the primary and secondary colour chooser blocks; the auto-namer block.
+// showAvatar block moves it in); the primary and secondary colour chooser blocks; the auto-namer block; the blocks
+// of the showPanel and showAvatar chunks.
 public static partial class Scenes {
 
 	static void AddAvatar(GameObject control, List<GameObject> preCloud) {

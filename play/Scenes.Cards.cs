@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 // Trading cards: the shown-card holder (a tap puts the card away and it flies to the menu), the card prefab, the
@@ -11,7 +12,6 @@ public static partial class Scenes {
 		cards.tradingCardCamera.enabled = false;
 		cards.tradingCardAtlas1 = cards.tradingCardAtlas2 = EngineHost.Prefab("Card Atlas").AddComponent<UIAtlas>();
 		cards.tradingCardRootEffectPrefab = EngineHost.Prefab("CardGlow");
-		cards.tradingCardRootEffectPrefab.AddComponent<UISprite>();
 		GameObject holder = cards.tradingCardRoot;
 		holder.AddComponent<BoxCollider>();
 		holder.AddComponent<TextMesh>().text = "Keep the card";
@@ -29,7 +29,6 @@ public static partial class Scenes {
 		animator.xCurve = animator.yCurve = new AnimationCurve(new Keyframe(0, 1, -1, -1), new Keyframe(1, 0, -1, -1));
 		animator.scaleCurve = new AnimationCurve(new Keyframe(0, 1, -0.8f, -0.8f), new Keyframe(1, 0.2f, -0.8f, -0.8f));
 		animator.animatedCard = Child(fly, "Card");
-		animator.animatedCard.AddComponent<UISprite>();
 		animator.hitEffect = Child(fly, "Hit").AddComponent<ParticleSystem>();
 		animator.hitEffect.gameObject.SetActive(false);
 		fly.AddComponent<ClueAnimatorNotifier>();
@@ -68,7 +67,7 @@ public static partial class Scenes {
 		detail.AddComponent<BBTradingCardDetail>();
 		detail.AddComponent<BBContentBlockMover>();
 		BBMasterPrefabHandler handler = control.GetComponentsInChildren<BBMasterPrefabHandler>(true)[0];
-		handler.prefabs = new System.Collections.Generic.List<GameObject>(handler.prefabs) { packet, detail }.ToArray();
+		handler.prefabs = new List<GameObject>(handler.prefabs) { packet, detail }.ToArray();
 
 		GameObject luck = Child(control, "TradingCardLuckPanel");
 		Mover(luck, BBTransitionType.pop, new Vector3(-10000f, 0f, 0f));
@@ -102,7 +101,6 @@ public static partial class Scenes {
 	static GameObject Button(GameObject panel, string name, string message, out BBTextMesh label) {
 		GameObject button = Child(panel, name);
 		button.AddComponent<BoxCollider>();
-		button.AddComponent<MeshRenderer>();
 		button.AddComponent<GamepadControlledButton>();
 		UIButtonMessage send = button.AddComponent<UIButtonMessage>();
 		send.target = panel;

@@ -3,25 +3,29 @@ using UnityEngine;
 
 // Facebook: the sign-in (started with the post-cloud objects; its buttons, name and picture in the settings panel),
 // the loading panel whose text the flows change, the avatar photo (its camera's shot) with the share panel, the
-// option, friend, card and gift prefabs that the book names, and the host's friends for the sign-in stand-in.
+// option, friend, card and gift prefabs that the book names, and the host's friends for the sign-in stand-in
+// (none with `-noFacebookFriends`).
 public static partial class Scenes {
 
 	static void AddFacebook(GameObject control, List<GameObject> postCloud) {
 		FB.friends.Clear();
-		FB.friends["10000000000000002"] = "Ann Reed";
-		FB.friends["10000000000000003"] = "Tom Hale";
+		if (BuildTimeConfig.stringWithFlag("-noFacebookFriends") == "NO") {
+			FB.friends["10000000000000002"] = "Ann Reed";
+			FB.friends["10000000000000003"] = "Tom Hale";
+		}
 
 		FacebookLogin login = Child(control, "FacebookLogin").AddComponent<FacebookLogin>();
+		GameObject account = Child(settingsButtons, "Facebook");
 		GameObject Tap(string text, string message) {
-			UIButtonMessage send = Label(settingsButtons, message, text).AddComponent<UIButtonMessage>();
+			UIButtonMessage send = Label(account, message, text).AddComponent<UIButtonMessage>();
 			send.target = login.gameObject;
 			send.functionName = message;
 			return send.gameObject;
 		}
 		login.loginButton = Tap("Log in to Facebook", "TryFacebookLogin");
 		login.logoutButton = Tap("Log out of Facebook", "TryFacebookLogout");
-		login.nameLabel = Text<BBTextMesh>(settingsButtons);
-		login.faceQuad = Child(settingsButtons, "FacebookPicture");
+		login.nameLabel = Text<BBTextMesh>(account);
+		login.faceQuad = Child(account, "Picture");
 		login.faceQuad.AddComponent<MeshRenderer>().material = new Material();
 		postCloud.Add(login.gameObject);
 
@@ -48,10 +52,18 @@ public static partial class Scenes {
 			Link<BBOptionBlock>("ShareAvatar").AddComponent<BBShareAvatar>().gameObject,
 			Link<BBOptionBlock>("SharePost").AddComponent<BBSharePost>().gameObject,
 			trade,
-			EngineHost.Prefab("SelectFacebookFriend").AddComponent<BBSelectFacebookFriend>().gameObject,
-			EngineHost.Prefab("ShareCard").AddComponent<BBShareCard>().gameObject,
-			EngineHost.Prefab("FacebookTradeCard").AddComponent<BBFacebookTradeCard>().gameObject,
-			EngineHost.Prefab("CollectGifts").AddComponent<BBCollectGifts>().gameObject
+			Moving<BBSelectFacebookFriend>("SelectFacebookFriend"),
+			Moving<BBShareCard>("ShareCard"),
+			Moving<BBFacebookTradeCard>("FacebookTradeCard"),
+			Moving<BBCollectGifts>("CollectGifts")
 		}.ToArray();
+	}
+
+	// A block prefab that moves out with its section, and so goes.
+	static GameObject Moving<T>(string name) where T : BBBelreLinPrefab {
+		GameObject go = EngineHost.Prefab(name);
+		go.AddComponent<T>();
+		go.AddComponent<BBContentBlockMover>();
+		return go;
 	}
 }

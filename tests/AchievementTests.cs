@@ -1,38 +1,18 @@
 using System.IO;
-using System.Text.RegularExpressions;
 using Steamworks;
 using UnityEngine;
 using Xunit;
+using static World;
 
 public class AchievementTests {
 
 	// Boots play's scenes with the given command line; the Steam client keeps nothing from an earlier test.
 	static BBAchievementController Boot(params string[] args) {
-		World.Fresh();
-		BuildTimeConfig.args = args;
 		SteamAPI.Shutdown();
 		SteamUserStats.stats.Clear();
 		SteamUserStats.achievements.Clear();
-		World.Boot();
+		World.Start(args);
 		return BBAchievementController.instance;
-	}
-
-	static void Go(int section) {
-		BBMasterLayout.instance.loadSection(section);
-		EngineHost.Frames(150);
-	}
-
-	// Taps the numbered object whose line starts with the label.
-	static void Tap(string label) {
-		var display = new Display(TextWriter.Null);
-		Match m = Regex.Match(display.Render(), @"^\[(\d+)\] " + Regex.Escape(label), RegexOptions.Multiline);
-		Assert.True(m.Success, label + " is not on the screen:\n" + World.Screen());
-		EngineHost.Click(display.Tappables[int.Parse(m.Groups[1].Value) - 1]);
-		EngineHost.Frames(150);
-	}
-
-	static T Find<T>() where T : Object {
-		return (T)Object.FindObjectOfType(typeof(T));
 	}
 
 	static BBHashTable Record(string gameID, string expression) {
@@ -47,12 +27,12 @@ public class AchievementTests {
 	[Fact]
 	public void MeetingTheExpressionShowsThePopupOnceAndCountsIt() {
 		BBAchievementController achievements = Boot();
-		Go(41);
+		Read(41);
 		Assert.Contains("Achievement unlocked: Champion - You lifted the silver cup.", World.Screen());
 		Assert.Equal(1, achievements.itemQuantity("champion_hasgained"));
 
 		BBGameController.instance.resetCharacter();
-		Go(41);
+		Read(41);
 		Assert.DoesNotContain("Achievement unlocked", World.Screen());
 		Assert.Equal(1, achievements.itemQuantity("champion_hasgained"));
 		Assert.Equal(2, achievements.itemQuantity("cup"));
@@ -61,11 +41,11 @@ public class AchievementTests {
 	[Fact]
 	public void TheCountSurvivesARestart() {
 		Boot();
-		Go(41);
-		Go(40);
+		Read(41);
+		Read(40);
 		World.Fresh(EngineHost.DataPath);
 		World.Boot();
-		Go(40);
+		Read(40);
 		Assert.Contains("Cups lifted in all your readings: 1", World.Screen());
 		Assert.True(BBAchievementController.instance.hasGainAchievementID("champion"));
 	}
@@ -73,7 +53,7 @@ public class AchievementTests {
 	[Fact]
 	public void BadgeShowsTheIconAndTheBlockTheGainedText() {
 		Boot();
-		Go(41);
+		Read(41);
 		Assert.Equal("cup", Find<BBInlineAchievement>().achievementIcon.spriteName);
 
 		// A book whose defaultAchievement prefab is the text block names the achievement in the chunk.
@@ -101,7 +81,7 @@ public class AchievementTests {
 	[Fact]
 	public void PanelListsGainedAndLockedCardsAndAGainedCardOpensItsSection() {
 		Boot();
-		Go(41);
+		Read(41);
 		Tap("Menu");
 		Tap("Achievements");
 		Assert.Matches(@"\] 1 Champion\n.*\] 2\n", World.Screen().Replace("\r", ""));
@@ -140,14 +120,14 @@ public class AchievementTests {
 		Assert.DoesNotContain("Close the picture", World.Screen());
 		Tap("Close");
 
-		Go(42);
+		Read(42);
 		Tap("Menu");
 		Tap("Gallery");
 		Tap("Gallery picture");
 		ZoomImagePanel zoom = Find<ZoomImagePanel>();
 		Assert.Equal("keepmap", zoom.theImage.mainTexture.name);
 		Assert.True(zoom.GetComponent<BBPanelMover>().panelIsShowing);
-		Go(1);
+		Read(1);
 		Tap("Close the picture");
 		Assert.Equal(42, BBMasterLayout.instance.currentSectionID);
 		Assert.False(zoom.GetComponent<BBPanelMover>().panelIsShowing);
@@ -156,7 +136,7 @@ public class AchievementTests {
 	[Fact]
 	public void AnInlineImageOpensTheZoomViewerWhichClosesToTheSameSection() {
 		Boot();
-		Go(41);
+		Read(41);
 		BBConfigManager.instance.addTempConfigValueForKey("yes", "allow image zooming");
 		Find<BBInlineAchievement>().openImage();
 		EngineHost.Frames(30);
@@ -171,7 +151,7 @@ public class AchievementTests {
 	[Fact]
 	public void WithSteamTheAchievementAndTheStatAreSet() {
 		Boot("-config", "steamworksIsAvailable=1", "-steamClient");
-		Go(41);
+		Read(41);
 		EngineHost.Frames(180);
 		Assert.Contains("champion", SteamUserStats.achievements);
 		Assert.Equal(1, SteamUserStats.stats["cup"]);
@@ -181,7 +161,7 @@ public class AchievementTests {
 	public void WithoutSteamTheGameGoesOn() {
 		foreach (string[] args in new[] { new string[0], new[] { "-config", "steamworksIsAvailable=1" } }) {
 			Boot(args);
-			Go(41);
+			Read(41);
 			Assert.False(BBSteamController.instance.steamIsAvailable);
 			Assert.Contains("Achievement unlocked: Champion", World.Screen());
 			Assert.Empty(SteamUserStats.achievements);

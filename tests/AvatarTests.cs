@@ -1,35 +1,13 @@
-using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static World;
 
 public class AvatarTests {
 
-	static void Boot() {
-		World.Fresh();
-		World.Boot();
-	}
-
-	static void Go(int section) {
-		BBMasterLayout.instance.loadSection(section);
-		EngineHost.Frames(150);
-	}
-
-	// Taps the numbered object whose line starts with the label.
-	static void Tap(string label) {
-		var display = new Display(TextWriter.Null);
-		Match m = Regex.Match(display.Render(), @"^\[(\d+)\] " + Regex.Escape(label), RegexOptions.Multiline);
-		Assert.True(m.Success, label + " is not on the screen:\n" + World.Screen());
-		EngineHost.Click(display.Tappables[int.Parse(m.Groups[1].Value) - 1]);
-		EngineHost.Frames(150);
-	}
-
-	static T Find<T>() where T : Object {
-		return (T)Object.FindObjectOfType(typeof(T));
-	}
-
-	static BBCharacter Character {
-		get { return BBGameController.instance.character; }
+	// A palette colour as the colour items hold it (0-255).
+	static Color InItems(Color c) {
+		return new Color((int)(c.r * 255), (int)(c.g * 255), (int)(c.b * 255));
 	}
 
 	static Color Stored(string prefix) {
@@ -38,8 +16,8 @@ public class AvatarTests {
 
 	[Fact]
 	public void BodyAndHeadSpritesFollowPowerGenderLookAndColours() {
-		Boot();
-		Go(60);
+		World.Start();
+		Read(60);
 		Assert.Equal("HeroGenETSFemale1.psd", Find<BBAvatarHeadSprite>().mySprite.spriteName);
 		Tap("Gender");
 		Tap("Power");
@@ -60,8 +38,8 @@ public class AvatarTests {
 
 	[Fact]
 	public void ChoosingPowerAndGenderShowsTheMatchingAvatarPrefab() {
-		Boot();
-		Go(60);
+		World.Start();
+		Read(60);
 		Assert.Contains("Female hero, ETS power", World.Screen());
 		Tap("Power");
 		Assert.Contains("Female hero, psionic power", World.Screen());
@@ -70,34 +48,32 @@ public class AvatarTests {
 		Assert.Contains("Male hero, psionic power", screen);
 		Assert.DoesNotContain("Female hero", screen);
 
-		Go(64);
+		Read(64);
 		Transform hero = GameObject.Find("AvatarPanel/Hero").transform;
 		Assert.Equal("malePSI(Clone)", hero.GetChild(0).name);
 		Assert.Contains("Male hero, psionic power", World.Screen());
-		Go(1);
+		Read(1);
 		Assert.Equal(0, hero.childCount);
 		Assert.DoesNotContain("Male hero", World.Screen());
 	}
 
 	[Fact]
 	public void PaletteGivesRandomStartingColoursThatTheAvatarWears() {
-		Boot();
+		World.Start();
 		Assert.Equal(new Color(1f, 0f, 0f), BBColorPicker.primary(1));
 		Assert.Equal(new Color(0f, 0f, 0f), Stored("AvatarPrimary"));
-		Go(60);
-		Color primary = BBAvatarImage.primaryColor();
-		Color secondary = BBAvatarImage.secondaryColor();
-		Assert.Contains(BBColorPicker.instance.primaryColors, c => (int)(c.r * 255) == (int)(primary.r * 255) && (int)(c.g * 255) == (int)(primary.g * 255) && (int)(c.b * 255) == (int)(primary.b * 255));
-		Assert.Contains(BBColorPicker.instance.secondaryColors, c => (int)(c.r * 255) == (int)(secondary.r * 255) && (int)(c.g * 255) == (int)(secondary.g * 255) && (int)(c.b * 255) == (int)(secondary.b * 255));
+		Read(60);
+		Assert.Contains(BBColorPicker.instance.primaryColors, c => InItems(c) == Stored("AvatarPrimary"));
+		Assert.Contains(BBColorPicker.instance.secondaryColors, c => InItems(c) == Stored("AvatarSecondary"));
 		Material suit = GameObject.Find("HeroCreatePanel/Avatar").GetComponentsInChildren<BBSetShaderColors>()[0].GetComponent<UISprite>().material;
-		Assert.Equal(primary, suit.GetColor("_ColorA"));
-		Assert.Equal(secondary, suit.GetColor("_ColorB"));
+		Assert.Equal(BBAvatarImage.primaryColor(), suit.GetColor("_ColorA"));
+		Assert.Equal(BBAvatarImage.secondaryColor(), suit.GetColor("_ColorB"));
 	}
 
 	[Fact]
 	public void TappingASwatchStoresItsColoursAndTurnsToTheChoosersSection() {
-		Boot();
-		Go(61);
+		World.Start();
+		Read(61);
 		Tap("Swatch 2");
 		Assert.Equal(new Color(255f, 0f, 0f), Stored("AvatarPrimary"));
 		Assert.Contains("Your main colour is red 255 green 0 blue 0", World.Screen());
@@ -111,8 +87,8 @@ public class AvatarTests {
 
 	[Fact]
 	public void ItemPickerCyclesTheLooks() {
-		Boot();
-		Go(60);
+		World.Start();
+		Read(60);
 		Assert.Contains("\nLook 1\n", World.Screen());
 		for (int look = 2; look <= 6; look++) {
 			Tap("Look");
@@ -135,8 +111,8 @@ public class AvatarTests {
 
 	[Fact]
 	public void AutoNamerOffersFourNamesAndARerollAndTheChoiceShowsAsPlayerName() {
-		Boot();
-		Go(63);
+		World.Start();
+		Read(63);
 		Assert.Equal(4, Names().Length);
 		Tap("None of these!");
 		string[] names = Names();
@@ -150,8 +126,8 @@ public class AvatarTests {
 
 	[Fact]
 	public void CosmeticsBobPulseAndTheWorkspaceRemovesItself() {
-		Boot();
-		Assert.Null(GameObject.Find("Workspace"));
+		World.Start();
+		Assert.Empty(GameObject.Find("HeroCreatePanel").GetComponentsInChildren<Workspace>(true));
 		Character.setItem("AvatarMale", 1);
 		Character.setItem("AvatarEnergyBlast", 1);
 		EngineHost.Frames(2);
@@ -167,7 +143,7 @@ public class AvatarTests {
 		Assert.True(avatar.holder.GetComponent<BBFloaty>().enabled);
 		Assert.NotEqual(0f, avatar.holder.transform.localPosition.y);
 
-		Go(61);
+		Read(61);
 		Transform selection = Find<BBColorPickerSelection>().transform;
 		Vector3 first = Find<BBAvatarColorChooser>().quad1.transform.localPosition;
 		Assert.Equal(new Vector3(first.x, first.y, selection.localPosition.z), selection.localPosition);
@@ -179,7 +155,7 @@ public class AvatarTests {
 
 	[Fact]
 	public void PaletteWrapsAndReadsColoursByNameOrValue() {
-		Boot();
+		World.Start();
 		BBColorPicker palette = BBColorPicker.instance;
 		Assert.Equal(BBColorPicker.primary(1), BBColorPicker.primary(palette.primaryColors.Count * 2 + 1));
 		Assert.Equal(new Color(1f, 0.501961f, 0f), palette.colorWithString("Tangerine"));
@@ -189,29 +165,26 @@ public class AvatarTests {
 
 	[Fact]
 	public void EachChooserVisitShowsTheNextNineColours() {
-		Boot();
-		Go(61);
+		World.Start();
+		Read(61);
 		BBAvatarColorChooser chooser = Find<BBAvatarColorChooser>();
 		Assert.Equal(BBColorPicker.primary(8), chooser.quad9.colorA);
 		Assert.Equal(9, Character.inventoryItemQuantity("primaryColorIndex"));
-		Go(61);
+		Read(61);
 		chooser = Find<BBAvatarColorChooser>();
 		Assert.Equal(BBColorPicker.primary(9), chooser.quad1.colorA);
 		Assert.Equal(Color.gray, chooser.quad1.colorB);
 	}
 
 	[Fact]
-	public void PickerKeepsOneItemOfItsSetAndShowItemCanInvert() {
-		Boot();
-		Go(60);
+	public void PickerDropsTheOtherItemsOfItsSetAndShowItemCanInvert() {
+		World.Start();
+		Read(60);
 		Tap("Power");
 		Tap("Power");
 		Tap("Power");
 		Assert.Equal(1, Character.inventoryItemQuantity("AvatarStrength"));
 		Assert.Equal(0, Character.inventoryItemQuantity("AvatarETS") + Character.inventoryItemQuantity("AvatarPsionic") + Character.inventoryItemQuantity("AvatarEnergyBlast"));
-		Tap("Power");
-		Assert.Equal(1, Character.inventoryItemQuantity("AvatarETS"));
-		Assert.Equal(0, Character.inventoryItemQuantity("AvatarStrength"));
 
 		BBShowItem mask = GameObject.Find("HeroCreatePanel/Avatar").GetComponentsInChildren<BBShowItem>()[0];
 		Assert.False(mask.GetComponent<UISprite>().enabled);

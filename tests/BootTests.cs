@@ -16,7 +16,7 @@ public class BootTests {
 	}
 
 	static string Book(int version) {
-		var book = BBJSONParser.JsonDecode(File.ReadAllText(Path.Combine(World.Resources, "GAML", "mainBook.txt"))) as BBHashTable;
+		var book = BBJSONParser.JsonDecode(File.ReadAllText(Path.Combine(Program.FindResources(), "GAML", "mainBook.txt"))) as BBHashTable;
 		(book["editor"] as BBHashTable)["version"] = version;
 		return BBJSONParser.JsonEncode(book);
 	}

@@ -1,30 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static World;
 
 public class CardTests {
 
 	static BBTradingCardController Boot(params string[] args) {
-		World.Fresh();
-		BuildTimeConfig.args = args;
-		World.Boot();
+		World.Start(args);
 		return BBTradingCardController.instance;
-	}
-
-	static void Go(int section) {
-		BBMasterLayout.instance.loadSection(section);
-		EngineHost.Frames(150);
-	}
-
-	static void Tap(string label) {
-		var display = new Display(TextWriter.Null);
-		Match m = Regex.Match(display.Render(), @"^\[(\d+)\] " + Regex.Escape(label), RegexOptions.Multiline);
-		Assert.True(m.Success, label + " is not on the screen:\n" + World.Screen());
-		EngineHost.Click(display.Tappables[int.Parse(m.Groups[1].Value) - 1]);
-		EngineHost.Frames(150);
 	}
 
 	static string Rarity(string cardID) {
@@ -38,7 +23,7 @@ public class CardTests {
 	[Fact]
 	public void OpeningThePacketGainsOneConfiguredCardAndShowsIt() {
 		BBTradingCardController cards = Boot();
-		Go(50);
+		Read(50);
 		Tap("A sealed packet");
 		string card = Assert.Single(cards.cardDeck.Keys);
 		Assert.Contains(Rarity(card), new[] { "common", "uncommon", "rare", "very rare", "epic rare" });
@@ -52,9 +37,7 @@ public class CardTests {
 	[Fact]
 	public void TheDeckIsSavedLocallyAndInTheCloud() {
 		string[] online = { "-bookURL", new Uri(Path.Combine(Path.GetTempPath(), "gamebook-no-store")).AbsoluteUri + "/" };
-		string data = World.Fresh();
-		BuildTimeConfig.args = online;
-		World.Boot();
+		string data = World.Start(online);
 		BBTradingCardController.instance.addCardToDeck("03ogre");
 		EngineHost.Frames(10);
 		Application.Quit();
@@ -73,17 +56,9 @@ public class CardTests {
 	}
 
 	[Fact]
-	public void TheStallSectionIncludesThePacketSection() {
-		Boot();
-		Go(50);
-		Assert.Contains("She hands you a packet of cards.", World.Screen());
-		Assert.Equal(50, PlayerPrefs.GetInt("sectionNumberOfLastTradingCard"));
-	}
-
-	[Fact]
 	public void LuckRaisesTheUpgradeChanceAndIsSpentOnUnwrapping() {
 		BBTradingCardController cards = Boot();
-		Go(52);
+		Read(52);
 		Assert.Contains("Your Luck: 20\nChance of uncommon 5%", World.Screen().Replace("\r", ""));
 		Tap("Spend 10 luck");
 		Tap("Spend 10 luck");
@@ -122,13 +97,13 @@ public class CardTests {
 		Tap("Menu");
 		Tap("Trading cards");
 		Assert.Matches(@"\] 1\n.*\] 2\n.*\] GRUB THE OGRE 3\n.*\] 4\n.*\] 5\n", World.Screen().Replace("\r", ""));
-		TradingCardPanel album = (TradingCardPanel)UnityEngine.Object.FindObjectOfType(typeof(TradingCardPanel));
+		TradingCardPanel album = Find<TradingCardPanel>();
 		GamepadSelectionDirection first = album.cardHolder.transform.GetChild(0).GetComponent<GamepadSelectionDirection>();
 		Assert.Equal(album.cardHolder2.transform.GetChild(0).gameObject, first.downSelection);
 		Assert.Equal(album.cardHolder.transform.GetChild(1).gameObject, first.rightSelection);
 
 		float x = album.cardHolder.transform.localPosition.x;
-		GameObject floor = ((CardScrollDragProxy)UnityEngine.Object.FindObjectOfType(typeof(CardScrollDragProxy))).gameObject;
+		GameObject floor = Find<CardScrollDragProxy>().gameObject;
 		floor.SendMessage("OnPress", true);
 		floor.SendMessage("OnDrag", new Vector2(100f, 0f));
 		floor.SendMessage("OnPress", false);
@@ -192,16 +167,17 @@ public class CardTests {
 	[Fact]
 	public void OnlyTheFirstOfBackToBackVisitsGivesAPacket() {
 		Boot();
-		Go(50);
-		Go(50);
+		Read(50);
+		Assert.Equal(50, PlayerPrefs.GetInt("sectionNumberOfLastTradingCard"));
+		Read(50);
 		Assert.DoesNotContain("She hands you a packet", World.Screen());
-		Go(52);
+		Read(52);
 		Assert.Contains("A packet lies on the altar.", World.Screen());
-		Go(50);
+		Read(50);
 		Assert.Contains("She hands you a packet", World.Screen());
 
 		GamepadController.instance.autoPlayIsActive = true;
-		Go(52);
+		Read(52);
 		Assert.DoesNotContain("A packet lies on the altar.", World.Screen());
 	}
 }

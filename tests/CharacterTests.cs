@@ -1,37 +1,13 @@
 using System.IO;
-using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static World;
 
 public class CharacterTests {
 
-	static void Tap(string label, int frames = 150) {
-		var display = new Display(TextWriter.Null);
-		string screen = display.Render();
-		Match m = Regex.Match(screen, @"^\[(\d+)\] " + Regex.Escape(label) + "$", RegexOptions.Multiline);
-		Assert.True(m.Success, label + " is not on the screen:\n" + screen);
-		EngineHost.Click(display.Tappables[int.Parse(m.Groups[1].Value) - 1]);
-		EngineHost.Frames(frames);
-	}
-
 	static bool Shows(string line) {
 		return Regex.IsMatch(World.Screen(), "^" + Regex.Escape(line) + "$", RegexOptions.Multiline);
-	}
-
-	static string Boot(string data = null) {
-		data = World.Fresh(data);
-		World.Boot();
-		return data;
-	}
-
-	static void Read(int section) {
-		BBMasterLayout.instance.loadSection(section);
-		EngineHost.Frames(150);
-	}
-
-	static BBCharacter Character {
-		get { return BBGameController.instance.character; }
 	}
 
 	static BBHashTable Tag(params string[] pairs) {
@@ -44,7 +20,7 @@ public class CharacterTests {
 
 	[Fact]
 	public void PickupShowsInTheInventoryLineAndOpensTheFilteredChoiceLater() {
-		Boot();
+		World.Start();
 		Read(22);
 		Assert.DoesNotContain("Light the lantern", World.Screen());
 		Assert.False(Shows("Lantern"));
@@ -56,7 +32,7 @@ public class CharacterTests {
 
 	[Fact]
 	public void AutosavesThroughTheIdleQueueAndResumesAtTheSavedSectionAfterAQuit() {
-		string data = Boot();
+		string data = World.Start();
 		Tap("Walk to the old mill");
 		Tap("Go into the hall");
 		Tap("Climb to the loft");
@@ -65,7 +41,8 @@ public class CharacterTests {
 		EngineHost.Frames(30);
 		Assert.Contains("\"gameID\":\"gold\"", File.ReadAllText(Path.Combine(data, "autosavev2")));
 		Application.Quit();
-		Boot(data);
+		World.Fresh(data);
+		World.Boot();
 		Assert.Contains("The loft is dark. A ladder leads down.", World.Screen());
 		Assert.True(Shows("Lantern"));
 		Assert.Empty(EngineHost.Errors);
@@ -84,9 +61,7 @@ public class CharacterTests {
 
 	[Fact]
 	public void CheatButtonsChangeTheQuantityOnTheInventoryLineAndHideItAtZero() {
-		World.Fresh();
-		BuildTimeConfig.args = new[] { "-cheats" };
-		World.Boot();
+		World.Start("-cheats");
 		Read(21);
 		Tap("+");
 		Assert.True(Shows("Lantern x2"));
@@ -98,7 +73,7 @@ public class CharacterTests {
 
 	[Fact]
 	public void CarriedItemsShowWhenTheSettingsPanelSlidesIn() {
-		Boot();
+		World.Start();
 		Tap("Menu");
 		Assert.False(Shows("You carry a lantern"));
 		Tap("Close");
@@ -109,10 +84,10 @@ public class CharacterTests {
 
 	[Fact]
 	public void HamlometerSettlesOnTheToBeRatingOfTheYorickCountWhileThePanelIsIn() {
-		Boot();
+		World.Start();
 		Character.setItem("Yorick", 50);
 		Tap("Menu", 30 * 25);
-		TweenAlpha[] lights = ((TBonTBHamlometer)Object.FindObjectOfType(typeof(TBonTBHamlometer))).metricLights.ToArray();
+		TweenAlpha[] lights = Find<TBonTBHamlometer>().metricLights.ToArray();
 		var lit = new bool[lights.Length];
 		for (int frame = 0; frame < 30; frame++) {
 			EngineHost.Frame();
@@ -125,7 +100,7 @@ public class CharacterTests {
 
 	[Fact]
 	public void CheckpointListLoadsACheckpointAfterItsAreYouSureSection() {
-		Boot();
+		World.Start();
 		Read(20);
 		Tap("Go into the hall");
 		Tap("Climb to the loft");
@@ -142,7 +117,7 @@ public class CharacterTests {
 
 	[Fact]
 	public void ShortcutListStartsAFreshCharacterAtTheShortcutSectionAfterItsAreYouSureSection() {
-		Boot();
+		World.Start();
 		Read(21);
 		Tap("Menu");
 		Tap("Shortcuts");
@@ -156,7 +131,7 @@ public class CharacterTests {
 
 	[Fact]
 	public void UndeathReloadsTheCharacterAtTheDeathpoint() {
-		Boot();
+		World.Start();
 		Read(21);
 		Read(23);
 		Character.setItem("gold", 7);
@@ -169,7 +144,7 @@ public class CharacterTests {
 
 	[Fact]
 	public void ReturnFromTheCheckpointListJumpsBackToTheRememberedSection() {
-		Boot();
+		World.Start();
 		Read(21);
 		Tap("Menu");
 		Tap("Checkpoints");
@@ -180,7 +155,7 @@ public class CharacterTests {
 
 	[Fact]
 	public void BackAsksThenReturnsToThePreviousSection() {
-		Boot();
+		World.Start();
 		Tap("Walk to the old mill");
 		Tap("Go into the hall");
 		Tap("Climb to the loft");
@@ -193,7 +168,7 @@ public class CharacterTests {
 
 	[Fact]
 	public void SectionStartReplaysTheSectionWithTheCharacterAsItEntered() {
-		Boot();
+		World.Start();
 		Read(21);
 		Character.setItem("gold", 4);
 		Tap("Menu");
@@ -205,7 +180,7 @@ public class CharacterTests {
 
 	[Fact]
 	public void RestartAsksThenStartsTheBookAtSectionOneWithAFreshCharacter() {
-		Boot();
+		World.Start();
 		Read(21);
 		Tap("Menu");
 		Tap("Restart the book");
@@ -218,7 +193,7 @@ public class CharacterTests {
 
 	[Fact]
 	public void FactoryResetClearsSavesAndPrefsAndStartsFresh() {
-		string data = Boot();
+		string data = World.Start();
 		Read(21);
 		File.WriteAllText(Path.Combine(data, "step_1"), "[]");
 		File.WriteAllText(BBAchievementController.instance.filepath(), "{\"cup\":1}");
@@ -235,7 +210,7 @@ public class CharacterTests {
 
 	[Fact]
 	public void BackMenuAndSoundButtonsFollowTheConfig() {
-		Boot();
+		World.Start();
 		Assert.Contains("] Back\n", World.Screen());
 		Assert.Contains("] Menu\n", World.Screen());
 		BBConfigManager.instance.addGameConfigEntryForKey("no", "show back button");
@@ -243,12 +218,12 @@ public class CharacterTests {
 		Read(20);
 		Assert.DoesNotContain("] Back\n", World.Screen());
 		Assert.DoesNotContain("] Menu\n", World.Screen());
-		Assert.False(((BBSoundButtonToggle)Object.FindObjectOfType(typeof(BBSoundButtonToggle))).target.activeSelf);
+		Assert.False(Find<BBSoundButtonToggle>().target.activeSelf);
 	}
 
 	[Fact]
 	public void MinAndMaxItemsBoundAQuantity() {
-		Boot();
+		World.Start();
 		Character.setItem("max_gold", 10);
 		Character.setItem("min_gold", 2);
 		Character.setItem("Gold", 50);
@@ -259,7 +234,7 @@ public class CharacterTests {
 
 	[Fact]
 	public void TemporaryItemsArePurgedOnATurnButBookItemsAndBoundsStay() {
-		Boot();
+		World.Start();
 		Character.pickupItem("torch", 1);
 		Character.setItem("max_torch", 3);
 		Character.pickupItem("lantern", 1);
@@ -271,7 +246,7 @@ public class CharacterTests {
 
 	[Fact]
 	public void ConfigPickupsGoIntoTheTempConfigAcrossSectionsUntilDropped() {
-		Boot();
+		World.Start();
 		Character.applyTag(Tag("type", "pickupConfig", "configKey", "hall name", "configValue", "Mill hall"));
 		Read(20);
 		Assert.Equal("Mill hall", BBConfigManager.instance.stringForKey("hall name"));
@@ -281,7 +256,7 @@ public class CharacterTests {
 
 	[Fact]
 	public void EqualsAndIfStatementSetItemsFromExpressions() {
-		Boot();
+		World.Start();
 		Character.applyTag(Tag("type", "equals", "expression", " Gold = 2+3"));
 		Assert.Equal(5, Character.inventoryItemQuantity("gold"));
 		Character.applyTag(Tag("type", "ifStatement", "if", "gold > 4", "then", "key=1\nlantern=gold*2", "else", "key=9"));

@@ -3,27 +3,17 @@ using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static World;
 
 public class CombatTests {
 
 	// Boots play's scenes, sets the given config and reads the bridge (section 30, which sets the player's stats).
 	static void Bridge(params string[] config) {
-		World.Fresh();
-		World.Boot();
+		World.Start();
 		for (int i = 0; i < config.Length; i += 2) {
 			BBConfigManager.instance.addGameConfigEntryForKey(config[i + 1], config[i]);
 		}
-		BBMasterLayout.instance.loadSection(30);
-		EngineHost.Frames(150);
-	}
-
-	// Taps the numbered object whose line starts with the label.
-	static void Tap(string label) {
-		var display = new Display(TextWriter.Null);
-		Match m = Regex.Match(display.Render(), @"^\[(\d+)\] " + Regex.Escape(label), RegexOptions.Multiline);
-		Assert.True(m.Success, label + " is not on the screen:\n" + World.Screen());
-		EngineHost.Click(display.Tappables[int.Parse(m.Groups[1].Value) - 1]);
-		EngineHost.Frames(150);
+		Read(30);
 	}
 
 	// Taps the page until the text shows.
@@ -35,7 +25,7 @@ public class CombatTests {
 	}
 
 	static BBCombatDonutController Donut {
-		get { return (BBCombatDonutController)Object.FindObjectOfType(typeof(BBCombatDonutController)); }
+		get { return Find<BBCombatDonutController>(); }
 	}
 
 	// Taps the punch minigame until the text shows.
@@ -63,10 +53,6 @@ public class CombatTests {
 	// The screen with the line breaks of the word wrap as spaces.
 	static string Flat() {
 		return Regex.Replace(World.Screen(), @"\s+", " ");
-	}
-
-	static BBCharacter Character {
-		get { return BBGameController.instance.character; }
 	}
 
 	[Fact]
@@ -181,7 +167,7 @@ public class CombatTests {
 	public void DamageFollowsTheDifficultyInTheStoryAndThePowerOfThePunch() {
 		Bridge();
 		Tap("Fight it out");
-		var control = (BBNarrativeCombatControl)Object.FindObjectOfType(typeof(BBNarrativeCombatControl));
+		var control = Find<BBNarrativeCombatControl>();
 		var damage = new List<int>();
 		foreach (string difficulty in new[] { "easy", "medium", "hard" }) {
 			int life = BBGameController.instance.currentEnemyHealth, stamina = Character.life();

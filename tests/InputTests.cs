@@ -24,12 +24,6 @@ public class InputTests {
 		return heard;
 	}
 
-	static void Boot(params string[] args) {
-		World.Fresh();
-		BuildTimeConfig.args = args;
-		World.Boot();
-	}
-
 	// A typed word as play takes it, then time for the page to settle.
 	static void Press(string word) {
 		Gamepad.Press(word);
@@ -66,7 +60,7 @@ public class InputTests {
 
 	[Fact]
 	public void PadMovesBetweenChoicesTurnsSkipsToTheEndGoesBackAndOpensTheMenu() {
-		Boot("-gamepadActive");
+		World.Start("-gamepadActive");
 		Assert.Contains("] Cross the courtyard (A)", World.Screen());
 		Press("right");
 		Press("right");
@@ -90,7 +84,7 @@ public class InputTests {
 
 	[Fact]
 	public void TappingThePageSwitchesBackToTouchModeUntilAIsPressed() {
-		Boot("-gamepadActive");
+		World.Start("-gamepadActive");
 		EngineHost.Click(BBMasterLayout.instance.scrollControl.gameObject);
 		Assert.False(GamepadController.instance.gamepadIsActive);
 		Press("a");
@@ -102,7 +96,7 @@ public class InputTests {
 
 	[Fact]
 	public void PadCombosOpenTheGearScreenAndRestart() {
-		Boot("-gamepadActive");
+		World.Start("-gamepadActive");
 		InputDevice pad = InputManager.ActiveDevice;
 		Heard heard = Listen("BBShowLoadingPanel");
 		for (int i = 0; i < 7; i++) {
@@ -126,7 +120,7 @@ public class InputTests {
 
 	[Fact]
 	public void AllShouldersFourFingersOrAnIdleDemoStartAutoplay() {
-		Boot("-gamepadActive");
+		World.Start("-gamepadActive");
 		InputDevice pad = InputManager.ActiveDevice;
 		foreach (InputControl shoulder in new[] { pad.LeftTrigger, pad.RightTrigger, pad.LeftBumper, pad.RightBumper }) {
 			shoulder.SetState(true);
@@ -136,12 +130,12 @@ public class InputTests {
 		EngineHost.Frames(60);
 		Assert.True(GamepadController.instance.autoPlayIsActive);
 
-		Boot();
+		World.Start();
 		EngineHost.SetTouches(new Touch(), new Touch(), new Touch(), new Touch());
 		EngineHost.Frames(160);
 		Assert.True(GamepadController.instance.gamepadIsActive && GamepadController.instance.autoPlayIsActive);
 
-		Boot("-demoMode", "-gamepadActive");
+		World.Start("-demoMode", "-gamepadActive");
 		Heard heard = Listen("BBTurntoWasPressed");
 		EngineHost.Frames(600);
 		Assert.True(GamepadController.instance.autoPlayIsActive);
@@ -150,7 +144,7 @@ public class InputTests {
 
 	[Fact]
 	public void PanelButtonsRegisterWhileInViewAndShowTheirMarksInGamepadMode() {
-		Boot("-gamepadActive");
+		World.Start("-gamepadActive");
 		InputResponder page = BBMasterLayout.instance.inputResponder;
 		int choices = page.radioButtonCount();
 		GameObject panel = Button("Panel");
@@ -184,7 +178,7 @@ public class InputTests {
 
 	[Fact]
 	public void EscMenuAndBackquoteKeysPostTheirNotifications() {
-		Boot();
+		World.Start();
 		Heard heard = Listen("BBEscButtonPressed", "BBMenuButtonPressed", "BBBackquoteButtonPressed");
 		Press("esc");
 		Key(KeyCode.Menu);
@@ -194,7 +188,7 @@ public class InputTests {
 
 	[Fact]
 	public void InputEventNotifierCallsBackOnAKeyAClickOrATouch() {
-		Boot();
+		World.Start();
 		int calls = 0;
 		BBInputEventNotifier notifier = new GameObject("Notifier").AddComponent<BBInputEventNotifier>();
 		Key(KeyCode.BackQuote);
@@ -228,7 +222,7 @@ public class InputTests {
 
 	[Fact]
 	public void MouseFollowerDrawsTheCursorOnDesktopsOnly() {
-		Boot();
+		World.Start();
 		Assert.False(Cursor().gameObject.activeSelf);
 		BBConfigManager.instance.addGameConfigEntryForKey("1", "platformdesktop");
 		EngineHost.SetScreenSize(800, 600);
@@ -242,7 +236,7 @@ public class InputTests {
 
 	[Fact]
 	public void ThePadGoesToTheTopResponderUntilItIsPopped() {
-		Boot("-gamepadActive");
+		World.Start("-gamepadActive");
 		int popupTaps = 0, dialogTaps = 0;
 		InputResponder popup = new InputResponder { actionOne = delegate { popupTaps++; } };
 		InputResponder dialog = new InputResponder { actionOne = delegate { dialogTaps++; } };
@@ -260,7 +254,7 @@ public class InputTests {
 
 	[Fact]
 	public void SelectionStopsAtTheEndsFollowsSetDirectionsAndDownWithNothingTaps() {
-		Boot("-gamepadActive");
+		World.Start("-gamepadActive");
 		var responder = new InputResponder();
 		GameObject[] row = { Button("0"), Button("1"), Button("2") };
 		foreach (GameObject button in row) {

@@ -14,8 +14,7 @@ public class PanelTests {
 
 	[Fact]
 	public void MenuButtonMovesTheSettingsPanelInAndCloseMovesItOut() {
-		World.Fresh();
-		World.Boot();
+		World.Start();
 		GameObject settings = GameObject.Find("SettingsPanel");
 		Heard heard = settings.AddComponent<Heard>();
 		BBPanelSlider slider = settings.GetComponentsInChildren<BBPanelSlider>(true)[0];
@@ -38,8 +37,7 @@ public class PanelTests {
 
 	[Fact]
 	public void PopupShowsItsTextAndButtonsAndCallsBackTheChosenOne() {
-		World.Fresh();
-		World.Boot();
+		World.Start();
 		string chosen = null;
 		BBPopupPanel popup = BBPopupPanel.mainPopup();
 		popup.setMainContent("Open the door?");
@@ -62,8 +60,7 @@ public class PanelTests {
 
 	[Fact]
 	public void BlackoutDarkensAndClears() {
-		World.Fresh();
-		World.Boot();
+		World.Start();
 		BBBlackoutPanel.halfBlack();
 		EngineHost.Frames(30);
 		UISprite dim = BBBlackoutPanel.instance.blackoutSprite;

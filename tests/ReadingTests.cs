@@ -118,4 +118,26 @@ public class ReadingTests {
 		EngineHost.Frames(150);
 		Assert.Null(BBConfigManager.instance.stringForKey("hall name"));
 	}
+
+	[Fact]
+	public void FerrySectionsShowSpeechBadgesInsertsAndPromptAndLayOutTheirImages() {
+		World.Fresh();
+		World.Boot();
+		Character.setItem("key", 1);
+		Tap("Walk down to the ferry");
+		// The drop cap "D" is a sprite; the badges' "+3" and "-1" are sign and digit sprites.
+		Assert.Contains("own at the landing the river runs wide and brown.\nCrossing costs a coin, friend.\nI have 0 gold.\nThe ferryman eyes your iron key.\n", World.Screen());
+		Tap("Step aboard");
+		EngineHost.Frames(60);
+		Assert.Contains("three gold.\nA gull snatches one coin.\nMeanwhile, on the far bank, a lantern is lit.\nSPLASH!\n", World.Screen());
+		var badges = (BBInlineBonus[])Object.FindObjectsOfType(typeof(BBInlineBonus));
+		Assert.Equal(new[] { "value_plus_3", "value_minus_1" }, System.Array.ConvertAll(badges, b => b.bonusValue.spriteName));
+		Assert.Equal(1, badges[0].particleParent.childCount);
+		Tap("Climb the far bank");
+		EngineHost.Frames(300);
+		Assert.Matches("A street painter sketches you:\n(What now|Which way), Traveller\\?\n", World.Screen());
+		Assert.Equal("head5", ((BBAvatarImage)Object.FindObjectOfType(typeof(BBAvatarImage))).head.spriteName);
+		Assert.Equal(540f, ((BBBlockDrifter)Object.FindObjectOfType(typeof(BBBlockDrifter))).transform.localPosition.x, 1);
+		Assert.Empty(EngineHost.Errors);
+	}
 }

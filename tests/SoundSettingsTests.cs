@@ -1,43 +1,20 @@
-using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static World;
+using Screen = UnityEngine.Screen;
 
 public class SoundSettingsTests {
-
-	static void Tap(string label, int frames = 150) {
-		var display = new Display(TextWriter.Null);
-		string screen = display.Render();
-		Match m = Regex.Match(screen, @"^\[(\d+)\] " + Regex.Escape(label), RegexOptions.Multiline);
-		Assert.True(m.Success, label + " is not on the screen:\n" + screen);
-		EngineHost.Click(display.Tappables[int.Parse(m.Groups[1].Value) - 1]);
-		EngineHost.Frames(frames);
-	}
-
-	static string Boot(string dataPath = null) {
-		dataPath = World.Fresh(dataPath);
-		World.Boot();
-		return dataPath;
-	}
 
 	// Quits play and starts it again on the same saves.
 	static void Restart(string dataPath) {
 		Application.Quit();
-		Boot(dataPath);
-	}
-
-	static void Read(int section) {
-		BBMasterLayout.instance.loadSection(section);
-		EngineHost.Frames(150);
+		World.Fresh(dataPath);
+		World.Boot();
 	}
 
 	static BBSoundFX Fx {
 		get { return BBSoundFX.instance; }
-	}
-
-	static T Find<T>() where T : Object {
-		return (T)Object.FindObjectOfType(typeof(T));
 	}
 
 	static AudioSource Ambience() {
@@ -50,7 +27,7 @@ public class SoundSettingsTests {
 
 	[Fact]
 	public void SoundToggleTurnsEffectsOffAndOnAndTheChoiceSurvivesARestart() {
-		string data = Boot();
+		string data = World.Start();
 		Tap("Menu");
 		Tap("Sound on");
 		Assert.Contains("] Sound off", World.Screen());
@@ -67,7 +44,7 @@ public class SoundSettingsTests {
 
 	[Fact]
 	public void MusicToggleCyclesOnLowAndOffAndTheMusicVolumeFollows() {
-		Boot();
+		World.Start();
 		AudioSource background = Fx.musicSourceBackground.audio;
 		Assert.True(background.isPlaying);
 		Assert.Equal(0.65f, background.volume, 3);
@@ -86,7 +63,7 @@ public class SoundSettingsTests {
 
 	[Fact]
 	public void NarrationChunkPlaysItsClipOnceNarrationIsOnAndTheMusicChunkCrossfades() {
-		Boot();
+		World.Start();
 		Tap("Sit with the bard");
 		Tap("Listen to the bard");
 		Assert.Null(Fx.narratePlayer.clip);
@@ -105,26 +82,37 @@ public class SoundSettingsTests {
 	}
 
 	[Fact]
-	public void SoundChunksSetEffectsMusicAndNarrationAndPlayANamedSound() {
-		Boot();
+	public void SoundChunksSetEffectsMusicAndNarrationPlayANamedSoundAndTheMusicLevelCarriesIntoTheToggleModes() {
+		World.Start();
 		Read(82);
 		Assert.Equal(0, PlayerPrefs.GetInt("BBSoundEffectsOn"));
 		Assert.Equal(0, PlayerPrefs.GetInt("BBNarrationOn"));
+		Assert.Equal(2, PlayerPrefs.GetInt("BBMusicOn"));
+		Assert.Equal(0.2f, PlayerPrefs.GetFloat("BBMusicLevel"));
 		Assert.Equal(0f, Fx.clickPlayer.volume);
 		Assert.Equal(0.2f / 3f, Fx.musicSourceBackground.audio.volume, 3);
 		Read(83);
 		Assert.Equal(1, PlayerPrefs.GetInt("BBSoundEffectsOn"));
 		Assert.Equal(1, PlayerPrefs.GetInt("BBNarrationOn"));
+		Assert.Equal(1, PlayerPrefs.GetInt("BBMusicOn"));
+		Assert.Equal(0.65f, PlayerPrefs.GetFloat("BBMusicLevel"));
 		Assert.Equal(0.65f, Fx.clickPlayer.volume, 3);
 		Assert.Contains(Fx.effectPlayers, p => p.isPlaying && p.clip.name == "bell");
 		Assert.Equal(0.65f, Fx.musicSourceBackground.audio.volume, 3);
 		BBNotificationServer.instance.postNotification("PlayPunchStingSound");
 		Assert.Contains(Fx.effectPlayers, p => p.isPlaying && p.clip.name == "punchsting");
+
+		Read(82);
+		Tap("Menu");
+		Tap("Music low");
+		Assert.False(Fx.musicSourceBackground.audio.isPlaying);
+		Tap("Music off");
+		Assert.Equal(0.2f, Fx.musicSourceBackground.audio.volume, 3);
 	}
 
 	[Fact]
 	public void SoundEffectSourceFollowsTheEffectsSetting() {
-		string data = Boot();
+		string data = World.Start();
 		AudioSource ambience = Ambience();
 		Assert.Equal(0.65f, ambience.volume, 3);
 		Read(82);
@@ -135,7 +123,7 @@ public class SoundSettingsTests {
 
 	[Fact]
 	public void TouchPlaysTheClickAndTheSparkleWhereTheScreenWasTouched() {
-		Boot();
+		World.Start();
 		EngineHost.SetMouse(new Vector3(100f, 200f, 0f), true);
 		EngineHost.Frame();
 		EngineHost.SetMouse(new Vector3(100f, 200f, 0f), false);
@@ -147,19 +135,8 @@ public class SoundSettingsTests {
 	}
 
 	[Fact]
-	public void ChangeFontSetsEveryTextBlockInTheDyslexicFontAndItIsKeptOverARestart() {
-		string data = Boot();
-		Read(85);
-		Assert.Contains("The book is now set in the dyslexic font.", World.Screen());
-		Assert.All(Blocks(), b => Assert.Equal("Dyslexic", b.label.theMesh.font.name));
-		Restart(data);
-		Assert.NotEmpty(Blocks());
-		Assert.All(Blocks(), b => Assert.Equal("Dyslexic", b.label.theMesh.font.name));
-	}
-
-	[Fact]
-	public void FontTogglerSwitchesTheFontAndGoesBackToTheStory() {
-		Boot();
+	public void FontTogglerSetsEveryTextBlockInTheDyslexicFontKeptOverARestartAndBackInTheRegularFont() {
+		string data = World.Start();
 		Tap("Sit with the bard");
 		Tap("Menu");
 		Tap("Font");
@@ -167,6 +144,9 @@ public class SoundSettingsTests {
 		Assert.DoesNotContain("] Font", World.Screen());
 		Tap("Back to the story");
 		Assert.Contains("A bard sits by the river", World.Screen());
+		Assert.All(Blocks(), b => Assert.Equal("Dyslexic", b.label.theMesh.font.name));
+		Restart(data);
+		Assert.NotEmpty(Blocks());
 		Assert.All(Blocks(), b => Assert.Equal("Dyslexic", b.label.theMesh.font.name));
 		Tap("Menu");
 		Tap("Font");
@@ -176,7 +156,7 @@ public class SoundSettingsTests {
 
 	[Fact]
 	public void FirstRunGoesFullScreenAndAChangedScreenSizeRelaysThePageOut() {
-		string data = Boot();
+		string data = World.Start();
 		Assert.True(Screen.fullScreen);
 		Assert.Equal("1920x1080", BBConfigManager.instance.stringForKey("currentscreenresolution"));
 		Assert.All(Blocks(), b => Assert.Equal(0.6f * 1920, b.columnWidth, 1));
@@ -191,7 +171,7 @@ public class SoundSettingsTests {
 
 	[Fact]
 	public void OptionsBarFitsTheScreenAndSnapsInsideTheBottomLeftCorner() {
-		Boot();
+		World.Start();
 		Transform options = Find<SnapToEdge>().transform;
 		Assert.Equal(new Vector3(-960f + 20f, -540f + 20f, 0f), options.localPosition);
 		Assert.Equal(1080f / 1024f, options.localScale.x, 4);
@@ -202,7 +182,7 @@ public class SoundSettingsTests {
 
 	[Fact]
 	public void ResolutionListSetsTheChosenSize() {
-		Boot();
+		World.Start();
 		Read(84);
 		string screen = World.Screen();
 		Assert.Contains("] 1024x768", screen);
@@ -221,7 +201,7 @@ public class SoundSettingsTests {
 
 	[Fact]
 	public void AtlasIsChosenByTheScreenSizeAndTheVersionSitsAtTheBottomEdge() {
-		Boot();
+		World.Start();
 		BBUIAtlasSwitcher switcher = Find<BBUIAtlasSwitcher>();
 		Assert.Same(switcher.sdAtlas, switcher.referenceAtlas.replacement);
 		Assert.Equal(-384f + 50f, Find<BBUILableBottomEdgeOfScreen>().transform.localPosition.y);
@@ -234,7 +214,7 @@ public class SoundSettingsTests {
 
 	[Fact]
 	public void CheckboxesKeepTheirPreferencesOnceTheBootHasCompleted() {
-		string data = Boot();
+		string data = World.Start();
 		Tap("Narration");
 		Tap("Lock the screen");
 		Assert.Equal(1, PlayerPrefs.GetInt("BBNarrationOn"));
@@ -247,30 +227,14 @@ public class SoundSettingsTests {
 
 	[Fact]
 	public void CheatsOnlyObjectsAreGoneWithoutCheats() {
-		Boot();
+		World.Start();
 		Assert.DoesNotContain("Log taps", World.Screen());
-		Assert.Null(Object.FindObjectOfType(typeof(UIButtonMessageLogger)));
-	}
-
-	[Fact]
-	public void MusicChunkLevelsCarryIntoTheToggleModes() {
-		Boot();
-		Read(82);
-		Assert.Equal(2, PlayerPrefs.GetInt("BBMusicOn"));
-		Assert.Equal(0.2f, PlayerPrefs.GetFloat("BBMusicLevel"));
-		Tap("Menu");
-		Tap("Music low");
-		Assert.False(Fx.musicSourceBackground.audio.isPlaying);
-		Tap("Music off");
-		Assert.Equal(0.2f, Fx.musicSourceBackground.audio.volume, 3);
-		Read(83);
-		Assert.Equal(1, PlayerPrefs.GetInt("BBMusicOn"));
-		Assert.Equal(0.65f, PlayerPrefs.GetFloat("BBMusicLevel"));
+		Assert.Null(Find<UIButtonMessageLogger>());
 	}
 
 	[Fact]
 	public void FreshInstallHasEffectsAndMusicOnNarrationOffAndTheDefaultFontFollowsTheDyslexicChoice() {
-		Boot();
+		World.Start();
 		Assert.Equal(0, PlayerPrefs.GetInt("BBNarrationOn"));
 		Assert.False(PlayerPrefs.HasKey("BBSoundEffectsOn"));
 		Assert.False(PlayerPrefs.HasKey("BBMusicOn"));

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -7,18 +8,6 @@ using Xunit;
 
 // A fresh engine for each test: an empty data folder, the sample book's resources, play's scenes.
 public static class World {
-
-	public static string Resources {
-		get {
-			for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent) {
-				string path = Path.Combine(dir.FullName, "src", "Assets", "Resources");
-				if (Directory.Exists(path)) {
-					return path;
-				}
-			}
-			throw new DirectoryNotFoundException("src/Assets/Resources");
-		}
-	}
 
 	static string lastFresh;
 
@@ -29,7 +18,7 @@ public static class World {
 		}
 		lastFresh = dataPath ?? Path.Combine(Path.GetTempPath(), "gamebook-test-" + Guid.NewGuid().ToString("N"));
 		dataPath = lastFresh;
-		EngineHost.ResourcesPath = Resources;
+		EngineHost.ResourcesPath = Program.FindResources();
 		EngineHost.DataPath = dataPath;
 		Directory.CreateDirectory(EngineHost.DataPath);
 		BuildTimeConfig.args = new string[0];
@@ -44,7 +33,40 @@ public static class World {
 		EngineHost.Frames(frames);
 	}
 
+	// Play's scenes in a fresh world with the given command line; hands back the data folder.
+	public static string Start(params string[] args) {
+		string dataPath = Fresh();
+		BuildTimeConfig.args = args;
+		Boot();
+		return dataPath;
+	}
+
 	public static string Screen() {
 		return new Display(TextWriter.Null).Render();
+	}
+
+	// Taps the numbered object whose line starts with the label, then runs the frames.
+	public static void Tap(string label, int frames = 150) {
+		var display = new Display(TextWriter.Null);
+		string screen = display.Render();
+		Match m = Regex.Match(screen, @"^\[(\d+)\] " + Regex.Escape(label), RegexOptions.Multiline);
+		Assert.True(m.Success, label + " is not on the screen:\n" + screen);
+		Match e = Regex.Match(screen, @"^\[(\d+)\] " + Regex.Escape(label) + "\r?$", RegexOptions.Multiline);
+		Assert.True(!e.Success || e.Index == m.Index, "PREFIXCLASH " + label + "\n" + screen);
+		EngineHost.Click(display.Tappables[int.Parse(m.Groups[1].Value) - 1]);
+		EngineHost.Frames(frames);
+	}
+
+	public static void Read(int section) {
+		BBMasterLayout.instance.loadSection(section);
+		EngineHost.Frames(150);
+	}
+
+	public static T Find<T>() where T : UnityEngine.Object {
+		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+	}
+
+	public static BBCharacter Character {
+		get { return BBGameController.instance.character; }
 	}
 }

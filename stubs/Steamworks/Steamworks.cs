@@ -42,7 +42,8 @@ namespace Steamworks {
 	}
 
 	public static class SteamUtils {
-		public static AppId_t GetAppID() { return new AppId_t(480); }
+		// The running game's id, as the client reports it: any id that is not Invalid.
+		public static AppId_t GetAppID() { return new AppId_t(1); }
 	}
 
 	public static class SteamClient {

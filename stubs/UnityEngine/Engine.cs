@@ -164,6 +164,9 @@ namespace UnityEngine {
 			foreach (var c in routines.ToArray()) if (!c.done && c.frame < frame && Ready(c)) Step(c);
 			routines.RemoveAll(c => c.done);
 			foreach (var m in Scripts()) if (!m.dead && m.live && m.started) Call(m, "LateUpdate");
+			GUILayout.drawn.Clear();
+			foreach (var m in Scripts()) if (!m.dead && m.live && m.started) Call(m, "OnGUI");
+			GUILayout.clicked = null;
 			for (int n = 0; n < 10 && doomed.Any(d => d.at <= now + 1e-6); n++)
 				foreach (var d in doomed.Where(d => d.at <= now + 1e-6).ToList()) { doomed.Remove(d); DestroyNow(d.obj); }
 			if (pendingLoad is var (index, op)) { pendingLoad = null; Load(index, op); }

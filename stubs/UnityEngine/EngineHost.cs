@@ -25,6 +25,8 @@ namespace UnityEngine {
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
 
+		public static IList<string> GUIButtons => GUILayout.drawn;
+		public static void ClickGUI(string text) => GUILayout.clicked = text;
 		public static void SetKey(KeyCode key, bool down) => Input.Set(key, down);
 		public static void SetMouse(Vector3 position, bool buttonDown) { Input.mousePosition = position; Input.Set(KeyCode.Mouse0, buttonDown); }
 		public static void SetTouches(params Touch[] touches) => Input.touchList = touches ?? new Touch[0];

@@ -233,12 +233,15 @@ namespace UnityEngine {
 		}
 	}
 
+	// Immediate-mode buttons: each OnGUI pass lists the buttons it draws; the one the host clicked answers true in the next pass.
 	public static class GUILayout {
+		internal static readonly List<string> drawn = new List<string>();
+		internal static string clicked;
 		public static void BeginArea(Rect screenRect) { }
 		public static void EndArea() { }
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
-		public static bool Button(string text, params GUILayoutOption[] options) => false;
+		public static bool Button(string text, params GUILayoutOption[] options) { drawn.Add(text); return text == clicked; }
 		public static GUILayoutOption MinHeight(float minHeight) => new GUILayoutOption();
 	}
 

@@ -75,6 +75,7 @@ public class BBCollectGifts : BBBelreLinPrefab
 	}
 	
 	public void closePanel() {
+		CancelInvoke("openPanel");
 		GameObject panel = GameObject.Find("FacebookLoadingPanel");
 		if(panel == null) {
 			return;

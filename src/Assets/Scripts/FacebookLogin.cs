@@ -172,6 +172,7 @@ public class FacebookLogin : MonoBehaviour
 			if (!CloudController.instance.internetIsAvailable)
 			{
 				BBNotificationServer.instance.postNotification("FacebookLoginDidFail");
+				return;
 			}
 		}
 		

@@ -41,7 +41,7 @@ public class FacebookTest : MonoBehaviour {
         }
 
         if (GUILayout.Button("profile", GUILayout.MinHeight(bw * 0.1f))) {
-            this.SendMessage("testGetProfile", SendMessageOptions.DontRequireReceiver);
+            this.SendMessage("tryToGetProfile", SendMessageOptions.DontRequireReceiver);
         }
         GUILayout.EndHorizontal();
         GUILayout.BeginHorizontal();

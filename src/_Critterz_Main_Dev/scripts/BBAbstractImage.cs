@@ -35,6 +35,7 @@ public class BBAbstractImage : BBBelreLinPrefab {
 	}
 
 	public override bool performActionOnPrefabWithChunk(string action, BBHashTable chunk) {
+		if (imageName != null) return false;
 		string theTextureName = textureNames[Random.Range(0, textureNames.Length)];
 		setImage(theTextureName);
 		return true;
