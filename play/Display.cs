@@ -5,7 +5,7 @@ using System.Text;
 using UnityEngine;
 
 // What the screen shows: the text of the active TextMesh and UILabel components, with the
-// objects that take a tap (an enabled collider) numbered. A typed number taps that object.
+// objects that take a tap (an enabled collider, or a button an OnGUI pass drew) numbered. A typed number taps it.
 public class Display {
 
 	public const int FramesPerStep = 150;
@@ -13,6 +13,7 @@ public class Display {
 	readonly TextWriter output;
 	string lastScreen = "";
 	public List<GameObject> Tappables = new List<GameObject>();
+	List<string> buttons = new List<string>();
 
 	public Display(TextWriter output) {
 		this.output = output;
@@ -39,6 +40,10 @@ public class Display {
 				text.AppendLine(own);
 			}
 		}
+		buttons = new List<string>(EngineHost.GUIButtons);
+		for (int i = 0; i < buttons.Count; i++) {
+			text.AppendLine("[" + (Tappables.Count + i + 1) + "] " + buttons[i]);
+		}
 		return text.ToString();
 	}
 
@@ -56,6 +61,8 @@ public class Display {
 		int n;
 		if (int.TryParse(line, out n) && n >= 1 && n <= Tappables.Count) {
 			EngineHost.Click(Tappables[n - 1]);
+		} else if (n > Tappables.Count && n <= Tappables.Count + buttons.Count) {
+			EngineHost.ClickGUI(buttons[n - Tappables.Count - 1]);
 		} else {
 			Gamepad.Press(line);
 		}

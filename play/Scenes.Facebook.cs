@@ -14,6 +14,9 @@ public static partial class Scenes {
 			FB.friends["10000000000000003"] = "Tom Hale";
 		}
 
+		if (BuildTimeConfig.stringWithFlag("-facebookTest") == "YES") {
+			FacebookTestPanel();
+		}
 		FacebookLogin login = Child(control, "FacebookLogin").AddComponent<FacebookLogin>();
 		GameObject account = Child(settingsButtons, "Facebook");
 		GameObject Tap(string text, string message) {
@@ -40,7 +43,6 @@ public static partial class Scenes {
 
 		FacebookAvatarImage photo = Child(control, "FacebookAvatarImage").AddComponent<FacebookAvatarImage>();
 		photo.screenshotCam = Child(photo.gameObject, "Camera").AddComponent<Camera>();
-		photo.screenshotCam.backgroundColor = new Color(0.2f, 0.4f, 0.8f);
 		photo.otherParts = Child(photo.gameObject, "Avatar");
 		photo.renderingObject = Child(photo.gameObject, "Photo");
 		photo.renderingObject.AddComponent<MeshRenderer>().material = new Material();
@@ -65,5 +67,17 @@ public static partial class Scenes {
 		go.AddComponent<T>();
 		go.AddComponent<BBContentBlockMover>();
 		return go;
+	}
+
+	// The Facebook debug panel of FacebookTest's own scene: its buttons are drawn with GUILayout.
+	public static FacebookTest FacebookTestPanel() {
+		FacebookTest panel = new GameObject("FacebookTest").AddComponent<FacebookTest>();
+		panel.theStatus = new GameObject("Status").AddComponent<TextMesh>();
+		panel.nameMesh = new GameObject("Name").AddComponent<TextMesh>();
+		panel.emailMesh = new GameObject("Email").AddComponent<TextMesh>();
+		panel.profilePicRenderObject = new GameObject("Picture");
+		panel.profilePicRenderObject.AddComponent<MeshRenderer>().material = new Material();
+		panel.facebookJSON = new TextAsset("{\"fbwallpost link 05_radiationdog\":\"https://gamebooks.example/dog\",\"fbwallpost linkname 05_radiationdog\":\"Radiation Dog\"}");
+		return panel;
 	}
 }

@@ -124,13 +124,7 @@ public class FacebookTests {
 	[Fact]
 	public void TheDebugPanelButtonsLogInPostAndAsk() {
 		Online();
-		FacebookTest panel = new GameObject("FacebookTest").AddComponent<FacebookTest>();
-		panel.theStatus = new GameObject("Status").AddComponent<TextMesh>();
-		panel.nameMesh = new GameObject("Name").AddComponent<TextMesh>();
-		panel.emailMesh = new GameObject("Email").AddComponent<TextMesh>();
-		panel.profilePicRenderObject = new GameObject("Picture");
-		panel.profilePicRenderObject.AddComponent<MeshRenderer>().material = new Material();
-		panel.facebookJSON = new TextAsset("{\"fbwallpost link 05_radiationdog\":\"https://gamebooks.example/dog\",\"fbwallpost linkname 05_radiationdog\":\"Radiation Dog\"}");
+		FacebookTest panel = Scenes.FacebookTestPanel();
 		EngineHost.Frame();
 		Assert.Contains("Send App Request", EngineHost.GUIButtons);
 		foreach (string button in new[] { "Login", "profile", "Dog", "Send App Request" }) {

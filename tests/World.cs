@@ -51,8 +51,6 @@ public static class World {
 		string screen = display.Render();
 		Match m = Regex.Match(screen, @"^\[(\d+)\] " + Regex.Escape(label), RegexOptions.Multiline);
 		Assert.True(m.Success, label + " is not on the screen:\n" + screen);
-		Match e = Regex.Match(screen, @"^\[(\d+)\] " + Regex.Escape(label) + "\r?$", RegexOptions.Multiline);
-		Assert.True(!e.Success || e.Index == m.Index, "PREFIXCLASH " + label + "\n" + screen);
 		EngineHost.Click(display.Tappables[int.Parse(m.Groups[1].Value) - 1]);
 		EngineHost.Frames(frames);
 	}

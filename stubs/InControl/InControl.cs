@@ -54,7 +54,6 @@ namespace InControl {
 		public bool WasReleased { get; private set; }
 
 		public void SetState(bool pressed) { next = pressed ? 1 : 0; }
-		public void SetValue(float axis) { next = axis; }
 
 		internal bool Update() {
 			bool was = IsPressed;

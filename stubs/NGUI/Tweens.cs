@@ -2,7 +2,7 @@
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour {
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once }
 	public Style style = Style.Once;
 	public float duration = 1f;
 	float factor;
@@ -10,11 +10,7 @@ public abstract class UITweener : MonoBehaviour {
 
 	protected void Update() {
 		factor += direction * (duration > 0f ? Time.deltaTime / duration : 1f);
-		if (style == Style.Loop && factor > 1f) factor -= (int)factor;
-		else if (style == Style.PingPong && (factor > 1f || factor < 0f)) {
-			factor = factor > 1f ? 2f - factor : -factor;
-			direction = -direction;
-		} else if (style == Style.Once && (factor > 1f || factor < 0f)) {
+		if (factor > 1f || factor < 0f) {
 			factor = Mathf.Clamp01(factor);
 			enabled = false;
 		}

@@ -50,7 +50,6 @@ namespace UnityEngine {
 					pixels[dy * width + dx] = src != null && sx >= 0 && sy >= 0 && sx < src.width && sy < src.height ? src.pixels[sy * src.width + sx] : Color.black;
 				}
 		}
-		public void Apply() { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 	}
 
@@ -62,7 +61,6 @@ namespace UnityEngine {
 	}
 
 	public class TextAsset : Object {
-		public TextAsset() : this("") { }
 		public TextAsset(string text) { this.text = text; bytes = Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] data) { bytes = data; text = Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); }
 		public string text { get; }

@@ -19,8 +19,6 @@ namespace UnityEngine {
 	public class Renderer : Component {
 		Material shared;
 		[NonSerialized] bool own;
-		public bool enabled { get; set; } = true;
-		public Material sharedMaterial { get => shared; set { shared = value; own = false; } }
 		public Material material {
 			get { if (!own && shared != null) { shared = new Material(shared); own = true; } return shared; }
 			set { shared = value; own = true; }

@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine {
 	internal static class Engine {
-		internal class Inv { public MonoBehaviour mb; public string name; public double at; public float rate; }
+		internal class Inv { public MonoBehaviour mb; public string name; public double at; }
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Inv> invokes = new List<Inv>();
 		internal static List<Coroutine> routines = new List<Coroutine>();
@@ -15,7 +15,7 @@ namespace UnityEngine {
 		internal static List<(string name, Action build)> scenes = new List<(string, Action)>();
 		internal static (int index, AsyncOperation op)? pendingLoad;
 		internal static double now, levelStart;
-		internal static int frame, building, level = -1;
+		internal static int frame, building;
 		internal static string levelName = "";
 
 		internal static IEnumerable<GameObject> Live() => objects.Where(g => !g.dead && !g.IsAsset).ToArray();
@@ -112,7 +112,7 @@ namespace UnityEngine {
 		}
 
 		// Invoke and coroutines
-		internal static void AddInvoke(MonoBehaviour m, string name, float time, float rate) => invokes.Add(new Inv { mb = m, name = name, at = now + time, rate = rate });
+		internal static void AddInvoke(MonoBehaviour m, string name, float time) => invokes.Add(new Inv { mb = m, name = name, at = now + time });
 		internal static Coroutine StartRoutine(MonoBehaviour m, IEnumerator e, string method) {
 			if (e == null) return null;
 			if (!m.go.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the the game object '" + m.name + "' is inactive!"); return null; }
@@ -158,7 +158,7 @@ namespace UnityEngine {
 			foreach (var i in invokes.Where(i => i.at <= now + 1e-6).OrderBy(i => i.at).ToList()) {
 				if (!invokes.Contains(i)) continue;
 				if (i.mb.dead) { invokes.Remove(i); continue; }
-				if (i.rate > 0) i.at += i.rate; else invokes.Remove(i);
+				invokes.Remove(i);
 				Run(i.mb, i.name);
 			}
 			foreach (var c in routines.ToArray()) if (!c.done && c.frame < frame && Ready(c)) Step(c);
@@ -221,7 +221,7 @@ namespace UnityEngine {
 		}
 		static void Load(int index, AsyncOperation op) {
 			foreach (var g in Live().ToArray()) if (!g.dead && g.transform.parent == null && !g.keep) DestroyNow(g);
-			level = index; levelName = scenes[index].name; levelStart = now;
+			levelName = scenes[index].name; levelStart = now;
 			Build(scenes[index].build);
 			op.isDone = true;
 		}
@@ -259,7 +259,7 @@ namespace UnityEngine {
 		internal static void Reset() {
 			foreach (var g in objects) { g.dead = true; foreach (var c in g.comps) c.dead = true; }
 			objects.Clear(); invokes.Clear(); routines.Clear(); doomed.Clear(); scenes.Clear();
-			pendingLoad = null; deferred.Clear(); building = 0; now = levelStart = 0; frame = 0; level = -1; levelName = "";
+			pendingLoad = null; deferred.Clear(); building = 0; now = levelStart = 0; frame = 0; levelName = "";
 		}
 	}
 

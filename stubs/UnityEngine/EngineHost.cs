@@ -11,7 +11,6 @@ namespace UnityEngine {
 		public static bool HasQuit;
 		public static bool InternetReachable = true;
 		public static readonly List<string> Errors = new List<string>();
-		public static string LastOpenedURL => Application.lastUrl;
 
 		public static IEnumerable<GameObject> Objects => Engine.Live();
 		public static void RegisterScene(string name, Action build) => Engine.scenes.Add((name, build));
@@ -41,7 +40,6 @@ namespace UnityEngine {
 			Errors.Clear();
 			HasQuit = false;
 			InternetReachable = true;
-			Application.lastUrl = null;
 			RenderTexture.active = null;
 		}
 	}

@@ -9,7 +9,6 @@ namespace UnityEngine {
 		internal bool self = true, keep, asset;
 		string tagName = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) {
 			this.name = name;
 			Engine.objects.Add(this);
@@ -34,7 +33,6 @@ namespace UnityEngine {
 		public Component AddComponent(Type componentType) { var c = Engine.Attach(this, componentType); if (c is MonoBehaviour m) Engine.Refresh(m); return c; }
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public Component GetComponent(Type type) { foreach (var c in comps) if (type.IsInstanceOfType(c)) return c; return null; }
-		public T[] GetComponents<T>() => comps.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
 		public T GetComponentInChildren<T>() { var a = GetComponentsInChildren<T>(); return a.Length > 0 ? a[0] : default; }
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) {
@@ -46,10 +44,6 @@ namespace UnityEngine {
 			}
 			Walk(this);
 			return list.ToArray();
-		}
-		public T GetComponentInParent<T>() {
-			for (var t = transform; t != null; t = t.parent) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-			return default;
 		}
 
 		public void SendMessage(string methodName) => Engine.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver);

@@ -25,18 +25,16 @@ namespace UnityEngine {
 	}
 
 	public static class Application {
-		internal static string lastUrl;
 		public static string persistentDataPath { get { Directory.CreateDirectory(EngineHost.DataPath); return EngineHost.DataPath.TrimEnd('/', '\\'); } }
 		public static string dataPath => persistentDataPath;
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 		public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
 		public static NetworkReachability internetReachability => EngineHost.InternetReachable ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 		public static string loadedLevelName => Engine.levelName;
-		public static int loadedLevel => Engine.level;
 		public static void LoadLevel(int index) => Engine.LoadLevel(index);
 		public static void LoadLevel(string name) => Engine.LoadLevel(name);
 		public static AsyncOperation LoadLevelAsync(string levelName) => Engine.LoadLevel(levelName);
-		public static void OpenURL(string url) { lastUrl = url; Debug.Log("OpenURL: " + url); }
+		public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
 		public static void Quit() {
 			foreach (var g in Engine.Live()) foreach (var c in g.comps.ToArray()) if (c is MonoBehaviour m && m.awoken && !m.dead) Engine.Call(m, "OnApplicationQuit");
 			PlayerPrefs.Save();
@@ -184,7 +182,6 @@ namespace UnityEngine {
 
 	public class AsyncOperation : YieldInstruction {
 		public bool isDone { get; internal set; }
-		public float progress => isDone ? 1 : 0;
 	}
 
 	public sealed class WWWForm {
@@ -201,7 +198,6 @@ namespace UnityEngine {
 			}
 			return m;
 		}
-		public byte[] data => Content().ReadAsByteArrayAsync().Result;
 	}
 
 	public sealed class WWW {
@@ -251,14 +247,14 @@ namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum KeyCode { None = 0, Escape = 27, BackQuote = 96, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319, Mouse0 = 323, Mouse1, Mouse2, JoystickButton0 = 330 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { Escape = 27, BackQuote = 96, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319, Mouse0 = 323, JoystickButton0 = 330 }
+	public enum TouchPhase { Began, Moved, Ended }
 	public enum TextAlignment { Left, Center, Right }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleCenter }
 	public enum TextureFormat { RGB24 = 3, ARGB32 = 5 }
-	public enum TextureWrapMode { Repeat, Clamp }
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum TextureWrapMode { Clamp }
+	public enum RuntimePlatform { OSXEditor, LinuxPlayer }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 	public enum SystemLanguage { English = 10, French = 14 }
 }
 
