@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 
-// What the screen shows: the text of the active TextMesh and UILabel components, with the
+// What the screen shows: the text of the active, not fully transparent TextMesh and UILabel components, with the
 // objects that take a tap (an enabled collider, or a button an OnGUI pass drew) numbered. A typed number taps it.
 public class Display {
 
@@ -94,7 +94,7 @@ public class Display {
 	static string TextOf(GameObject go) {
 		TextMesh mesh = go.GetComponent<TextMesh>();
 		UILabel label = go.GetComponent<UILabel>();
-		string text = mesh != null ? mesh.text : (label != null && label.enabled ? label.text : null);
+		string text = mesh != null ? (mesh.color.a > 0f ? mesh.text : null) : (label != null && label.enabled && label.color.a > 0f ? label.text : null);
 		return string.IsNullOrEmpty(text) ? null : text.Trim();
 	}
 }

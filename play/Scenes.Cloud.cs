@@ -15,6 +15,7 @@ public static partial class Scenes {
 		panel.panelContainer = Child(loading, "Container");
 		Child(panel.panelContainer, "Label").AddComponent<TextMesh>().text = "Loading...";
 		panel.progressQuad = Child(panel.panelContainer, "Progress").AddComponent<BBProgressBar>();
+		Child(panel.panelContainer, "Spinner").AddComponent<BBSpinner>();
 		preCloud.Add(loading);
 
 		GameObject cloud = Child(control, "CloudController");

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Panels: the blackout, the main popup (text, two buttons, two hidden inputs) and the menu button that moves the
+// Panels: the blackout, the main popup (text, two buttons, two hidden inputs) and the menu button (and its hint note) that moves the
 // settings panel in; its "Buttons" slide in with it and are where other areas put theirs (settingsButtons).
 public static partial class Scenes {
 
@@ -46,7 +46,9 @@ public static partial class Scenes {
 		BBPanelSlider slider = settingsButtons.AddComponent<BBPanelSlider>();
 		slider.startPosition = new Vector3(400f, 0f, 0f);
 		settingsButtons.AddComponent<BBUIPanelCrusher>();
-		Label(settingsButtons, "Close", "Close").AddComponent<BBActionClosePanelWithDelay>().targetPanel = settings.GetComponent<BBPanelMover>();
+		GameObject close = Label(settingsButtons, "Close", "Close");
+		close.AddComponent<BBActionClosePanelWithDelay>().targetPanel = settings.GetComponent<BBPanelMover>();
+		close.AddComponent<BBActionSendNotification>().notification = "BBCloseSettingsNotification";
 
 		Label(settingsButtons, "CheckForBook", "Check for a new book").AddComponent<BBActionCheckForNewMM>();
 		GameObject data = Child(control, "SectionDataPanel");
@@ -57,6 +59,58 @@ public static partial class Scenes {
 
 		GameObject menu = Label(control, "MenuButton", "Menu");
 		menu.AddComponent<BBActionOpenPanelWithDelay>().targetObject = settings;
+		UISprite back = Child(menu, "Background").AddComponent<UISprite>();
+		back.color = new Color(0.2f, 0.3f, 0.5f);
+		menu.AddComponent<BBActionDarken>().theWidget = back;
+		BBUIButtonOffset nudge = menu.AddComponent<BBUIButtonOffset>();
+		nudge.movement = new Vector3(0f, -4f, 0f);
+		nudge.time = 0.1f;
+
+		GameObject note = Child(control, "MenuNote");
+		BBToggleNote toggle = note.AddComponent<BBToggleNote>();
+		toggle.theMesh = note.AddComponent<TextMesh>();
+		toggle.theMesh.text = "Tap Menu for the settings";
+		toggle.gamepadSprite = Child(note, "Button").AddComponent<UISprite>();
+		settings.AddComponent<FadeSpriteOnOpen>().spriteToFade = note;
+
+		AddSettingsPanels(control, settings.GetComponent<BBPanelMover>());
+	}
+
+	// About pops a panel (its icon pops after it; its credits slide in), closed with the settings; Help swaps the
+	// settings for a help page that fades in and retracts itself.
+	static void AddSettingsPanels(GameObject control, BBPanelMover settings) {
+		Child(control, "Popper").AddComponent<BBPopupper>();
+		GameObject about = Child(control, "AboutPanel");
+		about.AddComponent<BBUIPanelCrusher>();
+		Child(about, "Label").AddComponent<UILabel>().text = "The Sample book: a gamebook by the river.";
+		GameObject button = Label(settingsButtons, "About", "About");
+		button.AddComponent<BBPopupPanelAction>().panelToPop = about;
+		button.AddComponent<BBActionWiggle>();
+		BBIconPopper icon = button.AddComponent<BBIconPopper>();
+		icon.popItem = Child(about, "Icon").AddComponent<UISprite>().gameObject;
+		icon.startHidden = true;
+		icon.popDelay = 0.15f;
+		icon.popTime = 0.3f;
+		GameObject credits = Child(about, "Credits");
+		credits.transform.localPosition = new Vector3(-600f, 0f, 0f);
+		Child(credits, "Label").AddComponent<UILabel>().text = "Words and pictures: the Sample team.";
+		BBSlideInPanelAction slide = Label(about, "CreditsButton", "Credits").AddComponent<BBSlideInPanelAction>();
+		slide.panelToPop = credits;
+		slide.slideOutDistance = new Vector3(600f, 0f, 0f);
+
+		GameObject help = Child(control, "HelpPanel");
+		Mover(help, BBTransitionType.fromTop, new Vector3(0f, 2000f, 0f));
+		help.GetComponent<BBPanelMover>().handleBlackout = false;
+		help.AddComponent<BBPanelRetractor>();
+		BBPanelPrefabulator page = help.AddComponent<BBPanelPrefabulator>();
+		page.prefabParent = help;
+		page.prefab = EngineHost.Prefab("HelpPage");
+		UILabel tip = Child(page.prefab, "Label").AddComponent<UILabel>();
+		tip.text = "Type a number to tap it; the Menu holds the settings.";
+		page.prefab.AddComponent<BBWidgetFader>().widgetsToFade = new UIWidget[] { tip };
+		BBButtonActionPanelSwap swap = Label(settingsButtons, "Help", "Help").AddComponent<BBButtonActionPanelSwap>();
+		swap.panelToMoveOut = settings;
+		swap.panelToMoveIn = help.GetComponent<BBPanelMover>();
 	}
 
 	// A panel that moves in and out, its children shown only while it is in.

@@ -19,17 +19,43 @@ public static partial class Scenes {
 		layout.absoluteForegroundNode = Child(page, "Front").AddComponent<BBSimpleLayout>();
 		layout.absoluteBackgroundNode = Child(page, "Back").AddComponent<BBSimpleLayout>();
 		layout.stagingNode = Child(page, "Staging");
+		BBMoveEveryIndicator more = Child(page, "MoreIndicator").AddComponent<BBMoveEveryIndicator>();
+		more.target = Child(more.gameObject, "Arrow");
+		more.target.AddComponent<TextMesh>().text = "(more: tap the page)";
 		layout.contentNodePrefab = EngineHost.Prefab("ContentNode");
 		layout.contentNodePrefab.AddComponent<BBContentArea>();
 		layout.contentNodePrefab.AddComponent<BBDelayedDestroyer>();
 		layout.prefabHandler = page.AddComponent<BBMasterPrefabHandler>();
 		layout.prefabHandler.defaultPrefabParent = layout.stagingNode;
-		layout.prefabHandler.prefabs = new[] { Block<BBTextBlock>("DefaultText").gameObject, Link<BBTurntoBlock>("DefaultTurnto"), Link<BBOptionBlock>("DefaultOption"),
+		layout.prefabHandler.prefabs = new[] { Block<BBTextBlock>("DefaultText").gameObject, Link<BBTurntoBlock>("DefaultTurnto"), Link<BBOptionBlock>("DefaultOption"), Link<BBMeleeOptionBlock>("DefaultMelee"),
 			Image<BBInlineImage>("DefaultImage").gameObject, AvatarImage(), Bonus("defaultBonus", "value_plus_"), Bonus("defaultPenalty", "value_minus_"),
 			Speech("SpeechPlayer", true), Speech("SpeechOther", false), BigFirst(), Block<BBMeanwhile>("MeanwhileText").gameObject,
 			Block<BBSplatBlock>("SplatText").gameObject, BlockPrefab("BonusText").AddComponent<BBBonusBlock>().gameObject,
 			BlockPrefab("ClearSpace").AddComponent<BBClearSpace>().gameObject, BlockPrefab("DefaultPrompt").AddComponent<BBShowPromptBlock>().gameObject,
 			BackLayer(), Background(), Abstract(), Cloud() };
+		ContinuePanel(control);
+	}
+
+	// The "continue" nag: a notification chunk starts the timer, and with no tap before the countdown ends the
+	// panel shows the variant that config "continuepanel" names, its text from the book's config.
+	static void ContinuePanel(GameObject control) {
+		GameObject panel = Child(control, "ContinuePanel");
+		Mover(panel, BBTransitionType.pop, new Vector3(-10000f, 0f, 0f));
+		BBPanelMover mover = panel.GetComponent<BBPanelMover>();
+		mover.handleBlackout = false;
+		BBContinuePanel variants = panel.AddComponent<BBContinuePanel>();
+		variants.mobilePanel = Localized(panel, "continue mobile");
+		variants.desktopPanel = Localized(panel, "continue desktop");
+		variants.firetvPanel = Localized(panel, "continue firetv");
+		panel.AddComponent<BBInputTimer>().thePanel = mover;
+	}
+
+	static GameObject Localized(GameObject parent, string key) {
+		GameObject go = Child(parent, key);
+		BBTextMeshLocalizer label = go.AddComponent<BBTextMeshLocalizer>();
+		label.myMesh = Text<BBTextMesh>(go);
+		label.key = key;
+		return go;
 	}
 
 	static T Block<T>(string name) where T : BBTextBlock {

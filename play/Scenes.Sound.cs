@@ -3,8 +3,9 @@ using UnityEngine;
 
 // Sound and settings: the sound hub (music faders, narration, effect, click and swoosh sources), the font and
 // resolution controllers, the resolution list block; the sound, music and font toggles on the settings panel;
-// and, always on screen, the UI camera with the touch effect, the atlas, and the options bar (narration and
-// screen-lock checkboxes, a cheats-only logger) fitted to the screen and snapped to its bottom-left corner.
+// and, always on screen, the UI camera with the touch effect, the atlas, the paper and shade filling the screen, the page
+// frame fitted in it, and the options bar (narration and screen-lock checkboxes, a cheats-only logger) fitted to the
+// screen and snapped to its bottom-left corner.
 public static partial class Scenes {
 
 	static void AddSound(GameObject control, List<GameObject> preCloud) {
@@ -65,6 +66,10 @@ public static partial class Scenes {
 		GameObject version = Child(ui, "Version");
 		version.AddComponent<UILabel>().text = "Sample book 1.0";
 		version.AddComponent<BBUILableBottomEdgeOfScreen>().renderingCamera = camera;
+		ui.AddComponent<ResolutionAdjustment>();
+		Child(ui, "Paper").AddComponent<FillScreenRelative>();
+		Child(ui, "Shade").AddComponent<FillScreenStretch>();
+		Child(ui, "Frame").AddComponent<FitScreenFEARHack>();
 
 		GameObject options = Child(ui, "Options");
 		SnapToEdge snap = options.AddComponent<SnapToEdge>();

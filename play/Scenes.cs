@@ -29,7 +29,7 @@ public static partial class Scenes {
 		curves.easeInEaseOut = new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(1, 1, 0, 0));
 		curves.overshoot = new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(0.7f, 1.1f, 0, 0), new Keyframe(1, 1, 0, 0));
 		curves.massiveOvershoot = new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(0.6f, 1.4f, 0, 0), new Keyframe(1, 1, 0, 0));
-		curves.ring = new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(0.5f, 1.2f, 0, 0), new Keyframe(1, 1, 0, 0));
+		curves.ring = new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(0.25f, 1, 0, 0), new Keyframe(0.5f, -0.6f, 0, 0), new Keyframe(0.75f, 0.3f, 0, 0), new Keyframe(1, 0, 0, 0));
 		BBBootstrapper bootstrapper = control.AddComponent<BBBootstrapper>();
 		bootstrapper.buildTimeConfig = EngineHost.Prefab("BuildTimeConfig");
 		bootstrapper.buildTimeConfig.AddComponent<BuildTimeConfig>();

@@ -120,6 +120,31 @@ public class ReadingTests {
 	}
 
 	[Fact]
+	public void MoreToComeShowsUntilThePageClearsAndAMeleeChoiceTurns() {
+		World.Start();
+		Tap("Rest at the inn");
+		Assert.Contains("(more: tap the page)", World.Screen());
+		Tap("Page");
+		Assert.DoesNotContain("The inn is warm", World.Screen());
+		Assert.DoesNotContain("(more: tap the page)", World.Screen());
+		Assert.NotNull(World.Find<BBMeleeOptionBlock>());
+		Tap("Duck and punch back");
+		Assert.Contains("He drops like a sack of flour.", World.Screen());
+	}
+
+	[Fact]
+	public void ContinueNagShowsTheConfiguredVariantAfterIdleSecondsUntilATap() {
+		World.Start();
+		Tap("Rest at the inn");
+		Assert.DoesNotContain("to go on.", World.Screen());
+		EngineHost.Frames(150);
+		Assert.Contains("Click the page to go on.", World.Screen());
+		Assert.DoesNotContain("Tap the page to go on.", World.Screen());
+		Tap("Page");
+		Assert.DoesNotContain("to go on.", World.Screen());
+	}
+
+	[Fact]
 	public void FerrySectionsShowSpeechBadgesInsertsAndPromptAndLayOutTheirImages() {
 		World.Fresh();
 		World.Boot();

@@ -181,6 +181,17 @@ public class SoundSettingsTests {
 	}
 
 	[Fact]
+	public void PaperShadeAndFrameRefitToANewScreenSize() {
+		World.Start();
+		EngineHost.SetScreenSize(1024, 768);
+		EngineHost.Frames(3);
+		Assert.Equal(Vector3.one, Find<BBScreenTouchEffect>().GetComponent<ResolutionAdjustment>().transform.localScale);
+		Assert.Equal(1024f / 1536f, Find<FillScreenRelative>().transform.localScale.x, 4);
+		Assert.Equal(new Vector3(1024f, 768f, 1f), Find<FillScreenStretch>().transform.localScale);
+		Assert.Equal(768f / 1024f, Find<FitScreenFEARHack>().transform.localScale.y, 4);
+	}
+
+	[Fact]
 	public void ResolutionListSetsTheChosenSize() {
 		World.Start();
 		Read(84);

@@ -26,7 +26,6 @@ public class UIImageButton : MonoBehaviour {
 }
 
 public class UICheckbox : MonoBehaviour {
-	public GameObject eventReceiver;
 	public string functionName = "OnActivate";
 	[SerializeField] bool mChecked;
 
@@ -36,8 +35,7 @@ public class UICheckbox : MonoBehaviour {
 			if (mChecked == value) return;
 			mChecked = value;
 			if (string.IsNullOrEmpty(functionName)) return;
-			GameObject receiver = eventReceiver != null ? eventReceiver : gameObject;
-			receiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
+			gameObject.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

@@ -103,7 +103,7 @@ public class UIAtlas : MonoBehaviour {
 	[Serializable]
 	public class Sprite {
 		public string name;
-		public Rect outer = new Rect(0f, 0f, 1f, 1f);
+		internal Rect outer = new Rect(0f, 0f, 1f, 1f);
 	}
 
 	[SerializeField] Material mMaterial;

@@ -80,7 +80,7 @@ namespace UnityEngine {
 		readonly List<Keyframe> list = new List<Keyframe>();
 		public AnimationCurve() { }
 		public AnimationCurve(params Keyframe[] keys) { foreach (var k in keys) AddKey(k); }
-		public Keyframe[] keys => list.ToArray();
+		internal Keyframe[] keys => list.ToArray();
 		public int AddKey(Keyframe key) {
 			int i = list.FindIndex(k => k.time >= key.time);
 			if (i >= 0 && list[i].time == key.time) return -1;

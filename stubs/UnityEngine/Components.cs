@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine {
 	public class Camera : Behaviour {
 		public float orthographicSize { get; set; } = 5;
-		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0);
+		internal Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0);
 		public RenderTexture targetTexture { get; set; }
 		public void Render() { targetTexture?.Fill(backgroundColor); }
 		float aspect => targetTexture != null ? (float)targetTexture.width / targetTexture.height : (float)Screen.width / Screen.height;

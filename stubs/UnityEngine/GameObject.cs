@@ -18,7 +18,7 @@ namespace UnityEngine {
 
 		public Transform transform => (Transform)comps[0];
 		public GameObject gameObject => this;
-		public string tag { get => tagName; set => tagName = value ?? "Untagged"; }
+		internal string tag { get => tagName; set => tagName = value ?? "Untagged"; }
 		public bool activeSelf => self;
 		public bool activeInHierarchy => self && !IsAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 		internal bool IsAsset => transform.root.gameObject.asset;
@@ -83,19 +83,19 @@ namespace UnityEngine {
 
 		public Vector3 localPosition { get => lp; set => lp = value; }
 		public Vector3 localScale { get => ls; set => ls = value; }
-		public Quaternion localRotation { get => lr; set => lr = value; }
+		internal Quaternion localRotation { get => lr; set => lr = value; }
 		public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 		public Vector3 position {
 			get => up == null ? lp : up.TransformPoint(lp);
 			set => lp = up == null ? value : up.InverseTransformPoint(value);
 		}
-		public Quaternion rotation {
+		internal Quaternion rotation {
 			get => up == null ? lr : up.rotation * lr;
 			set => lr = up == null ? value : Quaternion.Inverse(up.rotation) * value;
 		}
 		public Vector3 lossyScale => up == null ? ls : Vector3.Scale(up.lossyScale, ls);
-		public Vector3 TransformPoint(Vector3 p) { var v = lp + lr * Vector3.Scale(ls, p); return up == null ? v : up.TransformPoint(v); }
-		public Vector3 InverseTransformPoint(Vector3 p) {
+		internal Vector3 TransformPoint(Vector3 p) { var v = lp + lr * Vector3.Scale(ls, p); return up == null ? v : up.TransformPoint(v); }
+		internal Vector3 InverseTransformPoint(Vector3 p) {
 			var v = Quaternion.Inverse(lr) * ((up == null ? p : up.InverseTransformPoint(p)) - lp);
 			return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
 		}
@@ -103,7 +103,7 @@ namespace UnityEngine {
 		public void Rotate(Vector3 eulerAngles) => lr = lr * Quaternion.Euler(eulerAngles);
 		public void Rotate(Vector3 axis, float angle) => lr = lr * Quaternion.AngleAxis(angle, axis);
 
-		public Transform root => up == null ? this : up.root;
+		internal Transform root => up == null ? this : up.root;
 		public int childCount => kids.Count;
 		public Transform GetChild(int index) => kids[index];
 		public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();

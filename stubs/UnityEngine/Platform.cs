@@ -21,7 +21,7 @@ namespace UnityEngine {
 		public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); EngineHost.Errors.Add(message?.ToString() ?? "Null"); }
 		public static void LogError(object message, Object context) => LogError(message);
-		public static void LogException(Exception exception) => LogError(exception.ToString());
+		internal static void LogException(Exception exception) => LogError(exception.ToString());
 	}
 
 	public static class Application {

@@ -85,6 +85,4 @@ public enum BBCombatantMode {
 }
 
 public enum GridDirection {
-	horizontal = 0,
-	vertical
 }
