@@ -17,14 +17,12 @@ public static partial class Scenes {
 		steam.nosteamPrefab.AddComponent<BBSteamController>();
 		preCloud.Add(steam.gameObject);
 
-		GameObject badge = EngineHost.Prefab("defaultAchievement");
+		GameObject badge = BlockPrefab("defaultAchievement");
 		BBInlineAchievement inline = badge.AddComponent<BBInlineAchievement>();
-		badge.AddComponent<BBContentBlockMover>();
 		inline.widget = Child(badge, "Image").AddComponent<UITexture>();
 		inline.widgetOutline = Child(badge, "Outline").AddComponent<UISprite>();
 		inline.achievementIcon = Child(badge, "Icon").AddComponent<UISprite>();
-		BBMasterPrefabHandler handler = control.GetComponentsInChildren<BBMasterPrefabHandler>(true)[0];
-		handler.prefabs = new List<GameObject>(handler.prefabs) { badge, EngineHost.Prefab("ShowAchievement").AddComponent<BBShowAchievement>().gameObject }.ToArray();
+		AddPrefabs(control, badge, EngineHost.Prefab("ShowAchievement").AddComponent<BBShowAchievement>().gameObject);
 
 		GameObject card = Card("AchievementCard");
 		BBAchievementCard achievement = card.AddComponent<BBAchievementCard>();

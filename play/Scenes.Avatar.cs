@@ -59,13 +59,11 @@ public static partial class Scenes {
 
 		GameObject namer = BlockPrefab("autoname");
 		namer.AddComponent<BBAutoNamer>().rawNamesCSV = Resources.Load("heroNames") as TextAsset;
-		BBMasterPrefabHandler handler = control.GetComponentsInChildren<BBMasterPrefabHandler>(true)[0];
-		handler.prefabs = new List<GameObject>(handler.prefabs) {
+		AddPrefabs(control,
 			create.femaleETSPrefab, create.femalePsiPrefab, create.femaleEnergyPrefab, create.femaleStrengthPrefab,
 			create.maleETSPrefab, create.malePsiPrefab, create.maleEnergyPrefab, create.maleStrengthPrefab,
 			Chooser<BBAvatarColorChooser>("ColorChooser"), Chooser<BBAvatarColorChooserSecondary>("ColorChooserSecondary"), namer,
-			BlockPrefab("showPanel").AddComponent<BBShowPanelBlock>().gameObject, BlockPrefab("DefaultAvatar").AddComponent<BBShowAvatarBlock>().gameObject
-		}.ToArray();
+			BlockPrefab("showPanel").AddComponent<BBShowPanelBlock>().gameObject, BlockPrefab("DefaultAvatar").AddComponent<BBShowAvatarBlock>().gameObject);
 	}
 
 	static GameObject BlockPrefab(string name) {

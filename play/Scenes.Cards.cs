@@ -49,9 +49,8 @@ public static partial class Scenes {
 		pad.gamepadSprite.SetActive(false);
 		cards.tradingCardPrefab = card;
 
-		GameObject packet = EngineHost.Prefab("DefaultTradingCardBlock");
+		GameObject packet = BlockPrefab("DefaultTradingCardBlock");
 		BBInlineTradingCard inline = packet.AddComponent<BBInlineTradingCard>();
-		packet.AddComponent<BBContentBlockMover>();
 		packet.AddComponent<BoxCollider>();
 		packet.AddComponent<BBGetTradingCardAction>();
 		inline.backdropHolder = Child(packet, "Backdrop");
@@ -63,11 +62,7 @@ public static partial class Scenes {
 		peep.AddComponent<TextMesh>().text = "A crow peeps at the packet.";
 		peep.SetActive(false);
 		inline.peeps = new[] { peep };
-		GameObject detail = EngineHost.Prefab("TradingCardDetail");
-		detail.AddComponent<BBTradingCardDetail>();
-		detail.AddComponent<BBContentBlockMover>();
-		BBMasterPrefabHandler handler = control.GetComponentsInChildren<BBMasterPrefabHandler>(true)[0];
-		handler.prefabs = new List<GameObject>(handler.prefabs) { packet, detail }.ToArray();
+		AddPrefabs(control, packet, BlockPrefab("TradingCardDetail").AddComponent<BBTradingCardDetail>().gameObject);
 
 		GameObject luck = Child(control, "TradingCardLuckPanel");
 		Mover(luck, BBTransitionType.pop, new Vector3(-10000f, 0f, 0f));

@@ -46,13 +46,11 @@ public static partial class Scenes {
 		line.plusButton = CheatButton(item.target, "+", 1);
 		line.minusButton = CheatButton(item.target, "-", -1);
 
-		BBMasterPrefabHandler handler = control.GetComponentsInChildren<BBMasterPrefabHandler>(true)[0];
-		handler.prefabs = new List<GameObject>(handler.prefabs) {
+		AddPrefabs(control,
 			EngineHost.Prefab("showCheckpoints").AddComponent<BBShowCheckpoints>().gameObject,
 			EngineHost.Prefab("showShortcuts").AddComponent<BBShowShortcuts>().gameObject,
 			Link<BBOptionBlock>("LoadCheckpoint").AddComponent<BBLoadCheckpoint>().gameObject,
-			Link<BBOptionBlock>("LoadShortcut").AddComponent<BBLoadShortcut>().gameObject
-		}.ToArray();
+			Link<BBOptionBlock>("LoadShortcut").AddComponent<BBLoadShortcut>().gameObject);
 	}
 
 	static GameObject ChildNamed(GameObject parent, string name) {

@@ -18,17 +18,15 @@ public static partial class Scenes {
 		GameObject enemy = EngineHost.Prefab("EnemyHealth");
 		enemy.AddComponent<BBPlayerHealthDisplay>().showEnemyHealth = true;
 
-		GameObject image = EngineHost.Prefab("DefaultCombatImage");
+		GameObject image = BlockPrefab("DefaultCombatImage");
 		BBInlineImage inline = image.AddComponent<BBInlineImage>();
-		image.AddComponent<BBContentBlockMover>();
 		inline.widget = Child(image, "Image").AddComponent<UITexture>();
 		inline.widgetOutline = Child(image, "Outline").AddComponent<UISprite>();
 		image.AddComponent<CombatImageBackground>().imageTarget = Layer(image, "Background");
 		image.AddComponent<CombatImageMidground>().imageTarget = Layer(image, "Midground");
 		image.AddComponent<CombatImageForeground>().imageTarget = Layer(image, "Foreground");
 
-		BBMasterPrefabHandler handler = control.GetComponentsInChildren<BBMasterPrefabHandler>(true)[0];
-		handler.prefabs = new List<GameObject>(handler.prefabs) { narrative, player, enemy, image, Donut() }.ToArray();
+		AddPrefabs(control, narrative, player, enemy, image, Donut());
 	}
 
 	static Texture Art(string name) {

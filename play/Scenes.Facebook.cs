@@ -49,24 +49,14 @@ public static partial class Scenes {
 
 		GameObject trade = Link<BBOptionBlock>("FacebookTrade");
 		trade.AddComponent<BBOptionJumpToFacebookTrade>().sectionName = "selectfacebookfriend";
-		BBMasterPrefabHandler handler = control.GetComponentsInChildren<BBMasterPrefabHandler>(true)[0];
-		handler.prefabs = new List<GameObject>(handler.prefabs) {
+		AddPrefabs(control,
 			Link<BBOptionBlock>("ShareAvatar").AddComponent<BBShareAvatar>().gameObject,
 			Link<BBOptionBlock>("SharePost").AddComponent<BBSharePost>().gameObject,
 			trade,
-			Moving<BBSelectFacebookFriend>("SelectFacebookFriend"),
-			Moving<BBShareCard>("ShareCard"),
-			Moving<BBFacebookTradeCard>("FacebookTradeCard"),
-			Moving<BBCollectGifts>("CollectGifts")
-		}.ToArray();
-	}
-
-	// A block prefab that moves out with its section, and so goes.
-	static GameObject Moving<T>(string name) where T : BBBelreLinPrefab {
-		GameObject go = EngineHost.Prefab(name);
-		go.AddComponent<T>();
-		go.AddComponent<BBContentBlockMover>();
-		return go;
+			BlockPrefab("SelectFacebookFriend").AddComponent<BBSelectFacebookFriend>().gameObject,
+			BlockPrefab("ShareCard").AddComponent<BBShareCard>().gameObject,
+			BlockPrefab("FacebookTradeCard").AddComponent<BBFacebookTradeCard>().gameObject,
+			BlockPrefab("CollectGifts").AddComponent<BBCollectGifts>().gameObject);
 	}
 
 	// The Facebook debug panel of FacebookTest's own scene: its buttons are drawn with GUILayout.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 // The page that reads a section: BBMasterLayout with the scroll area (tapped to go on), the block
@@ -34,6 +35,12 @@ public static partial class Scenes {
 			BlockPrefab("ClearSpace").AddComponent<BBClearSpace>().gameObject, BlockPrefab("DefaultPrompt").AddComponent<BBShowPromptBlock>().gameObject,
 			BackLayer(), Background(), Abstract(), Cloud() };
 		ContinuePanel(control);
+	}
+
+	// More content prefabs for BBMasterPrefabHandler to hand out by name.
+	static void AddPrefabs(GameObject control, params GameObject[] prefabs) {
+		BBMasterPrefabHandler handler = control.GetComponentsInChildren<BBMasterPrefabHandler>(true)[0];
+		handler.prefabs = new List<GameObject>(handler.prefabs).Concat(prefabs).ToArray();
 	}
 
 	// The "continue" nag: a notification chunk starts the timer, and with no tap before the countdown ends the

@@ -35,11 +35,7 @@ public static partial class Scenes {
 		GameObject resolution = Child(control, "Resolution");
 		resolution.AddComponent<ResolutionController>().visualRoot = control;
 		preCloud.Add(resolution);
-		BBMasterPrefabHandler handler = control.GetComponentsInChildren<BBMasterPrefabHandler>(true)[0];
-		GameObject list = EngineHost.Prefab("ShowResolutions");
-		list.AddComponent<BBShowResolutions>();
-		list.AddComponent<BBContentBlockMover>();
-		handler.prefabs = new List<GameObject>(handler.prefabs) { list }.ToArray();
+		AddPrefabs(control, BlockPrefab("ShowResolutions").AddComponent<BBShowResolutions>().gameObject);
 
 		BBActionSoundToggle sound = Tappable(settingsButtons, "Sound").AddComponent<BBActionSoundToggle>();
 		sound.theText = Text<BBTextMesh>(sound.gameObject);
