@@ -87,8 +87,7 @@ public static class BBSystemHelper {
 	
 	// "w,h" or "{w,h}"
 	public static Vector2 vector2FromString(string text){
-		string[] comps = text == null ? new string[0] : text.Trim('{', '}', ' ').Split(',');
-		return new Vector2(comps.Length > 0 ? BBConfigManager.parseFloat(comps[0]) : 0f, comps.Length > 1 ? BBConfigManager.parseFloat(comps[1]) : 0f);
+		return BBConfigManager.vector3FromString(text);
 	}
 	
 	// "fill..." fills the screen; anything else fits it
