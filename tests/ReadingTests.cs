@@ -1,36 +1,18 @@
-using System.IO;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static World;
 
 public class ReadingTests {
 
-	static void Tap(string label) {
-		var display = new Display(TextWriter.Null);
-		string screen = display.Render();
-		Match m = Regex.Match(screen, @"^\[(\d+)\] " + Regex.Escape(label), RegexOptions.Multiline);
-		Assert.True(m.Success, label + " is not on the screen:\n" + screen);
-		EngineHost.Click(display.Tappables[int.Parse(m.Groups[1].Value) - 1]);
-		EngineHost.Frames(150);
-	}
-
-	// Boots play's scenes and reads a section written here (with ' for ") into the loaded book.
 	static void Read(string chunks, int sectionID = 19) {
-		World.Fresh();
-		World.Boot();
+		World.Start();
 		BBBookController.instance.book.masterTable["section_" + sectionID] = BBJSONParser.JsonDecode(chunks.Replace('\'', '"'));
-		BBMasterLayout.instance.loadSection(sectionID);
-		EngineHost.Frames(150);
-	}
-
-	static BBCharacter Character {
-		get { return BBGameController.instance.character; }
+		World.Read(sectionID);
 	}
 
 	[Fact]
 	public void ReadsSectionOneAndTurnsToTheChosenSection() {
-		World.Fresh();
-		World.Boot();
+		World.Start();
 		string screen = World.Screen();
 		Assert.Contains("The road ends at the river. An old keep stands on the far bank.\nWhere will you go?", screen);
 		Assert.Contains("] Search the guardhouse", screen);
@@ -93,8 +75,7 @@ public class ReadingTests {
 		BBMasterLayout.instance.goToSectionEnd();
 		EngineHost.Frames(30);
 		Assert.Contains("one\ntwo\nthree", World.Screen());
-		BBMasterLayout.instance.loadSection(2);
-		EngineHost.Frames(150);
+		World.Read(2);
 		Assert.DoesNotContain("A crow", World.Screen());
 	}
 
@@ -103,8 +84,7 @@ public class ReadingTests {
 		Read("[{'type':'t','value':'start'},{'type':'ins','value':'farewell','expression':'key'},{'type':'includeNamedSection','value':'farewell'},{'type':'t','value':'end'}]");
 		Assert.Contains("start\nThe keeper bows you out. end", World.Screen());
 		Character.setItem("key", 1);
-		BBMasterLayout.instance.loadSection(19);
-		EngineHost.Frames(150);
+		World.Read(19);
 		Assert.Contains("start\nThe keeper bows you out.\nThe keeper bows you out. end", World.Screen());
 	}
 
@@ -114,8 +94,7 @@ public class ReadingTests {
 		Assert.Contains("The Hall of Dice", World.Screen());
 		Assert.Equal("Lady Luck", BBConfigManager.instance.stringForKey("hall keeper"));
 		Assert.Equal(2, BBConfigManager.instance.intForKey("lamps"));
-		BBMasterLayout.instance.loadSection(1);
-		EngineHost.Frames(150);
+		World.Read(1);
 		Assert.Null(BBConfigManager.instance.stringForKey("hall name"));
 	}
 
@@ -146,8 +125,7 @@ public class ReadingTests {
 
 	[Fact]
 	public void FerrySectionsShowSpeechBadgesInsertsAndPromptAndLayOutTheirImages() {
-		World.Fresh();
-		World.Boot();
+		World.Start();
 		Character.setItem("key", 1);
 		Tap("Walk down to the ferry");
 		// The drop cap "D" is a sprite; the badges' "+3" and "-1" are sign and digit sprites.
