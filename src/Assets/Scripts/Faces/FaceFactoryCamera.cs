@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Renders the avatar's face into faceCache; creates itself (without a camera) when the scene has none.
+// Renders the avatar's face into faceCache, and moves to frame the avatar for the colour chooser.
 public class FaceFactoryCamera : MonoBehaviour {
 
 	public Vector3 colorPosition = Vector3.zero;
@@ -13,8 +13,7 @@ public class FaceFactoryCamera : MonoBehaviour {
 			if(sharedInstance == null){
 				sharedInstance = FindObjectOfType(typeof(FaceFactoryCamera)) as FaceFactoryCamera;
 				if(sharedInstance == null){
-					Debug.Log("Could not locate a FaceFactoryCamera object. Making one without a camera.");
-					sharedInstance = new GameObject("FaceFactoryCamera").AddComponent<FaceFactoryCamera>();
+					Debug.Log("Could not locate a FaceFactoryCamera object. You have to have exactly one FaceFactoryCamera in the scene.");
 				}
 			}
 			return sharedInstance;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// A clickable swatch: a texture with a band of each colour.
+// A clickable swatch (its object has a collider): a texture with a band of each colour.
 public class FaceQuad : MonoBehaviour {
 
 	public Color colorA = Color.white;
@@ -8,12 +8,6 @@ public class FaceQuad : MonoBehaviour {
 	public Color colorC = Color.gray;
 	private Texture2D faceTexture = null;
 	private const int bandSize = 4;
-
-	void Awake(){
-		if(collider == null){
-			gameObject.AddComponent<BoxCollider>();
-		}
-	}
 
 	public void generateFaceQuad(){
 		destroyTexture();
