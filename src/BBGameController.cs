@@ -174,6 +174,7 @@ public class BBGameController : MonoBehaviour
 		{
 			Debug.Log("lastSaved.Length = 0 load new");
 			character = new BBCharacter();
+			character.justLoaded = false;
 			return;
 			
 			// we can either get the last save or default to the initial character data. 
@@ -191,6 +192,7 @@ public class BBGameController : MonoBehaviour
 			Debug.Log("no save file at path! " + lastSaved);
 			
 			character = new BBCharacter();
+			character.justLoaded = false;
 		}
 		else
 		{

@@ -154,6 +154,21 @@ public class CharacterTests {
 	}
 
 	[Fact]
+	public void ANewGameLogsItsFirstSectionSoTheJumpbackAndBackReturnToIt() {
+		World.Start();
+		Tap("Menu");
+		Tap("Checkpoints");
+		Tap("Return to the story");
+		Assert.Contains("The road ends at the river.", World.Screen());
+		World.Start();
+		Tap("Cross the courtyard");
+		Tap("Back");
+		Tap("Go back");
+		Assert.Contains("The road ends at the river.", World.Screen());
+		Assert.Equal(1, Character.currentSectionID);
+	}
+
+	[Fact]
 	public void BackAsksThenReturnsToThePreviousSection() {
 		World.Start();
 		Tap("Walk to the old mill");

@@ -45,7 +45,7 @@ public class InputTests {
 	}
 
 	static int Section {
-		get { return BBGameController.instance.character.currentSectionID; }
+		get { return BBBookController.instance.currentSectionID; }
 	}
 
 	static GameObject Button(string name) {
@@ -70,13 +70,14 @@ public class InputTests {
 		Press("left");
 		Press("a");
 		Assert.Equal(2, Section);
+		Press("b");
+		Assert.Equal(1, Section);
+		Press("a");
 		Assert.DoesNotContain("A crow lands", World.Screen());
 		Press("x");
 		Assert.Contains("A crow lands on the well.", World.Screen());
 		Press("a");
 		Assert.Equal(1, Section);
-		Press("b");
-		Assert.Equal(2, Section);
 		Heard heard = Listen("BBGamepadControllerDidRegisterMenuOpen");
 		Press("y");
 		Assert.Equal(new[] { "menu open" }, heard.names);
