@@ -20,7 +20,7 @@ public static partial class Scenes {
 
 		GameObject cloud = Child(control, "CloudController");
 		CloudController controller = cloud.AddComponent<CloudController>();
-		controller.storageService = controller.loggingService = true;
+		controller.storageService = controller.loggingService = controller.uploadService = true;
 		controller.fakeNoInternet = url.Length == 0;
 		cloud.AddComponent<BBCloudServiceController>();
 		cloud.AddComponent<BBTestModeInit>();

@@ -67,6 +67,16 @@ public static partial class Scenes {
 		panel.emailMesh = new GameObject("Email").AddComponent<TextMesh>();
 		panel.profilePicRenderObject = new GameObject("Picture");
 		panel.profilePicRenderObject.AddComponent<MeshRenderer>().material = new Material();
+		GameObject Quad(string name) {
+			GameObject quad = new GameObject(name);
+			quad.AddComponent<MeshRenderer>().material = new Material();
+			return quad;
+		}
+		panel.installedFriend1 = Quad("Friend1");
+		panel.installedFriend2 = Quad("Friend2");
+		panel.installedFriend3 = Quad("Friend3");
+		panel.screenshotCam = new GameObject("Camera").AddComponent<Camera>();
+		panel.quad = Quad("Quad");
 		panel.facebookJSON = new TextAsset("{\"fbwallpost link 05_radiationdog\":\"https://gamebooks.example/dog\",\"fbwallpost linkname 05_radiationdog\":\"Radiation Dog\"}");
 		return panel;
 	}

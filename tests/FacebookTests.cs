@@ -140,6 +140,21 @@ public class FacebookTests {
 	}
 
 	[Fact]
+	public void TheDebugPanelShowsAFriendsPictureAndUploadsTheScreenshot() {
+		Online();
+		FacebookTest panel = Scenes.FacebookTestPanel();
+		EngineHost.Frame();
+		foreach (string button in new[] { "Login", "Friends", "Image Upload" }) {
+			EngineHost.ClickGUI(button);
+			EngineHost.Frames(3);
+		}
+		Assert.NotNull(panel.installedFriend1.renderer.material.mainTexture);
+		Assert.Same(panel.testScreenshot, panel.quad.renderer.material.mainTexture);
+		byte[] uploaded = File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "app42", "upload", FB.localUserId + "_screenshot2"));
+		Assert.Equal(new byte[] { 0xFF, 0xD8 }, uploaded[..2]);
+	}
+
+	[Fact]
 	public void TheJpegDecodesToTheTexturesSizeAndColours() {
 		var texture = new Texture2D(20, 12, TextureFormat.RGB24, false);
 		var pixels = new Color[240];
