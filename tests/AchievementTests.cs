@@ -149,12 +149,23 @@ public class AchievementTests {
 	}
 
 	[Fact]
-	public void WithSteamTheAchievementAndTheStatAreSet() {
+	public void WithSteamTheAchievementAndTheStatAreSetAndKeptAcrossARestart() {
 		Boot("-config", "steamworksIsAvailable=1", "-steamClient");
 		Read(41);
 		EngineHost.Frames(180);
 		Assert.Contains("champion", SteamUserStats.achievements);
 		Assert.Equal(1, SteamUserStats.stats["cup"]);
+
+		Application.Quit();
+		SteamAPI.Shutdown();
+		SteamUserStats.stats.Clear();
+		SteamUserStats.achievements.Clear();
+		World.Fresh(EngineHost.DataPath);
+		BuildTimeConfig.args = new[] { "-config", "steamworksIsAvailable=1", "-steamClient" };
+		World.Boot();
+		Read(40);
+		Assert.Contains("Cups lifted in all your readings: 1", World.Screen());
+		Assert.Contains("champion", SteamUserStats.achievements);
 	}
 
 	[Fact]
@@ -174,9 +185,7 @@ public class AchievementTests {
 		World.Fresh();
 		File.WriteAllText(Path.Combine(EngineHost.DataPath, "ga.achievementAllItems"), "{\"champion_hasgained\": 1, \"cup\": 1}");
 		SteamAPI.Shutdown();
-		SteamUserStats.achievements.Clear();
-		SteamUserStats.achievements.Add("collector");
-		SteamUserStats.stats["cup"] = 3;
+		File.WriteAllText(Path.Combine(EngineHost.DataPath, "SteamUserStats.json"), "{\"stats\": {\"cup\": 3}, \"achievements\": [\"collector\"]}");
 		BuildTimeConfig.args = new[] { "-config", "steamworksIsAvailable=1", "-steamClient" };
 		World.Boot();
 		BBAchievementController achievements = BBAchievementController.instance;

@@ -165,8 +165,8 @@ public class SoundSettingsTests {
 		Assert.Equal("1024x768", BBConfigManager.instance.stringForKey("currentscreenresolution"));
 		Assert.All(Blocks(), b => Assert.Equal(0.6f * 1024, b.columnWidth, 1));
 		Restart(data);
-		Assert.False(Screen.fullScreen);
-		Assert.Equal(1024, Screen.width);
+		Assert.True(Screen.fullScreen);
+		Assert.Equal(1920, Screen.width);
 	}
 
 	[Fact]

@@ -1,7 +1,9 @@
-// Stand-in for Steamworks.NET (the Steam client): stats and achievements kept in memory, callbacks queued and delivered on SteamAPI.RunCallbacks.
+// Stand-in for Steamworks.NET (the Steam client): the user's stats and achievements kept in SteamUserStats.json in the data folder, callbacks queued and delivered on SteamAPI.RunCallbacks.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
+using System.Text.Json;
 
 namespace Steamworks {
 	public static class SteamAPI {
@@ -56,9 +58,24 @@ namespace Steamworks {
 		public static readonly HashSet<string> achievements = new HashSet<string>();
 		static readonly List<string> unstored = new List<string>();
 
+		// What the Steam servers keep of the user between launches: written by StoreStats, read by RequestCurrentStats.
+		class Stored { public Dictionary<string, int> stats { get; set; } public HashSet<string> achievements { get; set; } }
+		static string StoredFile { get { return Path.Combine(UnityEngine.Application.persistentDataPath, "SteamUserStats.json"); } }
+
 		static ulong GameID { get { return (ulong)new CGameID(SteamUtils.GetAppID()); } }
 
 		public static bool RequestCurrentStats() {
+			if (SteamAPI.initialized) {
+				stats.Clear();
+				achievements.Clear();
+				if (File.Exists(StoredFile)) {
+					Stored stored = JsonSerializer.Deserialize<Stored>(File.ReadAllText(StoredFile));
+					foreach (KeyValuePair<string, int> stat in stored.stats) {
+						stats[stat.Key] = stat.Value;
+					}
+					achievements.UnionWith(stored.achievements);
+				}
+			}
 			return SteamAPI.Queue(new UserStatsReceived_t { m_nGameID = GameID, m_eResult = EResult.k_EResultOK });
 		}
 
@@ -90,6 +107,7 @@ namespace Steamworks {
 			if (!SteamAPI.Queue(new UserStatsStored_t { m_nGameID = GameID, m_eResult = EResult.k_EResultOK })) {
 				return false;
 			}
+			File.WriteAllText(StoredFile, JsonSerializer.Serialize(new Stored { stats = stats, achievements = achievements }));
 			foreach (string name in unstored) {
 				SteamAPI.Queue(new UserAchievementStored_t { m_nGameID = GameID, m_rgchAchievementName = name });
 			}

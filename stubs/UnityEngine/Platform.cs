@@ -42,17 +42,21 @@ namespace UnityEngine {
 		}
 	}
 
+	// Starts at the size and mode the game last set, kept where Unity keeps them: in the PlayerPrefs file.
 	public static class Screen {
-		internal static int w = 1024, h = 768;
+		const string WidthKey = "Screenmanager Resolution Width", HeightKey = "Screenmanager Resolution Height", FullScreenKey = "Screenmanager Is Fullscreen mode";
+		internal static int w, h;
+		static bool full;
+		static Screen() => Reset();
 		public static int width => w;
 		public static int height => h;
 		public static float dpi => 96;
 		public static Resolution[] resolutions => new[] { new Resolution { width = 1024, height = 768 }, new Resolution { width = 1280, height = 720 }, new Resolution { width = 1920, height = 1080 } };
-		public static bool fullScreen { get; set; }
+		public static bool fullScreen { get => full; set { full = value; PlayerPrefs.SetInt(FullScreenKey, value ? 1 : 0); } }
 		public static bool showCursor { get; set; } = true;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static void SetResolution(int width, int height, bool fullscreen) { w = width; h = height; fullScreen = fullscreen; }
-		internal static void Reset() { w = 1024; h = 768; fullScreen = false; showCursor = true; sleepTimeout = SleepTimeout.SystemSetting; }
+		public static void SetResolution(int width, int height, bool fullscreen) { w = width; h = height; fullScreen = fullscreen; PlayerPrefs.SetInt(WidthKey, width); PlayerPrefs.SetInt(HeightKey, height); }
+		internal static void Reset() { w = PlayerPrefs.GetInt(WidthKey, 1024); h = PlayerPrefs.GetInt(HeightKey, 768); full = PlayerPrefs.GetInt(FullScreenKey) == 1; showCursor = true; sleepTimeout = SleepTimeout.SystemSetting; }
 	}
 
 	public static class SleepTimeout {
