@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Panels: the blackout, the main popup (text, two buttons, two hidden inputs) and the menu button (and its hint note) that moves the
-// settings panel in; its "Buttons" slide in with it and are where other areas put theirs (settingsButtons).
+// Panels: the blackout, the main popup (text, two buttons, two hidden inputs) and the menu button (and its hint note, with a pad
+// glyph) that moves the settings panel in; its "Buttons" slide in with it and are where other areas put theirs (settingsButtons),
+// with a hint shown only in gamepad mode and one only in touch mode.
 public static partial class Scenes {
 
 	static GameObject settingsButtons;
@@ -50,6 +51,13 @@ public static partial class Scenes {
 		close.AddComponent<BBActionClosePanelWithDelay>().targetPanel = settings.GetComponent<BBPanelMover>();
 		close.AddComponent<BBActionSendNotification>().notification = "BBCloseSettingsNotification";
 
+		GamepadActivator pad = settingsButtons.AddComponent<GamepadActivator>();
+		pad.activeWithGamepad = true;
+		pad.activateList = new List<GameObject> { Child(settingsButtons, "PadHint") };
+		pad.activateList[0].AddComponent<UILabel>().text = "A picks a choice, B goes back";
+		GamepadActivator touch = settingsButtons.AddComponent<GamepadActivator>();
+		touch.activateList = new List<GameObject> { Child(settingsButtons, "TouchHint") };
+		touch.activateList[0].AddComponent<UILabel>().text = "Tap a choice to pick it";
 		Label(settingsButtons, "CheckForBook", "Check for a new book").AddComponent<BBActionCheckForNewMM>();
 		GameObject data = Child(control, "SectionDataPanel");
 		Mover(data, BBTransitionType.fromRight, new Vector3(2000f, 0f, 0f));
@@ -71,6 +79,7 @@ public static partial class Scenes {
 		toggle.theMesh = note.AddComponent<TextMesh>();
 		toggle.theMesh.text = "Tap Menu for the settings";
 		toggle.gamepadSprite = Child(note, "Button").AddComponent<UISprite>();
+		toggle.gamepadSprite.gameObject.AddComponent<GamepadSpriteImage>();
 		settings.AddComponent<FadeSpriteOnOpen>().spriteToFade = note;
 
 		AddSettingsPanels(control, settings.GetComponent<BBPanelMover>());

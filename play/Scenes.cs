@@ -41,6 +41,7 @@ public static partial class Scenes {
 		AddReading(control, preCloud);
 		AddPanels(control, preCloud);
 		AddSound(control, preCloud);
+		AddCursor(ChildNamed(control, "UI"));
 		AddCharacter(control);
 		AddCombat(control);
 		AddAchievements(control, preCloud);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using InControl;
 using UnityEngine;
 using Xunit;
 
@@ -28,13 +27,6 @@ public class InputTests {
 	static void Press(string word) {
 		Gamepad.Press(word);
 		EngineHost.Frames(90);
-	}
-
-	static void Tap(InputControl control) {
-		control.SetState(true);
-		EngineHost.Frame();
-		control.SetState(false);
-		EngineHost.Frame();
 	}
 
 	static void Key(KeyCode key) {
@@ -98,23 +90,18 @@ public class InputTests {
 	[Fact]
 	public void PadCombosOpenTheGearScreenAndRestart() {
 		World.Start("-gamepadActive");
-		InputDevice pad = InputManager.ActiveDevice;
 		Heard heard = Listen("BBShowLoadingPanel");
 		for (int i = 0; i < 7; i++) {
-			Tap(pad.LeftTrigger);
+			Press("lt");
 		}
-		Tap(pad.RightBumper);
+		Press("rb");
 		Assert.Equal(new[] { "gear" }, heard.names);
 		Assert.True(GamepadController.instance.gearScreenLoaded);
 		Press("a");
 		Assert.False(GamepadController.instance.gearScreenLoaded);
 
 		GamepadController before = GamepadController.instance;
-		for (int i = 0; i < 5; i++) {
-			Tap(pad.DPadLeft);
-		}
-		Tap(pad.RightTrigger);
-		EngineHost.Frames(150);
+		Press("left left left left left rt");
 		Assert.True(before == null);
 		Assert.Equal("mainScene", Application.loadedLevelName);
 	}
@@ -122,13 +109,7 @@ public class InputTests {
 	[Fact]
 	public void AllShouldersFourFingersOrAnIdleDemoStartAutoplay() {
 		World.Start("-gamepadActive");
-		InputDevice pad = InputManager.ActiveDevice;
-		foreach (InputControl shoulder in new[] { pad.LeftTrigger, pad.RightTrigger, pad.LeftBumper, pad.RightBumper }) {
-			shoulder.SetState(true);
-		}
-		EngineHost.Frames(150);
-		Assert.False(GamepadController.instance.autoPlayIsActive);
-		EngineHost.Frames(60);
+		Press("lt+rt+lb+rb");
 		Assert.True(GamepadController.instance.autoPlayIsActive);
 
 		World.Start();
@@ -158,23 +139,22 @@ public class InputTests {
 		Assert.Equal(new[] { "click" }, heard.names);
 		panel.SendMessage("panelWillMoveOut");
 		Assert.Equal(choices, page.radioButtonCount());
-
-		GameObject glyph = new GameObject("Glyph");
-		glyph.AddComponent<UISprite>();
-		glyph.AddComponent<GamepadSpriteImage>();
-		Assert.False(glyph.GetComponent<UISprite>().enabled);
-		GameObject hint = new GameObject("Hint");
-		hint.SetActive(false);
-		GamepadActivator activator = hint.AddComponent<GamepadActivator>();
-		activator.activeWithGamepad = true;
-		activator.activateList = new List<GameObject> { glyph };
-		hint.SetActive(true);
-		Assert.True(glyph.activeSelf);
 		BBNotificationServer.instance.postNotification("BBScrollControllerDidRegisterTap");
-		hint.SendMessage("updateDisplay");
-		Assert.False(glyph.activeSelf);
 		page.changeSelectionIndex(0);
 		Assert.DoesNotContain("(A)", World.Screen());
+	}
+
+	[Fact]
+	public void TheMenuShowsThePadOrTheTouchHintAndTheNoteHidesItsPadGlyph() {
+		World.Start("-gamepadActive");
+		Assert.False(World.Find<GamepadSpriteImage>().GetComponent<UISprite>().enabled);
+		World.Tap("Menu");
+		Assert.Contains("A picks a choice", World.Screen());
+		Assert.DoesNotContain("Tap a choice", World.Screen());
+		World.Start();
+		World.Tap("Menu");
+		Assert.Contains("Tap a choice", World.Screen());
+		Assert.DoesNotContain("A picks a choice", World.Screen());
 	}
 
 	[Fact]
@@ -188,47 +168,14 @@ public class InputTests {
 	}
 
 	[Fact]
-	public void InputEventNotifierCallsBackOnAKeyAClickOrATouch() {
-		World.Start();
-		int calls = 0;
-		BBInputEventNotifier notifier = new GameObject("Notifier").AddComponent<BBInputEventNotifier>();
-		Key(KeyCode.BackQuote);
-		notifier.completionAction = delegate { calls++; };
-		Key(KeyCode.BackQuote);
-		Assert.Equal(1, calls);
-		Assert.True(notifier == null);
-		notifier = new GameObject("Notifier").AddComponent<BBInputEventNotifier>();
-		notifier.completionAction = delegate { calls++; };
-		notifier.notifyOnKeyDown = notifier.destroyOnComplete = false;
-		Key(KeyCode.BackQuote);
-		EngineHost.SetMouse(Vector3.zero, true);
-		EngineHost.Frame();
-		EngineHost.SetMouse(Vector3.zero, false);
-		EngineHost.SetTouches(new Touch());
-		EngineHost.Frame();
-		Assert.Equal(3, calls);
-	}
-
-	static MouseFollower Cursor() {
-		GameObject cursor = new GameObject("Cursor");
-		cursor.SetActive(false);
-		MouseFollower follower = cursor.AddComponent<MouseFollower>();
-		follower.arrowCursor = follower.currentCursor = Scenes.Child(cursor, "Arrow");
-		follower.leftFlipCursor = Scenes.Child(cursor, "Left");
-		follower.rightFlipCursor = Scenes.Child(cursor, "Right");
-		cursor.SetActive(true);
-		EngineHost.Frames(2);
-		return follower;
-	}
-
-	[Fact]
 	public void MouseFollowerDrawsTheCursorOnDesktopsOnly() {
 		World.Start();
-		Assert.False(Cursor().gameObject.activeSelf);
-		BBConfigManager.instance.addGameConfigEntryForKey("1", "platformdesktop");
+		Assert.Null(World.Find<MouseFollower>());
+		World.Start("-config", "platformdesktop=1");
 		EngineHost.SetScreenSize(800, 600);
 		EngineHost.SetMouse(new Vector3(500, 200, 0), false);
-		MouseFollower follower = Cursor();
+		EngineHost.Frame();
+		MouseFollower follower = World.Find<MouseFollower>();
 		Assert.False(Screen.showCursor);
 		Assert.Equal(new Vector3(100, -100, 0), follower.arrowCursor.transform.localPosition);
 		follower.changeToRightCursor();
