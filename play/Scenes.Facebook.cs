@@ -65,13 +65,12 @@ public static partial class Scenes {
 		panel.theStatus = new GameObject("Status").AddComponent<TextMesh>();
 		panel.nameMesh = new GameObject("Name").AddComponent<TextMesh>();
 		panel.emailMesh = new GameObject("Email").AddComponent<TextMesh>();
-		panel.profilePicRenderObject = new GameObject("Picture");
-		panel.profilePicRenderObject.AddComponent<MeshRenderer>().material = new Material();
 		GameObject Quad(string name) {
 			GameObject quad = new GameObject(name);
 			quad.AddComponent<MeshRenderer>().material = new Material();
 			return quad;
 		}
+		panel.profilePicRenderObject = Quad("Picture");
 		panel.installedFriend1 = Quad("Friend1");
 		panel.installedFriend2 = Quad("Friend2");
 		panel.installedFriend3 = Quad("Friend3");

@@ -51,13 +51,14 @@ public static partial class Scenes {
 		close.AddComponent<BBActionClosePanelWithDelay>().targetPanel = settings.GetComponent<BBPanelMover>();
 		close.AddComponent<BBActionSendNotification>().notification = "BBCloseSettingsNotification";
 
-		GamepadActivator pad = settingsButtons.AddComponent<GamepadActivator>();
-		pad.activeWithGamepad = true;
-		pad.activateList = new List<GameObject> { Child(settingsButtons, "PadHint") };
-		pad.activateList[0].AddComponent<UILabel>().text = "A picks a choice, B goes back";
-		GamepadActivator touch = settingsButtons.AddComponent<GamepadActivator>();
-		touch.activateList = new List<GameObject> { Child(settingsButtons, "TouchHint") };
-		touch.activateList[0].AddComponent<UILabel>().text = "Tap a choice to pick it";
+		void Hint(string name, string text, bool withGamepad) {
+			GamepadActivator activator = settingsButtons.AddComponent<GamepadActivator>();
+			activator.activeWithGamepad = withGamepad;
+			activator.activateList = new List<GameObject> { Child(settingsButtons, name) };
+			activator.activateList[0].AddComponent<UILabel>().text = text;
+		}
+		Hint("PadHint", "A picks a choice, B goes back", true);
+		Hint("TouchHint", "Tap a choice to pick it", false);
 		Label(settingsButtons, "CheckForBook", "Check for a new book").AddComponent<BBActionCheckForNewMM>();
 		GameObject data = Child(control, "SectionDataPanel");
 		Mover(data, BBTransitionType.fromRight, new Vector3(2000f, 0f, 0f));
