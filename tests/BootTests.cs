@@ -82,6 +82,28 @@ public class BootTests {
 	}
 
 	[Fact]
+	public void ALanguageWithNoBookSetFinishesTheDownloadAndOpensTheBookItHas() {
+		string data = World.Fresh();
+		PlayerPrefs.SetString("au.com.privivel.language", "fr");
+		File.WriteAllText(Path.Combine(data, "fr_mainBook_external.txt"), Book(3));
+		BBCloudDownload download = Start();
+		download.bookConfigSets = new[] { download.bookConfigSets[0] };
+		AssertBookOpensAt(3);
+	}
+
+	[Fact]
+	public void AZipThatWillNotUnzipKeepsTheBookAndManifestThatThereWere() {
+		string data = World.Fresh();
+		File.WriteAllText(Path.Combine(data, "mainBook_manifest.txt"), "2_sample");
+		File.WriteAllText(Path.Combine(data, "mainBook_external.txt"), Book(2));
+		Put("mainBook/manifest.txt", "3_sample");
+		Put("mainBook/3_sample.zip", "not a zip");
+		Start().usesZippedFiles = true;
+		AssertBookOpensAt(2);
+		Assert.Equal("2_sample", File.ReadAllText(Path.Combine(data, "mainBook_manifest.txt")));
+	}
+
+	[Fact]
 	public void ZippedBooksAreUnzippedAndFlatFilesRead() {
 		Put("mainBook/manifest.txt", "2_sample");
 		using (ZipArchive zip = ZipFile.Open(Path.Combine(store, "mainBook", "2_sample.zip"), ZipArchiveMode.Create)) {

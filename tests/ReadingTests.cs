@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 using static World;
@@ -121,6 +122,34 @@ public class ReadingTests {
 		Assert.DoesNotContain("Tap the page to go on.", World.Screen());
 		Tap("Page");
 		Assert.DoesNotContain("to go on.", World.Screen());
+	}
+
+	[Fact]
+	public void ABookThatNamesOnlyItsImagesFolderFindsItsPictureInTheHighResolutionFolder() {
+		string shipped = Program.FindResources(), resources = Path.Combine(Path.GetTempPath(), "gamebook-resources-" + System.Guid.NewGuid().ToString("N"));
+		foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories)) {
+			string copy = Path.Combine(resources, Path.GetRelativePath(shipped, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		var encoder = new JPGEncoder(new Texture2D(3, 2), 90);
+		encoder.doEncoding();
+		Directory.CreateDirectory(Path.Combine(resources, "GAML", "mainBookImagesHIGH"));
+		File.WriteAllBytes(Path.Combine(resources, "GAML", "mainBookImagesHIGH", "keepmap.jpg"), encoder.GetBytes());
+		string bookPath = Path.Combine(resources, "GAML", "mainBook.txt");
+		var book = BBJSONParser.JsonDecode(File.ReadAllText(bookPath)) as BBHashTable;
+		(book["engineConfig"] as BBHashTable)["book images directory"] = "GAML/mainBookImages/";
+		(book["engineConfig"] as BBHashTable)["image size keepmap"] = "{3,2}";
+		File.WriteAllText(bookPath, BBJSONParser.JsonEncode(book));
+		World.Fresh();
+		EngineHost.ResourcesPath = resources;
+		World.Boot();
+		World.Read(42);
+		var images = (BBInlineImage[])Object.FindObjectsOfType(typeof(BBInlineImage));
+		Texture picture = System.Array.Find(images, image => image.imageName == "keepmap").widget.mainTexture;
+		Assert.Equal("keepmap", picture.name);
+		Assert.Equal(3, picture.width);
+		Directory.Delete(resources, true);
 	}
 
 	[Fact]

@@ -44,6 +44,7 @@ public static class BBResourceLoader
 				{
 					return texture;
 				}
+				Object.Destroy(texture);
 			}
 		}
 		return null;

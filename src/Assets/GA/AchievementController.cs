@@ -146,7 +146,7 @@ public class BBAchievementController : MonoBehaviour {
 			return;
 		}
 		
-		if(allItemsCollected.ContainsKey(resultKey)){
+		if(allItemsCollected.ContainsKey(resultKey.ToLower())){
 			return;
 		}
 		incrementItem(resultKey.ToLower(), 1); // mark it down in memory

@@ -126,6 +126,9 @@ public void bookDidChange(string changedBookName){
 	if(changedBookName != bookName){
 		return;
 	}
+	if(language != "en"){
+		changedBookName = changedBookName.Substring(language.Length + 1); // bookName carries the language prefix that bookWithName adds
+	}
 
 		BBBook _book = bookWithName(changedBookName);
 

@@ -77,7 +77,7 @@ public class BBBook {
 		BBArrayList a = new BBArrayList();
 		
         foreach (BBHashTable someItem in itemHash.Values){
-			a.Add(someItem["gameID"]);
+			if(!a.Contains(someItem["gameID"])) a.Add(someItem["gameID"]);
 		
 		}
 		a.Sort();
@@ -202,7 +202,7 @@ public class BBBook {
 		if(engineConfigTable == null){
 			return "GAML/" + bookName + "ImagesHIGH/";
 		}
-		if(engineConfigTable.ContainsKey("book images directory")){
+		if(engineConfigTable.ContainsKey("book images directory highrez")){
 			return engineConfigTable["book images directory highrez"] as string;
 		}
 		return "GAML/" + bookName + "ImagesHIGH/";
@@ -286,7 +286,7 @@ public class BBBook {
 			string sids = "" + sectionID;
 			string theRealDisplayID = sectionMap[sids] as string;
 			if(theRealDisplayID != null) {
-			secContent.displayID = sectionID;
+			secContent.displayID = int.Parse(theRealDisplayID);
 			}
 		}
 		sectionCache["section" + sectionID] = secContent;

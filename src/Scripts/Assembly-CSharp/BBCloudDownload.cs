@@ -190,7 +190,7 @@ public class BBCloudDownload : MonoBehaviour
 				BBSystemHelper.writeDataToFile( configSet.bookFilename + ".zip" , www.bytes , false );
 				List<string> unzippedFiles = BBSystemHelper.extractZipFile( configSet.bookFilename + ".zip" , "ZIP_PASSWORD_PLACEHOLDER" , BBSystemHelper.documentsDirectory() );
 			
-				if( File.Exists( configSet.bookFilename ) )
+				if( unzippedFiles.Count > 0 && File.Exists( configSet.bookFilename ) )
 				{
 					File.Delete( configSet.bookFilename );
 				}
@@ -202,6 +202,11 @@ public class BBCloudDownload : MonoBehaviour
 				}
 			
 				File.Delete( configSet.bookFilename + ".zip" );
+				if( unzippedFiles.Count == 0 )
+				{
+					this.finishedProcessing( downloadID );
+					return;
+				}
 				
 				if(this.showCloudDebugs == true )Debug.Log( "unzip finished. " + downloadID );
 			}
@@ -231,6 +236,8 @@ public class BBCloudDownload : MonoBehaviour
 			else
 			{
 				if(this.showCloudDebugs == true )Debug.Log( "unzip failed for: " + downloadID );
+				this.finishedProcessing( downloadID );
+				return;
 			}
 			if( completion != null )
 			{
@@ -307,6 +314,10 @@ public class BBCloudDownload : MonoBehaviour
 			}
 			this.startProcessing(this.bookConfigSets[i].bookID);
 			this.downloadManifestForConfigSet( this.bookConfigSets[i] );
+		}
+		if( this.setsBeingProcessed.Count == 0 )
+		{
+			this.processingComplete();
 		}
 	}
 

@@ -62,6 +62,7 @@ public class ZoomImagePanel : MonoBehaviour {
 	}
 	
 	public void closeImage(){
+		CancelInvoke("activateImage");
 		frame.gameObject.SetActive(false);
 		GetComponent<BBPanelMover>().movePanelOut();
 		Invoke("deactivateImage", GetComponent<BBPanelMover>().easeOut);
