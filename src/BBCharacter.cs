@@ -185,9 +185,9 @@ public class BBCharacter
         if (this.tagHistory.Count != 0)
         {
             System.Collections.Generic.Stack<int> stack = this.indexesOfAllSectionTags();
-            stack.Pop();
-            if (stack.Count != 0)
+            if (stack.Count > 1)
             {
+                stack.Pop();
                 int end = stack.Peek();
                 this.reloadCharacterFromIndex(end);
             }
@@ -196,6 +196,10 @@ public class BBCharacter
 
     public void reloadCharacterAtDeathpoint()
     {
+        if (this.tagHistory.Count == 0)
+        {
+            return;
+        }
         int backToIndex = this.indexOfDeathpoint();
         BBHashTable tag = this.tagHistory[backToIndex] as BBHashTable;
         IdleWorkQueue.addAction(delegate {

@@ -24,6 +24,8 @@ public class CardTests {
 	public void OpeningThePacketGainsOneConfiguredCardAndShowsIt() {
 		BBTradingCardController cards = Boot();
 		Read(50);
+		// the card stall's section is laid out by one chain: only the block being filled waits in the staging node
+		Assert.Equal(1, BBMasterLayout.instance.stagingNode.transform.childCount);
 		Tap("A sealed packet");
 		string card = Assert.Single(cards.cardDeck.Keys);
 		Assert.Contains(Rarity(card), new[] { "common", "uncommon", "rare", "very rare", "epic rare" });

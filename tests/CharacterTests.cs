@@ -48,14 +48,29 @@ public class CharacterTests {
 		Assert.Empty(EngineHost.Errors);
 	}
 
-	[Fact]
-	public void AnEmptyTagLogLoadsAsANewGame() {
+	// Boots on an autosave holding the given tag log.
+	static void BootOnLog(string tags) {
 		string data = World.Fresh();
-		File.WriteAllText(Path.Combine(data, "autosavev2"), "[]");
+		File.WriteAllText(Path.Combine(data, "autosavev2"), tags);
 		PlayerPrefs.SetString("BBCharacterSavePathV2", "autosavev2");
 		World.Boot();
+	}
+
+	[Fact]
+	public void AnEmptyTagLogLoadsAsANewGame() {
+		BootOnLog("[]");
 		Assert.Contains("The road ends at the river.", World.Screen());
 		Assert.Equal(1, Character.currentSectionID);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void BackOnALoadedLogWithNoSectionYetReplaysTheSectionAndKeepsTheCharacter() {
+		BootOnLog("[{\"type\":\"ingamePickup\",\"gameID\":\"gold\",\"qty\":\"3\"}]");
+		Tap("Back");
+		Tap("Go back");
+		Assert.Contains("The road ends at the river.", World.Screen());
+		Assert.Equal(3, Character.inventoryItemQuantity("gold"));
 		Assert.Empty(EngineHost.Errors);
 	}
 

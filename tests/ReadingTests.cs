@@ -78,6 +78,16 @@ public class ReadingTests {
 		Assert.Contains("one\ntwo\nthree", World.Screen());
 		World.Read(2);
 		Assert.DoesNotContain("A crow", World.Screen());
+
+		// a filtered-out text and an included section: the taps still stop at this section's end
+		BBBookController.instance.book.masterTable["section_18"] = BBJSONParser.JsonDecode("[{'type':'t','value':'bell'}]".Replace('\'', '"'));
+		BBBookController.instance.book.masterTable["section_17"] = BBJSONParser.JsonDecode("[{'type':'t','value':'one'},{'type':'wft'},{'type':'f','value':'gold'},{'type':'t','value':'hidden'},{'type':'f','value':'none'},{'type':'includeSection','value':18},{'type':'wft'},{'type':'t','value':'two'}]".Replace('\'', '"'));
+		World.Read(17);
+		BBMasterLayout.instance.goToSectionEnd();
+		EngineHost.Frames(30);
+		Assert.Contains("one\nbell\ntwo", World.Screen());
+		World.Read(2);
+		Assert.DoesNotContain("A crow", World.Screen());
 	}
 
 	[Fact]

@@ -264,7 +264,7 @@ public class BBContentBlockLayout : ResolutionAdjustment
 			Destroy (blocks[i].gameObject);
 		}
 		for (int i=0; i<backLayerBlocks.Count; i++) {
-			Destroy (blocks [i].gameObject);
+			Destroy (backLayerBlocks [i].gameObject);
 		}
 		blocks.Clear ();
 		backLayerBlocks.Clear ();
@@ -290,13 +290,13 @@ public class BBContentBlockLayout : ResolutionAdjustment
 		
 		for (int i=0; i<blocks.Count; i++) {
 			if (blocks[i] == block) {
-				return blocks[i-1];
+				return (i == 0) ? null : blocks[i-1];
 			}
 		}
 		
 		for (int i=0; i<backLayerBlocks.Count; i++) {
 			if (backLayerBlocks[i] == block) {
-				return backLayerBlocks[i-1];
+				return (i == 0) ? null : backLayerBlocks[i-1];
 			}
 		}
 		

@@ -219,6 +219,11 @@ public class BBContentBlockPreset
 		
 		this.rightSpriteKey = stringForKey (presetKey, "block right sprite key");
 		this.leftSpriteKey = stringForKey (presetKey, "block left sprite key");
+		this.showLeftSprite = boolForKey (presetKey, "block show left margin sprite");
+		this.showRightSprite = boolForKey (presetKey, "block show right margin sprite");
+		
+		this.isPrefab = boolForKey (presetKey, "block is prefab");
+		this.prefabName = stringForKey (presetKey, "block prefab name");
 		
 
 		this.hasImage = boolForKey (presetKey, "block has image");
@@ -244,12 +249,6 @@ public class BBContentBlockPreset
 		this.imageOffColor = BBConfigManager.colorWithString (stringForKey (presetKey, "block image off color"));
 
 		this.imageScale = floatForKey (presetKey, "block image scale");
-		
-		this.showLeftSprite = boolForKey (presetKey, "block show left margin sprite");
-		this.showRightSprite = boolForKey (presetKey, "block show right margin sprite");
-		
-		this.isPrefab = boolForKey (presetKey, "block is prefab");
-		this.prefabName = stringForKey (presetKey, "block prefab name");
 	}
 	
 	public static List<int> splitInts (string raw)

@@ -55,8 +55,9 @@ public class IdleWorkQueue : MonoBehaviour {
 			return;
 		}
 
-		workQueue[0].Invoke();
+		Action next = workQueue[0];
 		workQueue.RemoveAt(0);
+		next.Invoke();
 	}
 	
 

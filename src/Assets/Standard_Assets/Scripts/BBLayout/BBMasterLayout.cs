@@ -816,7 +816,7 @@ public class BBMasterLayout : MonoBehaviour
 		while (!lastRolledSection)
 		{
 			
-			if (_currChunkProgress == _currSectionLength)
+			if (chunksWaitingForLayout.Count == 0)
 			{
 				lastRolledSection = true;
 			}
@@ -829,7 +829,7 @@ public class BBMasterLayout : MonoBehaviour
 	
 	public bool IsAtSectionEnd()
 	{
-		if (_currChunkLength == _currSectionLength)
+		if (_currChunkProgress == _currSectionLength)
 		{	
 			return true;
 		}
@@ -1040,8 +1040,8 @@ public class BBMasterLayout : MonoBehaviour
 			BBAnimationHelper.playAfterDelay(layout, delayInSeconds, delegate() {
 				if (thisSectionID == layout.currentSectionID) { // stale data safeguard
 					layout.unblockWait();
-				}
-				layout.startDisplayChunksWaitingForAction(); } );
+					layout.startDisplayChunksWaitingForAction();
+				} } );
 		};
 
 		actionTable["restartScene"] = delegate(BBHashTable chunk, BBMasterLayout layout) { 
@@ -1062,8 +1062,11 @@ public class BBMasterLayout : MonoBehaviour
 			}
 			int lastCardSection = PlayerPrefs.GetInt("sectionNumberOfLastTradingCard", 0);
 			if (lastCardSection != layout.currentSectionID) {
-				string sectionName = chunk["value"] as string;
-				layout.includeNamedSection(sectionName, chunk);
+				// the named section is laid out as the next chunk, when layout goes on after this action
+				BBHashTable include = new BBHashTable();
+				include.addEntries(chunk);
+				include["type"] = "ins";
+				layout.chunksWaitingForLayout.Insert(0, include);
 				PlayerPrefs.SetInt("sectionNumberOfLastTradingCard", layout.currentSectionID);
 			}
 		};
