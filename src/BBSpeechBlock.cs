@@ -23,6 +23,7 @@ public class BBSpeechBlock : BBBelreLinPrefab {
 
 	public GameObject backgroundImage;
 	public float zShiftForOverlap = 0;
+	private float appliedZShift = 0;
     private string rightSpriteKey;
 	public bool isPlayer = false;
 
@@ -226,19 +227,21 @@ public class BBSpeechBlock : BBBelreLinPrefab {
             BBContentArea reciprocal = BBMasterLayout.instance.blockAbove(parentContentArea());
             BBSpeechBlock below = reciprocal.mmPrefabObject as BBSpeechBlock;
 			zShiftForOverlap = below.zShiftForOverlap - 100;
+			float zShift = zShiftForOverlap - appliedZShift;
+			appliedZShift = zShiftForOverlap;
 			Vector3 newPos = bubbleSprite.transform.localPosition;
-			newPos.z = bubbleSprite.gameObject.transform.localPosition.z + zShiftForOverlap;
+			newPos.z = bubbleSprite.gameObject.transform.localPosition.z + zShift;
 			bubbleSprite.transform.localPosition = newPos;
 			newPos = headSprite.transform.localPosition;
-			newPos.z = headSprite.transform.localPosition.z + zShiftForOverlap;
+			newPos.z = headSprite.transform.localPosition.z + zShift;
 			headSprite.transform.localPosition = newPos;
 			newPos = label.transform.localPosition;
-			newPos.z = newPos.z + zShiftForOverlap;
+			newPos.z = newPos.z + zShift;
 			label.transform.localPosition = newPos;
 
 			if(playerHead != null){
 				newPos = playerHead.transform.localPosition;
-				newPos.z = playerHead.transform.localPosition.z + zShiftForOverlap;
+				newPos.z = playerHead.transform.localPosition.z + zShift;
 				playerHead.transform.localPosition = newPos;
 			}
         }

@@ -169,8 +169,8 @@ public class BBStoryLink
             {
                 BBHashTable itemRecord = item as BBHashTable;
                 string gameID = itemRecord["gameID"] as string;
-                string qty = itemRecord["qty"] as string;
-                if (qty != null && qty.Length > 2)
+                string qty = itemRecord["qty"] == null ? null : "" + itemRecord["qty"];
+                if (qty != null && qty.Length > 2 && !char.IsDigit(qty[0]))
                 {
                     string comparator = qty.Substring(0, 1);
                     if (comparator == "<" || comparator == ">" || comparator == "=")

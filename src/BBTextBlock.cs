@@ -82,7 +82,7 @@ public class BBTextBlock: BBBelreLinPrefab {
                 gradientQuad.colorC = BBConfigManager.instance.colorForKey(configKeyForPreset("gradient C"));
                 gradientQuad.colorD = BBConfigManager.instance.colorForKey(configKeyForPreset("gradient D"));
             }
-            gradientQuad.updateColors();
+            if(gradientQuad != null) gradientQuad.updateColors();
         }
 
 		updateEmbellishment();

@@ -90,7 +90,7 @@ public class BBTextBlockBigFirst: BBBelreLinPrefab {
                 gradientQuad.colorC = BBConfigManager.instance.colorForKey(configKeyForPreset("gradient C"));
                 gradientQuad.colorD = BBConfigManager.instance.colorForKey(configKeyForPreset("gradient D"));
             }
-            gradientQuad.updateColors();
+            if(gradientQuad != null) gradientQuad.updateColors();
         }
         
         Vector3 newSpritePos = sprite.gameObject.transform.localPosition;

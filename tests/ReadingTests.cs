@@ -163,6 +163,21 @@ public class ReadingTests {
 	}
 
 	[Fact]
+	public void BlocksLayOutWhenTheirQuadHasNoGradientOrTheImageNoWidget() {
+		World.Start();
+		BBMasterPrefabHandler prefabs = BBMasterPrefabHandler.instance;
+		Object.Destroy(prefabs.prefabWithName("DefaultText").GetComponent<BBTextBlock>().quad.GetComponent<BBGradientQuad>());
+		Object.Destroy(prefabs.prefabWithName("BigFirstText").GetComponent<BBTextBlockBigFirst>().quad.GetComponent<BBGradientQuad>());
+		prefabs.prefabWithName("DefaultImage").GetComponent<BBInlineImage>().widget = null;
+		World.Read(7);
+		Assert.Contains("own at the landing the river runs wide and brown.\n", World.Screen());
+		Assert.Contains("The ferryman waves you aboard.\n", World.Screen());
+		World.Read(42);
+		Assert.Contains("An old map of the keep hangs on the wall.\n[6] Back to the hall", World.Screen());
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
 	public void FerrySectionsShowSpeechBadgesInsertsAndPromptAndLayOutTheirImages() {
 		World.Start();
 		Character.setItem("key", 1);

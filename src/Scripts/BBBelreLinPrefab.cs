@@ -134,7 +134,7 @@ public class BBBelreLinPrefab : MonoBehaviour {
 	}
 	public void shiftContent(float xShift, float yShift, float zShift){
 		if(subContainer != null){
-			subContainer.transform.localPosition = new Vector3(xShift, yShift, 0f);
+			subContainer.transform.localPosition = new Vector3(xShift, yShift, zShift);
 		} else {
 			Vector3 pos;
 			foreach(Transform kid in transform){

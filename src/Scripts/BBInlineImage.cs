@@ -38,7 +38,9 @@ public class BBInlineImage : BBBelreLinPrefab {
 	public void setImageColor(string color) {
 		Color imageColor = BBConfigManager.colorWithString(color);
 		
-		this.widget.color = imageColor;
+		if(this.widget != null) {
+			this.widget.color = imageColor;
+		}
 	}
 	
 	public override void setPrefabPreset(BBContentBlockPreset preset) {
@@ -143,7 +145,7 @@ public class BBInlineImage : BBBelreLinPrefab {
 		}
 		this.widgetOutline.transform.localPosition = new Vector3(xPos, yPos, this.widgetOutline.transform.localPosition.z);
 		
-		if(this.widget.collider != null) {
+		if(this.widget != null && this.widget.collider != null) {
 			if(!BBConfigManager.instance.boolForKey("allow image zooming")) {
 				this.widget.collider.enabled = false;
 			} else {

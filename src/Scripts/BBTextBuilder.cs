@@ -29,6 +29,7 @@ public class BBTextBuilder {
 	
 	public void reset() {
 		content.Remove(0, content.Length );
+		lastStringWasAnInsert = false;
 	}
 	
 	
@@ -100,7 +101,7 @@ public class BBTextBuilder {
 	public void handleText(string text) {
 		if(lastStringWasAnInsert == true) {
 			string endpunc = ".,()!?\"'";
-			if(endpunc.Contains(text[0].ToString()) == false) {
+			if(!string.IsNullOrEmpty(text) && endpunc.Contains(text[0].ToString()) == false) {
 				content.Append(" ");
 			}
 		}

@@ -232,6 +232,12 @@ public class BBTurntoBlock : BBTextBlock
 
 	}
 
+	public virtual void  OnPress( bool isPressed  )
+	{
+		if (isPressed)
+			totalDrag.y = 0;
+	}
+
 	public virtual void  OnDrag( Vector2 dragAmount  )
 	{
 		totalDrag.y += Mathf.Abs(dragAmount.y);
