@@ -156,7 +156,7 @@ using UnityEngine;
         public void tryToPostJPEG(byte[] contents)
         {
             WWWForm wwwForm = new WWWForm();
-            wwwForm.AddBinaryData("source", contents, "image.jpg"," image/jpeg");
+            wwwForm.AddBinaryData("source", contents, "image.jpg","image/jpeg");
 
             string content = BBConfigManager.instance.stringForKey("facebook wall post content");
             content = content.Replace("<playerName>",BBGameController.instance.character.playerName);

@@ -144,10 +144,13 @@ public class FacebookTests {
 		Online();
 		FacebookTest panel = Scenes.FacebookTestPanel();
 		EngineHost.Frame();
-		foreach (string button in new[] { "Login", "Friends", "Image Upload" }) {
+		foreach (string button in new[] { "Friends", "Login", "Friends", "Image Upload" }) {
 			EngineHost.ClickGUI(button);
 			EngineHost.Frames(3);
 		}
+		// signed out, the friends request answers an error: shown, and the panel goes on
+		Assert.StartsWith("tryToGetFriends\nfriendsCallback\nerror:", panel.theStatus.text);
+		Assert.Empty(EngineHost.Errors);
 		Assert.NotNull(panel.installedFriend1.renderer.material.mainTexture);
 		Assert.Same(panel.testScreenshot, panel.quad.renderer.material.mainTexture);
 		byte[] uploaded = File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "app42", "upload", FB.localUserId + "_screenshot2"));

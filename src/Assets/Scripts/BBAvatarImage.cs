@@ -29,6 +29,7 @@ public class BBAvatarImage : BBInlineImage
 	}
 	
 	public void blockWillBeDestroyed() {
+		Destroy (atlasCopy.spriteMaterial);
 		Destroy (atlasCopy.gameObject);
 	}
 	
@@ -83,6 +84,10 @@ public class BBAvatarImage : BBInlineImage
 		}
 		string lookID = nm.Substring(nm.Length - 1);
 
+		if(atlasCopy != null) {
+			Destroy (atlasCopy.spriteMaterial);
+			Destroy (atlasCopy.gameObject);
+		}
 		GameObject o = GameObject.Instantiate(atlasFromName(nm).gameObject) as GameObject;
 		atlasCopy = o.GetComponent<UIAtlas>();
 		atlasCopy.spriteMaterial = new Material(atlasCopy.spriteMaterial);

@@ -43,7 +43,10 @@ public class FacebookAvatarImage : MonoBehaviour
         Texture2D testScreenshot = new Texture2D(imageHeight, imageWidth, TextureFormat.ARGB32, false);
         testScreenshot.wrapMode = TextureWrapMode.Clamp;
 		screenshotCam.enabled= true;
-        screenshotCam.targetTexture = new RenderTexture(imageWidth, imageWidth, 24);
+        if (screenshotCam.targetTexture == null)
+        {
+            screenshotCam.targetTexture = new RenderTexture(imageWidth, imageWidth, 24);
+        }
         screenshotCam.Render();
         RenderTexture.active = screenshotCam.targetTexture;
 		
@@ -53,6 +56,7 @@ public class FacebookAvatarImage : MonoBehaviour
 		
         testScreenshot.Apply(false, false);
 
+		Destroy(this.renderingObject.renderer.material.mainTexture);
 		this.renderingObject.renderer.material.mainTexture = testScreenshot;
 		
 		StartCoroutine(encodeScreenshot(testScreenshot));
@@ -83,7 +87,7 @@ public class FacebookAvatarImage : MonoBehaviour
 	public void tryToPostPNG(byte[] contents)
 	{
 		WWWForm wwwForm = new WWWForm();
-	        wwwForm.AddBinaryData("source", contents, "image.png", " image/png");
+	        wwwForm.AddBinaryData("source", contents, "image.png", "image/png");
 
 			wwwForm.AddField("message", "(THIS IS A TEST) This is my new hero on Appointment with F.E.A.R.! https://fanpage.example/hero");
 
@@ -97,7 +101,7 @@ public class FacebookAvatarImage : MonoBehaviour
 		
 		
 		WWWForm wwwForm = new WWWForm();
-        wwwForm.AddBinaryData("source", contents, "image.jpg", " image/jpeg");
+        wwwForm.AddBinaryData("source", contents, "image.jpg", "image/jpeg");
 
 		wwwForm.AddField("message", "(THIS IS A TEST) This is my new hero on Appointment with F.E.A.R.! https://fanpage.example/hero");
 
@@ -111,7 +115,7 @@ public class FacebookAvatarImage : MonoBehaviour
 
 		
 		WWWForm wwwForm = new WWWForm();
-        wwwForm.AddBinaryData("source", contents, "image.jpg", " image/jpeg");
+        wwwForm.AddBinaryData("source", contents, "image.jpg", "image/jpeg");
 		
 		string message = BBConfigManager.instance.stringForKey("facebook wall post content");
 		

@@ -133,27 +133,30 @@ public class FacebookTest : MonoBehaviour {
         profilePicRenderObject.renderer.material.mainTexture = result.Texture;
     }
 
-    void otherProfileCallback(FBResult result) {
+    void otherProfileCallback(FBResult result, GameObject installedFriend) {
         theStatus.text += "otherProfileCallback\n";
         if (result.Texture == null) {
             theStatus.text += "error:" + result.Error + "\n";
             return;
         }
         theStatus.text += "got it!\n";
-        installedFriend1.renderer.material.mainTexture = result.Texture;
+        installedFriend.renderer.material.mainTexture = result.Texture;
 
     }
 
     public void tryToGetOtherProfile(string otherID) {
         theStatus.text += "tryToGetOtherProfile\n";
         string query = "/"+otherID+"/picture";
-        FB.API(query, Facebook.HttpMethod.GET, otherProfileCallback);
+        installedIDs.Add(otherID);
+        GameObject installedFriend = installedIDs.Count == 1 ? installedFriend1 : installedIDs.Count == 2 ? installedFriend2 : installedFriend3;
+        FB.API(query, Facebook.HttpMethod.GET, delegate(FBResult result) { otherProfileCallback(result, installedFriend); });
     }
 
     void friendsCallback(FBResult result) {
         theStatus.text += "friendsCallback\n";
         if (result.Error != null) {
             theStatus.text += "error:" + result.Error + "\n";
+            return;
         }
         Debug.Log("result " + result.Text);
         BBHashTable parse = (BBHashTable)BBJSONParser.JsonDecode(result.Text);
@@ -218,7 +221,9 @@ public class FacebookTest : MonoBehaviour {
         tex.wrapMode = TextureWrapMode.Clamp;
 
         screenshotCam.enabled = true;
-        screenshotCam.targetTexture = new RenderTexture(theight, theight, 24);
+        if (screenshotCam.targetTexture == null) {
+            screenshotCam.targetTexture = new RenderTexture(theight, theight, 24);
+        }
         screenshotCam.Render();
         RenderTexture.active = screenshotCam.targetTexture;
         tex.ReadPixels(new Rect((theight - twidth) / 2f, 0, twidth, theight), 0, 0);

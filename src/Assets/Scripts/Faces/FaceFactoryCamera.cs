@@ -38,6 +38,7 @@ public class FaceFactoryCamera : MonoBehaviour {
 		faceCache.ReadPixels(new Rect(0, 0, cacheSize, cacheSize), 0, 0);
 		faceCache.Apply(false, false);
 		RenderTexture.active = null;
+		Destroy(faceCamera.targetTexture);
 		faceCamera.targetTexture = null;
 	}
 }

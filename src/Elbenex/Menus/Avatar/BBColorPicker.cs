@@ -103,9 +103,9 @@ public class BBColorPicker : MonoBehaviour
 		addPrimaryColorWithString("Bubblegum 1.0,0.40,1.0");
 		addPrimaryColorWithString("SeaFoam 0.0,1.0,0.501961");
 
-		addPrimaryColorWithString("light 0.10,0.10,0.10");
+		addPrimaryColorWithString("dark 0.10,0.10,0.10");
 		addPrimaryColorWithString("medium 0.501961,0.501961,0.501961");
-		addPrimaryColorWithString("dark 0.901961,0.901961,0.901961");
+		addPrimaryColorWithString("light 0.901961,0.901961,0.901961");
 		
 
 	}
@@ -183,7 +183,7 @@ public class BBColorPicker : MonoBehaviour
 	
 	public static Color secondary(int index)
 	{
-		if(index >= instance.secondaryColors.Count)
+		while(index >= instance.secondaryColors.Count)
 		{
 			index -= instance.secondaryColors.Count;
 		}

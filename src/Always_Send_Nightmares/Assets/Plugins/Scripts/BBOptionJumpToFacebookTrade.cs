@@ -38,6 +38,7 @@ public class BBOptionJumpToFacebookTrade : MonoBehaviour {
 	}
 		
 	public void FacebookDidGetFriends() {
+		BBNotificationServer.instance.removeObserver(gameObject, "FacebookDidGetFriends");
 		finish();
 		doJump();
 	}
@@ -73,7 +74,6 @@ public class BBOptionJumpToFacebookTrade : MonoBehaviour {
 	public void FacebookDidLogin() {
 		BBNotificationServer.instance.removeObserver(gameObject, "FacebookDidLogin");
 		BBNotificationServer.instance.removeObserver(gameObject, "FacebookLoginDidFail");
-		BBNotificationServer.instance.postNotification("TryFacebookLogin");
 		BBNotificationServer.instance.postNotification("OptionBlockShouldMoveOut");
 		
 		
