@@ -61,7 +61,7 @@ public class BBBlackoutPanel : MonoBehaviour {
 	public void goToBlack(float alpha, float time)
 	{	
 		Color theColor = blackoutSprite.color;
-		float startAlpha = 0;
+		float startAlpha = theColor.a;
 		
 		theColor.a = startAlpha;
 

@@ -42,7 +42,7 @@ public class BBFontController : MonoBehaviour
 	
 	public static float pointSize( float characterSize)
 	{
-		return characterSize*sharedInstance.baseFontSize/10.0f;
+		return characterSize*instance.baseFontSize/10.0f;
 	}
 
 	void bootstrap()

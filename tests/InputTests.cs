@@ -145,6 +145,19 @@ public class InputTests {
 	}
 
 	[Fact]
+	public void MovingAfterTheSelectedPanelButtonMovedOutSelectsTheLastChoice() {
+		World.Start("-gamepadActive");
+		InputResponder page = BBMasterLayout.instance.inputResponder;
+		GameObject panel = Button("Panel");
+		panel.AddComponent<PanelGamepadButtonRegister>();
+		panel.SendMessage("panelWillMoveIn");
+		page.changeSelectionIndex(page.radioButtonCount());
+		panel.SendMessage("panelWillMoveOut");
+		Press("right");
+		Assert.Contains("] Rest at the inn (A)", World.Screen());
+	}
+
+	[Fact]
 	public void TheMenuShowsThePadOrTheTouchHintAndTheNoteHidesItsPadGlyph() {
 		World.Start("-gamepadActive");
 		Assert.False(World.Find<GamepadSpriteImage>().GetComponent<UISprite>().enabled);

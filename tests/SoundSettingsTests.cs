@@ -59,6 +59,11 @@ public class SoundSettingsTests {
 		Tap("Music off");
 		Assert.Contains("] Music on", World.Screen());
 		Assert.Equal(0.65f, background.volume, 3);
+		Tap("Music on");
+		Tap("Music low", 5);
+		Tap("Music off");
+		Assert.True(background.isPlaying);
+		Assert.Equal(0.65f, background.volume, 3);
 	}
 
 	[Fact]

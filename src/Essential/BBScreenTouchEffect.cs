@@ -18,7 +18,7 @@ public class BBScreenTouchEffect : MonoBehaviour
 			playEffect(this.touchPosition);	
 		}
 		
-		if (Input.touchCount > 0)
+		else if (Input.touchCount > 0)
 		{
 			if (Input.GetTouch(0).phase == TouchPhase.Ended)
 			{

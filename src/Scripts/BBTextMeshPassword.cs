@@ -14,7 +14,7 @@ public class BBTextMeshPassword : BBTextMesh {
 	// *************************************************
 	
 	public void refreshWrap() {
-		setContent(theMesh.text);
+		setContent(rawContent);
 	}
 	
 	// *************************************************

@@ -29,6 +29,7 @@ public class BBScrollControl : MonoBehaviour {
 	
 	public void OnScroll(float scrollAmount) {
 		OnDrag(new Vector2(0, scrollAmount * scrollMultiplier));
+		if (didDrag) { this.OnPress(false); }
 	}
 	
 	public void OnPress(bool isPressed) {

@@ -240,6 +240,8 @@ public class GamepadController : MonoBehaviour{
   
   public void setControllerSpriteNames(string inputDeviceName){
     if(inputDeviceName.Length == controllerName.Length && inputDeviceName == controllerName){ return; }
+    controllerName = inputDeviceName;
+    aButtonSpriteName = string.Empty;
     
     if(BBConfigManager.instance.boolForKey("usesteamgamepadbuttons")){
       

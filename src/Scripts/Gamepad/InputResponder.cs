@@ -68,6 +68,9 @@ public class InputResponder{
   
   public void deregisterRadioButton(GameObject item){
     radioButtonGroup.Remove(item);
+    if(radioSelectionIndex >= radioButtonGroup.Count){
+      radioSelectionIndex = radioButtonGroup.Count -1;
+    }
   }
 
   public void radioButtonPressed(){
@@ -179,8 +182,8 @@ public class InputResponder{
       return;
     }
     
-    if(actionMoveRight != null){
-      actionMoveRight();
+    if(actionMoveLeft != null){
+      actionMoveLeft();
       return;
     }
     

@@ -137,6 +137,7 @@ public class BBSoundFX : MonoBehaviour
         {
             PlayerPrefs.SetInt("BBNarrationOn", 0);
             PlayerPrefs.SetFloat("BBNarrateLevel", 0.0f);
+            instance.stopNarration();
         }
         instance.OnSliderChangeNarration(PlayerPrefs.GetFloat("BBNarrateLevel"));
         BBNotificationServer.instance.postNotification("BBNarrateLevelInit");

@@ -16,6 +16,7 @@ public class BBSoundFader : MonoBehaviour
             audio.volume = 0.001f;
             audio.Play();
         }
+        StopAllCoroutines();
         StartCoroutine(crossfade(playVolume));
     }
 
@@ -37,6 +38,7 @@ public class BBSoundFader : MonoBehaviour
             {
                 audio.volume = 0.001f;
                 audio.Play();
+                StopAllCoroutines();
                 StartCoroutine(crossfade(playVolume));
             }
             return;
@@ -44,6 +46,7 @@ public class BBSoundFader : MonoBehaviour
 
         playVolume = value;
         lowVolume = playVolume / 3f;
+        StopAllCoroutines();
         StartCoroutine(crossfade(playVolume));
     }
 
@@ -54,6 +57,7 @@ public class BBSoundFader : MonoBehaviour
             audio.volume = 0.001f;
             audio.Play();
         }
+        StopAllCoroutines();
         StartCoroutine(crossfade(lowVolume));
     }
 
@@ -64,6 +68,7 @@ public class BBSoundFader : MonoBehaviour
 
     public void fadeOut()
     {
+        StopAllCoroutines();
         StartCoroutine(crossfade(0f));
     }
 

@@ -12,6 +12,7 @@ public class BBUIWidgetFade : MonoBehaviour
 
 	public void reset()
 	{
+		StopAllCoroutines();
 		Color c = theSprite.color;
 		c.a = 1;
 		theSprite.color = c;		
