@@ -13,6 +13,7 @@ public class FacebookAvatarImage : MonoBehaviour
 	public GameObject delegateObject;
 	
 	public GameObject renderingObject;
+	private Texture2D lastScreenshot;
 	
 	public void Start()
 	{
@@ -56,7 +57,8 @@ public class FacebookAvatarImage : MonoBehaviour
 		
         testScreenshot.Apply(false, false);
 
-		Destroy(this.renderingObject.renderer.material.mainTexture);
+		Destroy(lastScreenshot);
+		lastScreenshot = testScreenshot;
 		this.renderingObject.renderer.material.mainTexture = testScreenshot;
 		
 		StartCoroutine(encodeScreenshot(testScreenshot));
