@@ -30,21 +30,20 @@ public class BBCombatImageController : MonoBehaviour
         {
             prefix = "combat_miss";
         }
-        string str = prefix.ToLower() + "_background";
-        List<Texture> list = new List<Texture>();
+        string namePrefix = prefix.ToLower() + "_background";
+        List<Texture> matchingImages = new List<Texture>();
         for (int i = 0; i < this.combatHitImages.Length; i++)
         {
-            if (this.combatHitImages[i].name.ToLower().StartsWith(str))
+            if (this.combatHitImages[i].name.ToLower().StartsWith(namePrefix))
             {
-                list.Add(this.combatHitImages[i]);
+                matchingImages.Add(this.combatHitImages[i]);
             }
         }
-        if (list.Count == 0)
+        if (matchingImages.Count == 0)
         {
             return this.defaultHit;
         }
-        int num2 = Random.Range(0, list.Count);
-        return list[num2];
+        return matchingImages[Random.Range(0, matchingImages.Count)];
     }
 
     public Texture midgroundImageWithPrefix(string prefix)
@@ -53,21 +52,20 @@ public class BBCombatImageController : MonoBehaviour
         {
             prefix = "combat_miss";
         }
-        string str = prefix.ToLower() + "_graphic";
-        List<Texture> list = new List<Texture>();
+        string namePrefix = prefix.ToLower() + "_graphic";
+        List<Texture> matchingImages = new List<Texture>();
         for (int i = 0; i < this.combatHitImages.Length; i++)
         {
-            if (this.combatHitImages[i].name.ToLower().StartsWith(str))
+            if (this.combatHitImages[i].name.ToLower().StartsWith(namePrefix))
             {
-                list.Add(this.combatHitImages[i]);
+                matchingImages.Add(this.combatHitImages[i]);
             }
         }
-        if (list.Count == 0)
+        if (matchingImages.Count == 0)
         {
             return this.defaultHit;
         }
-        int num2 = Random.Range(0, list.Count);
-        return list[num2];
+        return matchingImages[Random.Range(0, matchingImages.Count)];
     }
 
     public Texture foregroundImageWithPrefix(string prefix)
@@ -76,21 +74,20 @@ public class BBCombatImageController : MonoBehaviour
         {
             prefix = "combat_miss";
         }
-        string str = prefix.ToLower() + "_text";
-        List<Texture> list = new List<Texture>();
+        string namePrefix = prefix.ToLower() + "_text";
+        List<Texture> matchingImages = new List<Texture>();
         for (int i = 0; i < this.combatHitImages.Length; i++)
         {
-            if (this.combatHitImages[i].name.ToLower().StartsWith(str))
+            if (this.combatHitImages[i].name.ToLower().StartsWith(namePrefix))
             {
-                list.Add(this.combatHitImages[i]);
+                matchingImages.Add(this.combatHitImages[i]);
             }
         }
-        if (list.Count == 0)
+        if (matchingImages.Count == 0)
         {
             return this.defaultHit;
         }
-        int num2 = Random.Range(0, list.Count);
-        return list[num2];
+        return matchingImages[Random.Range(0, matchingImages.Count)];
     }
 
     private static BBCombatImageController sharedInstance = null;
