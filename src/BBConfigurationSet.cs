@@ -27,25 +27,25 @@ public class BBConfigurationSet
 
      public void addEntriesFromDictionary(Dictionary<string, string> otherSet)
     {
-        foreach (string str in otherSet.Keys)
+        foreach (string key in otherSet.Keys)
         {
-            this.configTable[str.ToLower()] = otherSet[str];
+            this.configTable[key.ToLower()] = otherSet[key];
         }
     }
 
     public void addEntriesFromHashTable(BBHashTable otherSet)
     {
-        foreach (string str in otherSet.Keys)
+        foreach (string key in otherSet.Keys)
         {
-            this.configTable[str.ToLower()] = otherSet[str];
+            this.configTable[key.ToLower()] = otherSet[key];
         }
     }
 
     public void addEntriesFromSet(BBConfigurationSet otherSet)
     {
-        foreach (string str in otherSet.configTable.Keys)
+        foreach (string key in otherSet.configTable.Keys)
         {
-            this.configTable[str.ToLower()] = otherSet.configTable[str];
+            this.configTable[key.ToLower()] = otherSet.configTable[key];
         }
     }
 
@@ -76,9 +76,9 @@ public class BBConfigurationSet
      public void loadConfig(string rawJSON)
     {
         BBHashTable table = (BBHashTable) BBJSONParser.JsonDecode(rawJSON);
-        foreach (string str in table.Keys)
+        foreach (string key in table.Keys)
         {
-            this.configTable[str.ToLower()] = table[str];
+            this.configTable[key.ToLower()] = table[key];
         }
     }
 }
