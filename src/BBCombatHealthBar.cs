@@ -6,10 +6,9 @@ public class BBCombatHealthBar : MonoBehaviour {
 	
 	private void updateStats () {
 		Debug.Log("update! "+theCombatant.combatantName+" "+theCombatant.health);
-		float h = theCombatant.health;
-		float m = theCombatant.maxHealth;
+		float health = theCombatant.health;
+		float maxHealth = theCombatant.maxHealth;
 		
-		float per = h/m;
-		theHealthBar.fillAmount = per;
+		theHealthBar.fillAmount = health/maxHealth;
 	}
 }
