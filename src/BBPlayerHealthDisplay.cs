@@ -87,9 +87,9 @@ using UnityEngine;
         public void displayEnemyHealth()
         {
             int maxHealth = BBGameController.instance.currentEnemyMaxHealth;
-            int playerHealth = BBGameController.instance.currentEnemyHealth;
+            int enemyHealth = BBGameController.instance.currentEnemyHealth;
 
-            float healthPercentage = ((float)playerHealth)/((float)maxHealth);
+            float healthPercentage = ((float)enemyHealth)/((float)maxHealth);
 
             string category = "enemy health ";
             string type = "full";
@@ -124,7 +124,7 @@ using UnityEngine;
                 type = "full";
             }
 
-            if(playerHealth <= 0)
+            if(enemyHealth <= 0)
             {
                 type = "zero";
             }
@@ -144,7 +144,7 @@ using UnityEngine;
             {
 
                 content = BBConfigManager.instance.stringForKey("enemy health number");
-                content = content.Replace("<health>",playerHealth.ToString()).Replace("<maxhealth>",maxHealth.ToString());
+                content = content.Replace("<health>",enemyHealth.ToString()).Replace("<maxhealth>",maxHealth.ToString());
 
                 BBMasterLayout.instance.addInjectionTag("text","\n"+content);
             }
