@@ -40,26 +40,26 @@ public class BBBook {
 	}
 	
 	public BBArrayList gameObjectsOfType(string type){
-		BBArrayList a = new BBArrayList();
+		BBArrayList matchingItems = new BBArrayList();
 		
 		BBHashTable mapOfKeys = new BBHashTable();
 		
-		string str = "type";
+		string typeKey = "type";
 		if(BBConfigManager.instance.boolForKey("belrelin flat file format")){
-			str = "t";
+			typeKey = "t";
 		}  
 		
 		foreach(BBHashTable someItem in itemHash.Values){
-			string thisType = someItem[str] as string;
+			string thisType = someItem[typeKey] as string;
 			if(thisType == type){
 				string gID = someItem["gameID"] as string;
 				mapOfKeys[gID.ToLower()] = someItem;
 			}
 		}
 		
-		a.AddRange(mapOfKeys.Values);
+		matchingItems.AddRange(mapOfKeys.Values);
 		
-		return a;
+		return matchingItems;
 	
 	}
 
@@ -74,15 +74,15 @@ public class BBBook {
 	
 	public BBArrayList allGameIDs(){
 		
-		BBArrayList a = new BBArrayList();
+		BBArrayList gameIDs = new BBArrayList();
 		
         foreach (BBHashTable someItem in itemHash.Values){
-			if(!a.Contains(someItem["gameID"])) a.Add(someItem["gameID"]);
+			if(!gameIDs.Contains(someItem["gameID"])) gameIDs.Add(someItem["gameID"]);
 		
 		}
-		a.Sort();
+		gameIDs.Sort();
 		
-		return a;
+		return gameIDs;
 	}
 	
 	
@@ -90,8 +90,8 @@ public class BBBook {
 	
 	public void preloadAllSections(){
 		
-		foreach(string sekid in sectionMap.Keys){
-		 cacheSectionWithID(int.Parse(sekid));
+		foreach(string sectionKey in sectionMap.Keys){
+		 cacheSectionWithID(int.Parse(sectionKey));
 		}
 		
 	}
@@ -144,12 +144,12 @@ public class BBBook {
 	}
 		
 	public void parseMeta(){
-		string str = bookFileRawContents();
-		if(str == null){
+		string bookText = bookFileRawContents();
+		if(bookText == null){
 			Debug.Log("CANNOT FIND META BOOK FILE, (I have looked everywhere for it!)");
 			return;
 		}
-		masterTable = (BBHashTable)BBJSONParser.JsonDecode(str);
+		masterTable = (BBHashTable)BBJSONParser.JsonDecode(bookText);
 		
 		sectionMap = masterTable["map"] as BBHashTable;
 		
@@ -269,9 +269,9 @@ public class BBBook {
 		 */
 	public BBSection sectionWithID(int sectionID){
         
-		BBSection cachedBBArrayList = sectionCache["section" + sectionID] as BBSection;
-		if(cachedBBArrayList != null){
-				return cachedBBArrayList;
+		BBSection cachedSection = sectionCache["section" + sectionID] as BBSection;
+		if(cachedSection != null){
+				return cachedSection;
 			}
 		
 		cacheSectionWithID(sectionID);
@@ -303,9 +303,7 @@ public class BBBook {
 		
 		BBArrayList sectionContent = masterTable[sectionIDKey] as BBArrayList;
 		
-		BBSection a = new BBSection(sectionID, sectionContent);
-		
-		return a;
+		return new BBSection(sectionID, sectionContent);
 	}
 	
 
