@@ -105,9 +105,7 @@ public class BBBookController : MonoBehaviour {
 	public static void loadMainBook(){
 		
 		string mainMMID = instance.cloudDownloader.mainBookMMID();
-		BBBook _book = bookWithName(mainMMID);
-		
-		instance.book = _book;
+		instance.book = bookWithName(mainMMID);
 		instance.nonGameBook = false;
 		
 	}
@@ -130,9 +128,7 @@ public void bookDidChange(string changedBookName){
 		changedBookName = changedBookName.Substring(language.Length + 1); // bookName carries the language prefix that bookWithName adds
 	}
 
-		BBBook _book = bookWithName(changedBookName);
-
-		instance.book = _book;
+		instance.book = bookWithName(changedBookName);
 	
 }
 
