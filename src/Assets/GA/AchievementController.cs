@@ -262,12 +262,12 @@ public class BBAchievementController : MonoBehaviour {
 			
 			
 		
-		string str = BBSystemHelper.stringWithContentsOfFile(filepath());
-		if(str == null){
+		string savedItems = BBSystemHelper.stringWithContentsOfFile(filepath());
+		if(savedItems == null){
 			Debug.Log("NO ITEMS!");
 			return;
 		}
-		BBHashTable decodedItems = (BBHashTable)BBJSONParser.JsonDecode(str);
+		BBHashTable decodedItems = (BBHashTable)BBJSONParser.JsonDecode(savedItems);
 		
 		if(decodedItems == null){
 			return;
@@ -342,12 +342,12 @@ public class BBAchievementController : MonoBehaviour {
 	
 	
 	public GameObject spawnCard(string achievementID, GameObject parent, float cardScale){
-        GameObject achieveCard = NGUITools.AddChild(parent, achieveCardPrefab) as GameObject;
+        GameObject achieveCard = NGUITools.AddChild(parent, achieveCardPrefab);
         achieveCard.SetActive(true);
         
         achieveCard.gameObject.transform.localScale = Vector3.one * cardScale;
         
-        BBAchievementCard cardCon = (BBAchievementCard)achieveCard.GetComponent<BBAchievementCard>();
+        BBAchievementCard cardCon = achieveCard.GetComponent<BBAchievementCard>();
 		
 		cardCon.setAchievementID(achievementID, 
 											allAchievementIDs.IndexOf(achievementID) + 1, 
@@ -356,12 +356,12 @@ public class BBAchievementController : MonoBehaviour {
 	}
 	
 	public GameObject spawnGalleryCard(string altID, GameObject parent, float cardScale, GameObject gallPrefab){
-        GameObject galleryCard = NGUITools.AddChild(parent, gallPrefab) as GameObject;
+        GameObject galleryCard = NGUITools.AddChild(parent, gallPrefab);
         galleryCard.SetActive(true);
         
         galleryCard.gameObject.transform.localScale = Vector3.one * cardScale;
         
-        BBGalleryCard cardCon = (BBGalleryCard)galleryCard.GetComponent<BBGalleryCard>();
+        BBGalleryCard cardCon = galleryCard.GetComponent<BBGalleryCard>();
 		
 		cardCon.setGalleryID(altID, hasGainAchievementID(altID));
 		return galleryCard;	
