@@ -348,7 +348,7 @@ public class BBNarrativeCombatControl : BBBelreLinPrefab {
 		}
 		
 		BBHashTable newLinkRecord = new BBHashTable();
-		newLinkRecord["roundCount"] = (int)(roundCount+1);
+		newLinkRecord["roundCount"] = roundCount+1;
 		newLinkRecord["type"] = "narrativeCombat";
 		
 		BBMasterLayout.instance.addInjectionTag(newLinkRecord);
@@ -556,9 +556,9 @@ public class BBNarrativeCombatControl : BBBelreLinPrefab {
 			return false;
 		}
 		if (roundCount+1 >= roundLimit) {
-			string losCollectable = BBConfigManager.instance.stringForKey("combat draw gameID");
-			if (losCollectable != null) {
-				BBGameController.instance.character.pickupItem(losCollectable, 1);
+			string drawCollectable = BBConfigManager.instance.stringForKey("combat draw gameID");
+			if (drawCollectable != null) {
+				BBGameController.instance.character.pickupItem(drawCollectable, 1);
 			} else {
 				BBGameController.instance.character.pickupItem("combatDraw", 1);
 			}
