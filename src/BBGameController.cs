@@ -71,7 +71,7 @@ public class BBGameController : MonoBehaviour
 		BBNotificationServer.instance.addObserver(gameObject,"BBSaveAllData");
 		
 		
-		BBAnimationHelper.playOnNextFrame(this,(Action) delegate { 
+		BBAnimationHelper.playOnNextFrame(this,delegate { 
 			
 			BBNotificationServer.instance.postNotification("BBCharacterStateDidChange");
 			
@@ -225,14 +225,14 @@ public class BBGameController : MonoBehaviour
 		
 		string saveFileName = "autosavev2";
 		
-		Action ac = (Action) delegate {
+		Action saveAction = delegate {
 			
 			
 			BBSystemHelper.saveStringToFile(  BBJSONParser.JsonEncode( character.archiveRepresentation() ) ,BBSystemHelper.documentFilePath(saveFileName));
 			PlayerPrefs.SetString("BBCharacterSavePathV2",saveFileName);
 			
 		};
-		IdleWorkQueue.addAction(ac);
+		IdleWorkQueue.addAction(saveAction);
 		
 		
 	}
@@ -248,9 +248,9 @@ public class BBGameController : MonoBehaviour
 		
 		for(var i=0;i<allFiles.Count;i++)
 		{
-			string filName = BBSystemHelper.lastPathComponent(allFiles[i]);
+			string fileName = BBSystemHelper.lastPathComponent(allFiles[i]);
 			
-			if(filName != null && filName.StartsWith("step_", StringComparison.Ordinal))
+			if(fileName != null && fileName.StartsWith("step_", StringComparison.Ordinal))
 				BBSystemHelper.removeFileAtPath(allFiles[i]);
 		}
 
