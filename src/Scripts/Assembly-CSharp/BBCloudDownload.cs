@@ -324,16 +324,14 @@ public class BBCloudDownload : MonoBehaviour
 	public int versionWithManifest( string manifest )
 	{
 		string[] splitManifest = manifest.Split( "_"[0] );
-		int version = BBSystemHelper.intFromHashObject( splitManifest[0] );
-
-		return version;
+		return BBSystemHelper.intFromHashObject( splitManifest[0] );
 	}
 
 	public bool needToLoadBookWithManifest( string manifest , CloudConfigSet configSet )
 	{
-		string mPath = this.fileNameForSet( configSet , "_manifest.txt" );
+		string manifestPath = this.fileNameForSet( configSet , "_manifest.txt" );
 
-		string contents = BBSystemHelper.stringWithContentsOfFile( mPath );
+		string contents = BBSystemHelper.stringWithContentsOfFile( manifestPath );
 		if( contents == manifest )
 		{
 			if(this.showCloudDebugs == true )Debug.Log( "manifest matches, no need to download." + manifest );
@@ -370,15 +368,12 @@ public class BBCloudDownload : MonoBehaviour
 			bookCloudID = language + "_" + bookCloudID;
 		}	
 		
-		string manifestFileName = documentsDirectory + "/" + bookCloudID + BBConfigManager.instance.externalFileCode + suffix;
-		return manifestFileName;
+		return documentsDirectory + "/" + bookCloudID + BBConfigManager.instance.externalFileCode + suffix;
 	}
 	
 	public string manifestURL( CloudConfigSet configSet )
 	{
-		string bookPath = configSet.bookID;
-		string manifestURL = this.bookURL + bookPath + "/manifest.txt";
-		return manifestURL;
+		return this.bookURL + configSet.bookID + "/manifest.txt";
 	}
 	
 	public void closeProgressBar()
@@ -419,14 +414,11 @@ public class BBCloudDownload : MonoBehaviour
 
 	public string mainBookMMID()
 	{
-		CloudConfigSet configSet = this.mainBookSet();
-		return configSet.bookID;
+		return this.mainBookSet().bookID;
 	}
 
 	public string mainBookMMVersion()
 	{
-		CloudConfigSet configSet = this.mainBookSet();
-		
-		return configSet.baseVersion.ToString();
+		return this.mainBookSet().baseVersion.ToString();
 	}
 }
