@@ -22,22 +22,22 @@ public class BBCombatStatusController : MonoBehaviour {
 	}
 	
 	public void updateStatus (string newStatus) {
-		BBTextMesh newTE = null;
+		BBTextMesh statusMesh = null;
 		if (statusPool.Count == 0) {
 			GameObject newObject = NGUITools.AddChild(statusParent, statusMeshPrefab);
 			newObject.transform.localPosition = Vector3.zero;
 			newObject.transform.localScale = statusMeshPrefab.transform.localScale;
 			
-			newTE = newObject.GetComponent<BBTextMesh>();
+			statusMesh = newObject.GetComponent<BBTextMesh>();
 		} else {
-			newTE = statusPool[0];
-			statusPool.Remove(newTE);
+			statusMesh = statusPool[0];
+			statusPool.Remove(statusMesh);
 		}
 		
-		newTE.gameObject.SetActive(true);
-		newTE.gameObject.transform.localPosition = Vector3.zero;
-		newTE.setContent(completedContent(newStatus));
-		setupDrift(newTE.gameObject);
+		statusMesh.gameObject.SetActive(true);
+		statusMesh.gameObject.transform.localPosition = Vector3.zero;
+		statusMesh.setContent(completedContent(newStatus));
+		setupDrift(statusMesh.gameObject);
 	}
 	
 	public void setupDrift (GameObject driftObject) {
