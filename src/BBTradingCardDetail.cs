@@ -12,9 +12,9 @@ public class BBTradingCardDetail : BBBelreLinPrefab {
 
         string cardID = linkRecord["cardID"] as string;
         GameObject cardDetailArea = BBTradingCardController.instance.spawnCard(cardID, gameObject, 1f);
-        Vector3 Pos = cardDetailArea.transform.localPosition;
-        Pos.y = Pos.y - clearSpace /2;
-        cardDetailArea.transform.localPosition = Pos;
+        Vector3 position = cardDetailArea.transform.localPosition;
+        position.y = position.y - clearSpace /2;
+        cardDetailArea.transform.localPosition = position;
         cardDetailArea.SendMessage("deactivateCollider", SendMessageOptions.DontRequireReceiver);
     }
 }
