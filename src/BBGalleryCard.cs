@@ -27,8 +27,8 @@ public class BBGalleryCard : MonoBehaviour
 		if(GalleryPanel.instance.testMode)
 			hasAchieved = true;
 
-		BBHashTable checkGO = BBBookController.instance.book.gameObjectWithID(achievementID);
-		if(checkGO.ContainsKey("autoAcquired"))
+		BBHashTable galleryRecord = BBBookController.instance.book.gameObjectWithID(achievementID);
+		if(galleryRecord.ContainsKey("autoAcquired"))
 		{
 			hasAchieved = true;
 		}
@@ -49,11 +49,11 @@ public class BBGalleryCard : MonoBehaviour
 		if(sprObj.atlas.GetSprite(sprStr) == null)
 		{
 
-			foreach(UIAtlas a in gallAtlasList)
+			foreach(UIAtlas atlas in gallAtlasList)
 			{
-				if(a.GetSprite(sprStr) != null)
+				if(atlas.GetSprite(sprStr) != null)
 				{
-					sprObj.atlas = a;
+					sprObj.atlas = atlas;
 					sprObj.spriteName =sprStr; 
 					return;
 				}
