@@ -60,10 +60,10 @@ public class TBonTBHamlometer : MonoBehaviour
 		flashDuration = 0.0f;
 		currDuration = 0.0f;
 		value = 0.0f;
-		int n = Random.Range(0,7);
+		int firstLight = Random.Range(0,7);
 		while(value<1.0f)
 		{
-			for(int i=n; i < this.metricLights.Count; i++)
+			for(int i=firstLight; i < this.metricLights.Count; i++)
 			{
 				if(value >= 1.0f)
 				{
@@ -101,7 +101,7 @@ public class TBonTBHamlometer : MonoBehaviour
 					Debug.Log("Value:" + value + " Duration:" + flashDuration);
 				}
 			}
-			n = 0;
+			firstLight = 0;
 		}
 		int flashable = this.ToBeRating();
 		BBSoundFX.instance.playSound("tobe_hamlometerding", false);
