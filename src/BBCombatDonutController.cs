@@ -252,8 +252,7 @@ public class BBCombatDonutController : BBBelreLinPrefab {
 		
 		itemID += suffix;
 		
-		int quantity = 1;
-		BBGameController.instance.character.pickupItem(itemID, quantity);
+		BBGameController.instance.character.pickupItem(itemID, 1);
 	}
 	
 	public void playerDidLose () {
