@@ -136,11 +136,11 @@ public class BBBook {
 		// Note we assume its a text file. If it was another kind of Object like an AudioClip, then
 		// calling static_object.text would return an exception or null.
 		
-		TextAsset dataXML= (TextAsset) Resources.Load ("GAML/" + bookName);
-		if(dataXML == null){
+		TextAsset bookAsset= (TextAsset) Resources.Load ("GAML/" + bookName);
+		if(bookAsset == null){
 			return null;
 		}
-		return dataXML.text;
+		return bookAsset.text;
 	}
 		
 	public void parseMeta(){
@@ -182,11 +182,11 @@ public class BBBook {
 		
 		filepathImgConfig += "imageSizeConfig";
 		
-		TextAsset dataXML= (TextAsset) Resources.Load (filepathImgConfig);
-		if(dataXML == null){
+		TextAsset imageSizeAsset= (TextAsset) Resources.Load (filepathImgConfig);
+		if(imageSizeAsset == null){
 			return;
 		}
-		imageMeta = (BBHashTable)BBJSONParser.JsonDecode(dataXML.text);
+		imageMeta = (BBHashTable)BBJSONParser.JsonDecode(imageSizeAsset.text);
 	}
 	
 	public Vector2 imageSizeForKey(string key){
