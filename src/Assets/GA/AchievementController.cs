@@ -90,9 +90,9 @@ public class BBAchievementController : MonoBehaviour {
 		}
 		
 		for(int i=0;i< listOfAchievements.Count; i++){
-			BBHashTable mbAchievementRecord = listOfAchievements[i] as BBHashTable;
+			BBHashTable achievementRecord = listOfAchievements[i] as BBHashTable;
 			
-			string achievementID = mbAchievementRecord["gameID"] as string;
+			string achievementID = achievementRecord["gameID"] as string;
 		
 			string resultKey = achievementID + "_HASGAINED";
 		
@@ -118,9 +118,9 @@ public class BBAchievementController : MonoBehaviour {
 		}
 		
 		for(int i=0;i< listOfAchievements.Count; i++){
-			BBHashTable mbAchievementRecord = listOfAchievements[i] as BBHashTable;
+			BBHashTable achievementRecord = listOfAchievements[i] as BBHashTable;
 			
-			string achievementID = mbAchievementRecord["gameID"] as string;
+			string achievementID = achievementRecord["gameID"] as string;
 		
 			string resultKey = achievementID + "_HASGAINED";
 		
@@ -128,7 +128,7 @@ public class BBAchievementController : MonoBehaviour {
 				continue;
 			}
 			
-			if(didGainAchievement(mbAchievementRecord)){
+			if(didGainAchievement(achievementRecord)){
 			
 				incrementItem(resultKey.ToLower(), 1); // mark it down in memory
 				showPopupForGameID(achievementID.ToLower());
@@ -251,9 +251,9 @@ public class BBAchievementController : MonoBehaviour {
 		}
 		
 		for(int i=0;i< listOfAchievements.Count; i++){
-			BBHashTable mbAchievementRecord = listOfAchievements[i] as BBHashTable;
+			BBHashTable achievementRecord = listOfAchievements[i] as BBHashTable;
 			
-			string achievementID = mbAchievementRecord["gameID"] as string;
+			string achievementID = achievementRecord["gameID"] as string;
 		
 			allAchievementIDs.Add(achievementID);
 		}
