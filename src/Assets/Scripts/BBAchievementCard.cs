@@ -23,9 +23,7 @@ public class BBAchievementCard : MonoBehaviour
 	   
 	   hasAchieved = hasIt;
 	   
-	   string numberStr = 	achievementNumber.ToString();
-	   
-	   number.setContent(numberStr);
+	   number.setContent(achievementNumber.ToString());
 	   
 	   if (hasAchieved)
 	   {
@@ -39,9 +37,7 @@ public class BBAchievementCard : MonoBehaviour
 	       card.spriteName = cardFrontName;
 	       number.theMesh.color = Color.black;
 	       
-	       string desc = BBAchievementController.instance.titleForID(achievementID);
-	       
-	       description.setContent(desc);
+	       description.setContent(BBAchievementController.instance.titleForID(achievementID));
 	       
 	   }else
 	   {
@@ -74,9 +70,7 @@ public class BBAchievementCard : MonoBehaviour
 	       card.spriteName = newID;
 	       number.theMesh.color = Color.black;
 	       
-	       string desc = string.Empty;
-	       
-	       description.setContent(desc);
+	       description.setContent(string.Empty);
 	       
 	   }else
 	   {
