@@ -61,7 +61,6 @@ public class BBFacePunchingKapow : MonoBehaviour
 
 	private void fillKapows()
 	{
-		string[] array = BBConfigManager.instance.stringArrayForKey("combat kapows");
-		this.kapows.AddRange(array);
+		this.kapows.AddRange(BBConfigManager.instance.stringArrayForKey("combat kapows"));
 	}
 }
