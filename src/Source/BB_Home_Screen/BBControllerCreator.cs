@@ -25,8 +25,8 @@ public class BBControllerCreator : MonoBehaviour {
 			}
 		}
 
-		GameObject aCtrl = GameObject.Instantiate(sceneControlPrefab) as GameObject;
-		aCtrl.name = "_SCENE_CONTROL";
+		GameObject sceneControl = GameObject.Instantiate(sceneControlPrefab) as GameObject;
+		sceneControl.name = "_SCENE_CONTROL";
 	}
 
 }
