@@ -188,8 +188,8 @@ public class CloudController : MonoBehaviour {
 	        } else {
 	            Debug.Log("Found record for "+userID);
 				
-				Storage storageService = (Storage)cb.responseObject;
-		        IList<Storage.JSONDocument> jsonDocList = storageService.GetJsonDocList();
+				Storage storage = (Storage)cb.responseObject;
+		        IList<Storage.JSONDocument> jsonDocList = storage.GetJsonDocList();
 				for (int i = 0; i < jsonDocList.Count; ++i)
 		        {
 					BBHashTable userRecordTemp = BBJSONParser.JsonDecode(jsonDocList[i].GetJsonDoc()) as BBHashTable;
@@ -208,9 +208,7 @@ public class CloudController : MonoBehaviour {
 	}
 	
 	public void 			getTradingCardGifts(string fbid) {
-		string key = "facebookID";
-		string value = fbid;
-		CloudServices.getJSON(key,value,"facebook_card_trades",(cb) => {
+		CloudServices.getJSON("facebookID",fbid,"facebook_card_trades",(cb) => {
 			
 			if (cb.responseObject == null) {
 				Debug.Log("No gifts found");
@@ -219,13 +217,13 @@ public class CloudController : MonoBehaviour {
 				BBConfigManager.instance.addGameConfigEntries(giftHash);
 	        } else {
 				int giftCount = 0;
-				Storage storageService = (Storage)cb.responseObject;
-		        IList<Storage.JSONDocument> jsonDocList = storageService.GetJsonDocList();
+				Storage storage = (Storage)cb.responseObject;
+		        IList<Storage.JSONDocument> jsonDocList = storage.GetJsonDocList();
 				for (int i = 0; i < jsonDocList.Count; ++i)
 		        {
-					BBHashTable userRecordTemp = BBJSONParser.JsonDecode(jsonDocList[i].GetJsonDoc()) as BBHashTable;
-					userRecordTemp["documentID"] = jsonDocList[i].GetDocId();
-					giftsToCollect.Add(userRecordTemp);
+					BBHashTable gift = BBJSONParser.JsonDecode(jsonDocList[i].GetJsonDoc()) as BBHashTable;
+					gift["documentID"] = jsonDocList[i].GetDocId();
+					giftsToCollect.Add(gift);
 					giftCount++;
 		        }
 				
@@ -242,25 +240,23 @@ public class CloudController : MonoBehaviour {
 	public void				getTradingCardDeck(string tcid) {
 		Debug.Log("boot: getting trading card record");
 		BBNotificationServer.instance.postNotification("StartupDidBeginNewStep");
-		string key = "tcid";
-		string value = tcid;
 		
 		if(BBTradingCardController.instance.needsToLoadDeckFromCloud()) {
 			Debug.Log("need to check cloud for trading cards");
-			CloudServices.getJSON(key,value,"trading_card_decks",(cb) => {
+			CloudServices.getJSON("tcid",tcid,"trading_card_decks",(cb) => {
 				if (cb.responseObject == null) {
 					Debug.Log("No cards found");
 		        } else {
 		            Debug.Log("Found cards "+cb.responseObject.GetType());
 					
-					BBHashTable userRecordTemp = new BBHashTable();
-					Storage storageService = (Storage)cb.responseObject;
-			        IList<Storage.JSONDocument> jsonDocList = storageService.GetJsonDocList();
+					BBHashTable deck = new BBHashTable();
+					Storage storage = (Storage)cb.responseObject;
+			        IList<Storage.JSONDocument> jsonDocList = storage.GetJsonDocList();
 					for (int i = 0; i < jsonDocList.Count; ++i)
 			        {
-						userRecordTemp.addEntries(BBJSONParser.JsonDecode(jsonDocList[i].GetJsonDoc()) as BBHashTable);
+						deck.addEntries(BBJSONParser.JsonDecode(jsonDocList[i].GetJsonDoc()) as BBHashTable);
 			        }
-					BBTradingCardController.instance.loadDeck(userRecordTemp);
+					BBTradingCardController.instance.loadDeck(deck);
 				}
 				finishGetTradingCards();
 			});
