@@ -36,31 +36,31 @@ public class GainCardAnimator : MonoBehaviour {
 		
 		animatedCard.transform.parent = transform;
 		
-		float startAngle = 0;
+		float spinAngle = 0;
 		
-		Vector3 startPos = animatedCard.transform.localPosition;
+		Vector3 cardPosition = animatedCard.transform.localPosition;
 		
-		float xStart = startPos.x;
-		float yStart = startPos.y;
+		float xStart = cardPosition.x;
+		float yStart = cardPosition.y;
 		
-		startPos.z = zPos;
+		cardPosition.z = zPos;
 		
 		Vector3 euler = animatedCard.transform.localEulerAngles;
 		
 		
 		BBAnimationHelper.lerpMe(this, time, delegate(float lerpValue) {
 			
-			startPos.x = xCurve.Evaluate(lerpValue) * xStart;
-			startPos.y = yCurve.Evaluate(lerpValue) * yStart;
+			cardPosition.x = xCurve.Evaluate(lerpValue) * xStart;
+			cardPosition.y = yCurve.Evaluate(lerpValue) * yStart;
 			
-			animatedCard.transform.localPosition = startPos;
+			animatedCard.transform.localPosition = cardPosition;
 			
 			animatedCard.transform.localScale = Vector3.one * scaleCurve.Evaluate(lerpValue);
 			
 			
 			
-			startAngle = Mathf.Lerp(0f, spinAmount, lerpValue);
-			euler.z = startAngle;
+			spinAngle = Mathf.Lerp(0f, spinAmount, lerpValue);
+			euler.z = spinAngle;
 			animatedCard.transform.localEulerAngles = euler;	
 			
 			
