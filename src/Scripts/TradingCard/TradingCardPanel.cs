@@ -129,17 +129,17 @@ public class TradingCardPanel : MonoBehaviour {
 		float scrollTargetX = cardHolder.transform.localPosition.x;
 		float theObjectX = theObject.transform.localPosition.x + scrollTargetX;
 		
-		float screenWidth = ResolutionAdjustment.effectiveScreenWidth(cardHolder.transform) / 2f;
+		float halfScreenWidth = ResolutionAdjustment.effectiveScreenWidth(cardHolder.transform) / 2f;
 		
 		
 		
 		
 		
-			if (theObjectX < (-screenWidth * 0.8f )){
+			if (theObjectX < (-halfScreenWidth * 0.8f )){
 				cardScroller.autoScroll(theObjectX);
 			}
 			
-			if (theObjectX > (screenWidth * 0.8f)){
+			if (theObjectX > (halfScreenWidth * 0.8f)){
 				cardScroller.autoScroll(theObjectX);
 			}
 			
