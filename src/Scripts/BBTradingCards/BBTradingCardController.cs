@@ -39,10 +39,10 @@ public class BBTradingCardController : MonoBehaviour {
 		setupLootTable();
 		loadDeckFromLocal();		
 		tradingCardRoot.SetActive(false);
-		List<string> tradingCardCheck = BBConfigManager.instance.allKeysThatStartWith("trading card title");
+		List<string> titleKeys = BBConfigManager.instance.allKeysThatStartWith("trading card title");
 		
-		for (int i = 0; i < tradingCardCheck.Count; i++) {
-			string cardId = tradingCardCheck[i].Substring(19);
+		for (int i = 0; i < titleKeys.Count; i++) {
+			string cardId = titleKeys[i].Substring(19);
 			allAvailableCardNames.Add (cardId);
 		}
 		
@@ -317,13 +317,13 @@ public class BBTradingCardController : MonoBehaviour {
 	
 	// testing function
 	public void test() {
-		List<string> tradingCardCheck = BBConfigManager.instance.allKeysThatStartWith("trading card title");
+		List<string> titleKeys = BBConfigManager.instance.allKeysThatStartWith("trading card title");
 		
 		// sort the trading card names
-		tradingCardCheck.Sort();
+		titleKeys.Sort();
 		
-		for(int i = 0; i < tradingCardCheck.Count; i++) {
-			string cardId = tradingCardCheck[i].Substring(19);
+		for(int i = 0; i < titleKeys.Count; i++) {
+			string cardId = titleKeys[i].Substring(19);
 			Debug.Log(cardId);	
 		}
 	}
