@@ -64,18 +64,18 @@ public class BBCharacter
     private BBHashTable archiveFromConfigHash(System.Collections.Generic.Dictionary<string, string> itemTable)
     {
         BBHashTable table = new BBHashTable();
-        foreach (string str in itemTable.Keys)
+        foreach (string key in itemTable.Keys)
         {
-            table[str] = itemTable[str];
+            table[key] = itemTable[key];
         }
         return table;
     }
 
     private void dumpConfig()
     {
-        foreach (string str in this.config.Keys)
+        foreach (string key in this.config.Keys)
         {
-            UnityEngine.MonoBehaviour.print(str + "->" + this.config[str]);
+            UnityEngine.MonoBehaviour.print(key + "->" + this.config[key]);
         }
     }
 
@@ -87,9 +87,9 @@ public class BBCharacter
     private BBHashTable archiveFromInventoryHash(System.Collections.Generic.Dictionary<string, int> itemTable)
     {
         BBHashTable table = new BBHashTable();
-        foreach (string str in itemTable.Keys)
+        foreach (string key in itemTable.Keys)
         {
-            table[str] = itemTable[str].ToString();
+            table[key] = itemTable[key].ToString();
         }
         return table;
     }
@@ -138,12 +138,12 @@ public class BBCharacter
             {
                 if (record.ContainsKey("tagID"))
                 {
-                    string str2 = record["tagID"] as string;
-                    if (this.tagIds.ContainsKey(str2))
+                    string tagID = record["tagID"] as string;
+                    if (this.tagIds.ContainsKey(tagID))
                     {
                         return;
                     }
-                    this.tagIds[str2] = 1;
+                    this.tagIds[tagID] = 1;
                 }
                 this.tagHistory.Add(record);
                 if (this.actionTable.ContainsKey(key))
@@ -174,8 +174,7 @@ public class BBCharacter
            System.Collections.Generic.Stack<int> stack = this.indexesOfAllSectionTags();
             if (stack.Count != 0)
             {
-                int end = stack.Peek();
-                this.reloadCharacterFromIndex(end);
+                this.reloadCharacterFromIndex(stack.Peek());
             }
         }
     }
@@ -188,8 +187,7 @@ public class BBCharacter
             if (stack.Count > 1)
             {
                 stack.Pop();
-                int end = stack.Peek();
-                this.reloadCharacterFromIndex(end);
+                this.reloadCharacterFromIndex(stack.Peek());
             }
         }
     }
@@ -206,10 +204,10 @@ public class BBCharacter
             CloudServices.logEvent("reloadAtDeathPoint", tag["value"] as string);
         });
         this.reloadCharacterFromIndex(backToIndex);
-        int num2 = BBConfigManager.instance.intForKey("undeath stamina restore");
-        if (num2 != 0)
+        int staminaRestore = BBConfigManager.instance.intForKey("undeath stamina restore");
+        if (staminaRestore != 0)
         {
-            this.pickupItem(this.lifeID(), num2);
+            this.pickupItem(this.lifeID(), staminaRestore);
         }
     }
 
@@ -250,9 +248,9 @@ public class BBCharacter
         for (int i = this.tagHistory.Count - 1; i >= 0; i--)
         {
             BBHashTable table = this.tagHistory[i] as BBHashTable;
-            string str = table["type"] as string;
-            string str2 = table["value"] as string;
-            if ((str2 == checkpointName) && (str == "checkpoint"))
+            string type = table["type"] as string;
+            string name = table["value"] as string;
+            if ((name == checkpointName) && (type == "checkpoint"))
             {
                 return i;
             }
@@ -264,8 +262,8 @@ public class BBCharacter
     {
         for (int i = this.tagHistory.Count - 1; i >= 0; i--)
         {
-            string str = (this.tagHistory[i] as BBHashTable)["type"] as string;
-            if (str == "deathpoint")
+            string type = (this.tagHistory[i] as BBHashTable)["type"] as string;
+            if (type == "deathpoint")
             {
                 return i;
             }
@@ -278,8 +276,8 @@ public class BBCharacter
         System.Collections.Generic.Stack<int> stack = new System.Collections.Generic.Stack<int>();
         for (int i = 0; i < this.tagHistory.Count; i++)
         {
-            string str = (this.tagHistory[i] as BBHashTable)["type"] as string;
-            if (str == "section")
+            string type = (this.tagHistory[i] as BBHashTable)["type"] as string;
+            if (type == "section")
             {
                 stack.Push(i);
             }
@@ -290,17 +288,17 @@ public class BBCharacter
     public List<string> checkpointNames()
     {
         List<string> list = new List<string>();
-        string item = BBConfigManager.instance.stringForKey("jumpback checkpoint name");
+        string jumpbackName = BBConfigManager.instance.stringForKey("jumpback checkpoint name");
         for (int i = this.tagHistory.Count - 1; i >= 0; i--)
         {
             BBHashTable table = this.tagHistory[i] as BBHashTable;
-            string str2 = table["type"] as string;
-            if (str2 == "checkpoint")
+            string type = table["type"] as string;
+            if (type == "checkpoint")
             {
-                string str3 = table["value"] as string;
-                if (str3 != item)
+                string checkpointName = table["value"] as string;
+                if (checkpointName != jumpbackName)
                 {
-                    list.Add(str3);
+                    list.Add(checkpointName);
                 }
             }
         }
@@ -315,8 +313,8 @@ public class BBCharacter
     private void modItem(BBHashTable raw, int modifier)
     {
         string gameID = raw["gameID"] as string;
-        string key = raw["modifierID"] as string;
-        int qty = this.inventoryItemQuantity(key) * modifier;
+        string modifierID = raw["modifierID"] as string;
+        int qty = this.inventoryItemQuantity(modifierID) * modifier;
         if (qty != 0)
         {
             this.changeItemQuantity(gameID, qty);
@@ -333,11 +331,11 @@ public class BBCharacter
 
     private void handleEquals(string raw)
     {
-        string[] strArray = raw.Split(new char[] { '=' });
-        if (strArray.Length >= 2)
+        string[] sides = raw.Split(new char[] { '=' });
+        if (sides.Length >= 2)
         {
-            string gameID = this.trimmedGameID(strArray[0]);
-            int qty = BBFilter.evaluateString(strArray[1]);
+            string gameID = this.trimmedGameID(sides[0]);
+            int qty = BBFilter.evaluateString(sides[1]);
             this.setItemQuantity(gameID, qty);
         }
         else
@@ -348,20 +346,19 @@ public class BBCharacter
 
     private void handleBlock(string raw)
     {
-        string[] strArray = raw.Split(new char[] { '\n' });
-        for (int i = 0; i < strArray.Length; i++)
+        string[] lines = raw.Split(new char[] { '\n' });
+        for (int i = 0; i < lines.Length; i++)
         {
-            if (strArray[i].Length >= 1)
+            if (lines[i].Length >= 1)
             {
-                this.handleEquals(strArray[i]);
+                this.handleEquals(lines[i]);
             }
         }
     }
 
     private void handleIfStatement(string ifBlock, string thenBlock, string elseBlock)
     {
-        int num = BBFilter.evaluateString(ifBlock);
-        if (num > 0)
+        if (BBFilter.evaluateString(ifBlock) > 0)
         {
             this.handleBlock(thenBlock);
         }
@@ -440,8 +437,7 @@ public class BBCharacter
     {
         if (this.inventory.ContainsKey(this.maxID(trimmedID)))
         {
-            int num = this.inventory[this.maxID(trimmedID)];
-            return num;
+            return this.inventory[this.maxID(trimmedID)];
         }
         return -1;
     }
@@ -455,8 +451,7 @@ public class BBCharacter
     {
         if (this.inventory.ContainsKey(this.minID(trimmedID)))
         {
-            int num = this.inventory[this.minID(trimmedID)];
-            return num;
+            return this.inventory[this.minID(trimmedID)];
         }
         return 0;
     }
@@ -469,24 +464,24 @@ public class BBCharacter
     private void setItemQuantity(string gameID, int thisQty, bool notify)
     {
         string trimmedID = this.trimmedGameID(gameID);
-        int num2 = this.maxForTrimmedGameID(trimmedID);
-        if ((num2 >= 0) && (thisQty > num2))
+        int maxQty = this.maxForTrimmedGameID(trimmedID);
+        if ((maxQty >= 0) && (thisQty > maxQty))
         {
-            thisQty = num2;
+            thisQty = maxQty;
         }
-        int num3 = this.minForTrimmedGameID(trimmedID);
-        if (thisQty < num3)
+        int minQty = this.minForTrimmedGameID(trimmedID);
+        if (thisQty < minQty)
         {
-            thisQty = num3;
+            thisQty = minQty;
         }
         if (this.notifyExternal)
         {
             if (this.inventory.ContainsKey(trimmedID))
             {
-                int num4 = thisQty - this.inventory[trimmedID];
-                if (num4 > 0)
+                int gained = thisQty - this.inventory[trimmedID];
+                if (gained > 0)
                 {
-                    BBAchievementController.instance.pickupItemWithID(gameID, num4);
+                    BBAchievementController.instance.pickupItemWithID(gameID, gained);
                    }
             }
             else if (thisQty > 0)
@@ -583,17 +578,17 @@ public class BBCharacter
         if (this.notifyExternal)
         {
             BBBook book = BBBookController.instance.book;
-            List<string> list = new List<string>();
-            foreach (string str in this.inventory.Keys)
+            List<string> temporaryIDs = new List<string>();
+            foreach (string gameID in this.inventory.Keys)
             {
-                if (book.isTemporaryID(str))
+                if (book.isTemporaryID(gameID))
                 {
-                    list.Add(str);
+                    temporaryIDs.Add(gameID);
                 }
             }
-            foreach (string str2 in list)
+            foreach (string gameID in temporaryIDs)
             {
-                this.setItemQuantity(str2, 0, false);
+                this.setItemQuantity(gameID, 0, false);
             }
         }
     }
@@ -615,15 +610,15 @@ public class BBCharacter
     {
         this.actionTable["pickupConfig"] = delegate (BBHashTable record) {
             string key = record["configKey"] as string;
-            string str2 = record["configValue"] as string;
-            this.config[key] = str2;
+            string value = record["configValue"] as string;
+            this.config[key] = value;
             if (this.notifyExternal)
             {
                 this.loadCharacterConfig();
                 if (key == "mood")
                 {
-                    PlayerPrefs.SetString("savedMood", str2);
-                    BBNotificationServer.instance.postNotification("BBMoodDidChange", str2);
+                    PlayerPrefs.SetString("savedMood", value);
+                    BBNotificationServer.instance.postNotification("BBMoodDidChange", value);
                    }
             }
         };
