@@ -45,11 +45,10 @@ using System.Collections.Generic;
         for (int i = 0; i < this.events.Count; i++)
         {
             BBHashTable table = this.events[i] as BBHashTable;
-            string str = table["type"] as string;
-            if (str == "sectionVisit")
+            string type = table["type"] as string;
+            if (type == "sectionVisit")
             {
-                int item = BBSystemHelper.intFromHashObject(table["value"]);
-                list.Add(item);
+                list.Add(BBSystemHelper.intFromHashObject(table["value"]));
             }
         }
         return list;
@@ -71,8 +70,8 @@ using System.Collections.Generic;
         {
             BBHashTable record = this.events[i] as BBHashTable;
             list.Insert(0, record);
-            string str = record["type"] as string;
-            if (str == "sectionVisit")
+            string type = record["type"] as string;
+            if (type == "sectionVisit")
             {
                 this.historyIndex = i - 1;
                 return list;
@@ -87,11 +86,10 @@ using System.Collections.Generic;
         for (int i = 0; i < tokens.Count; i++)
         {
             BBHashTable table = tokens[i] as BBHashTable;
-            string str = table["type"] as string;
-            if (str == "sectionVisit")
+            string type = table["type"] as string;
+            if (type == "sectionVisit")
             {
-                int num2 = BBSystemHelper.intFromHashObject(table["value"]);
-                return num2;
+                return BBSystemHelper.intFromHashObject(table["value"]);
             }
         }
         return 0;
