@@ -85,9 +85,7 @@ public class BBTurntoBlock : BBTextBlock
 			uiSprite.MakePixelPerfect();
 			
 			
-			Vector3 newPos = 	offset;
-			
-			embellishment.gameObject.transform.localPosition = 	newPos;
+			embellishment.gameObject.transform.localPosition = 	offset;
 		}
 	}
 	
@@ -292,9 +290,9 @@ public class BBTurntoBlock : BBTextBlock
 		
 		wasClicked = true;
 		
-		int actionID = 	BBSystemHelper.intFromHashObject(actionChunk.valueForKeyPath("value.sectionID"));
+		int sectionID = 	BBSystemHelper.intFromHashObject(actionChunk.valueForKeyPath("value.sectionID"));
 		
-		performTurnto(actionID);
+		performTurnto(sectionID);
 		
 		pickupLinkObject(actionChunk["value"] as BBHashTable);
 	}

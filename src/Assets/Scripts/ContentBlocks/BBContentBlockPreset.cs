@@ -133,8 +133,7 @@ public class BBContentBlockPreset
 		if (firstTry != null) {
 			return firstTry;
 		}
-		string theString = BBConfigManager.instance.stringForKey ("default " + presetItem);
-		return theString;
+		return BBConfigManager.instance.stringForKey ("default " + presetItem);
 	}
 
 	public float floatForKey (string presetKey, string presetItem)
@@ -143,8 +142,7 @@ public class BBContentBlockPreset
 		if (firstTry != null) {
 			return BBConfigManager.instance.floatForKey (presetKey + " " + presetItem);
 		}
-		float theNumber = BBConfigManager.instance.floatForKey ("default " + presetItem);
-		return theNumber;		
+		return BBConfigManager.instance.floatForKey ("default " + presetItem);
 	}
 	
 	public bool boolForKey (string presetKey, string presetItem)
@@ -153,8 +151,7 @@ public class BBContentBlockPreset
 		if (firstTry != null) {
 			return BBConfigManager.instance.boolForKey (presetKey + " " + presetItem);
 		}
-		bool theNumber = BBConfigManager.instance.boolForKey ("default " + presetItem);
-		return theNumber;		
+		return BBConfigManager.instance.boolForKey ("default " + presetItem);
 	}
 
 	public void loadPresetWithKey (string presetKey)
