@@ -710,12 +710,12 @@ public class BBMasterLayout : MonoBehaviour
 		chunk["configKey"] = "shortcut to load";
 		chunk["configValue"] = shortcutID;
 		chunk["type"] = "pickupConfig";
-		BBHashTable chunk2 = new BBHashTable();
-		chunk2["configKey"] = "shortcut name";
-		chunk2["configValue"] = shortcutName;
-		chunk2["type"] = "pickupConfig";
+		BBHashTable nameChunk = new BBHashTable();
+		nameChunk["configKey"] = "shortcut name";
+		nameChunk["configValue"] = shortcutName;
+		nameChunk["type"] = "pickupConfig";
 		BBGameController.instance.character.applyTag(chunk);
-		BBGameController.instance.character.applyTag(chunk2);
+		BBGameController.instance.character.applyTag(nameChunk);
 		int sectionID = BBConfigManager.instance.intForKey(sectionName);
 		instance.loadSection(sectionID);
 	}
@@ -1127,8 +1127,8 @@ public class BBMasterLayout : MonoBehaviour
 		};
 		
 		actionTable["rain"] = delegate(BBHashTable chunk, BBMasterLayout layout) {
-			string type = chunk["value"] as string;
-			if (type.ToLower() == "yes")
+			string rain = chunk["value"] as string;
+			if (rain.ToLower() == "yes")
 			{
 				BBGameController.instance.setRaining(true);
 			}else {
