@@ -117,9 +117,9 @@ public class BBContentArea : MonoBehaviour {
     }
 
     public string stringForKey(string presetKey, string presetItem) {
-        string lookupKey = BBConfigManager.instance.stringForKey(presetKey+" "+presetItem);
-        if(lookupKey != null)
-            return lookupKey;
+        string presetValue = BBConfigManager.instance.stringForKey(presetKey+" "+presetItem);
+        if(presetValue != null)
+            return presetValue;
 
         return BBConfigManager.instance.stringForKey("default "+presetItem);
     }

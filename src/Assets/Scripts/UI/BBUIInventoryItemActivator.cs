@@ -13,8 +13,8 @@ public class BBUIInventoryItemActivator : MonoBehaviour
 	{
 		if(setName)
 		{
-			string substring = name.Substring(name.Length - 2);
-			gameID = gameID.Substring(0,gameID.Length - 2) + substring;
+			string nameSuffix = name.Substring(name.Length - 2);
+			gameID = gameID.Substring(0,gameID.Length - 2) + nameSuffix;
 			setName = false;
 		}
 		if(!setDepth)
