@@ -135,11 +135,11 @@ public class BBSpeechBlock : BBBelreLinPrefab {
 		}           
         if(action == "thinky"){
 			bubbleSprite.spriteName = thinkySpriteName;
-			Vector3 radioPos = bubbleSprite.transform.localPosition;
-			radioPos.y += abnormalBubbleYOffset;
+			Vector3 thinkyPos = bubbleSprite.transform.localPosition;
+			thinkyPos.y += abnormalBubbleYOffset;
 			bubbleSizeOffset += abnormalBubbleYOffset * 2;
 			textYOffset += abnormalTextYOffset;
-			bubbleSprite.transform.localPosition = radioPos;
+			bubbleSprite.transform.localPosition = thinkyPos;
 			extraThinkyBit.SetActive(true);
 			minBubbleHeight += abnormalBubbleYOffset + abnormalBubbleYOffset;
 			return true;
@@ -161,9 +161,9 @@ public class BBSpeechBlock : BBBelreLinPrefab {
         updateLabelContent();
 
         float boundsWidth = widthForCatagory(BBMMPrefabColumnCategory.text);
-		float columnWidth = widthForCatagory(BBMMPrefabColumnCategory.image);
+		float imageColumnWidth = widthForCatagory(BBMMPrefabColumnCategory.image);
 
-        float textWidth = columnWidth - headSprite.transform.localScale.x/2;
+        float textWidth = imageColumnWidth - headSprite.transform.localScale.x/2;
         Vector3 scale;
 
         scale = bubbleSprite.transform.localScale;
@@ -179,13 +179,13 @@ public class BBSpeechBlock : BBBelreLinPrefab {
         Vector3 loc = bubbleSprite.transform.localPosition;
         loc.y = bubbleBottomEdge + scale.y/2;
         if(isPlayer){
-            loc.x = columnWidth/2 - scale.x/2;
+            loc.x = imageColumnWidth/2 - scale.x/2;
         }else{
-            loc.x = -columnWidth/2 + scale.x/2;
+            loc.x = -imageColumnWidth/2 + scale.x/2;
         }
         bubbleSprite.transform.localPosition = loc;
 
-        float xPosOffset = (columnWidth / 2 - (columnWidth - spriteWidth) / 2) /4;
+        float xPosOffset = (imageColumnWidth / 2 - (imageColumnWidth - spriteWidth) / 2) /4;
         if(isPlayer){
             loc.x = loc.x + xPosOffset;
         }else{
@@ -198,16 +198,16 @@ public class BBSpeechBlock : BBBelreLinPrefab {
         
         Vector3 pos = backgroundImage.transform.localPosition;
         if(isPlayer){
-            pos.x = - columnWidth/2;
+            pos.x = - imageColumnWidth/2;
         }else{
-            pos.x = columnWidth/2;
+            pos.x = imageColumnWidth/2;
         }
         backgroundImage.transform.localPosition = pos;
 
-        float diff = (columnWidth - boundsWidth)/2;
+        float diff = (imageColumnWidth - boundsWidth)/2;
 
         Vector3 outlineScale = outlineSprite.transform.localScale;
-        outlineScale.x = columnWidth - diff;
+        outlineScale.x = imageColumnWidth - diff;
         outlineSprite.transform.localScale = outlineScale;
 
         quad.transform.localScale = new Vector3(outlineScale.x-2f,outlineScale.y-2f,outlineScale.z);
@@ -224,9 +224,9 @@ public class BBSpeechBlock : BBBelreLinPrefab {
         
         if(blockAboveIsSpeechBlock()){
 
-            BBContentArea reciprocal = BBMasterLayout.instance.blockAbove(parentContentArea());
-            BBSpeechBlock below = reciprocal.mmPrefabObject as BBSpeechBlock;
-			zShiftForOverlap = below.zShiftForOverlap - 100;
+            BBContentArea areaAbove = BBMasterLayout.instance.blockAbove(parentContentArea());
+            BBSpeechBlock speechAbove = areaAbove.mmPrefabObject as BBSpeechBlock;
+			zShiftForOverlap = speechAbove.zShiftForOverlap - 100;
 			float zShift = zShiftForOverlap - appliedZShift;
 			appliedZShift = zShiftForOverlap;
 			Vector3 newPos = bubbleSprite.transform.localPosition;
@@ -253,8 +253,7 @@ public class BBSpeechBlock : BBBelreLinPrefab {
                 playerHead.BroadcastMessage("setNPCFace", SendMessageOptions.DontRequireReceiver);
             }
         }
-        float currentHeight = blockHeight();
-        shiftContent(0, - currentHeight);
+        shiftContent(0, - blockHeight());
     }
 
 }
