@@ -94,14 +94,14 @@ public class BBInlineBonus : BBBelreLinPrefab {
 		if(action == "showBonus" || action == "showPenalty" || action== "prefab") {
 			if(action == "showBonus" || action == "showPenalty") {
 				
-				int sprite = 0;
+				int bonusAmount = 0;
 				if(chunk.ContainsKey("gameID")){
-					sprite = BBGameController.instance.character.inventoryItemQuantity(chunk["gameID"] as string);
+					bonusAmount = BBGameController.instance.character.inventoryItemQuantity(chunk["gameID"] as string);
 				} else {
-					sprite = BBSystemHelper.intFromHashObject(chunk["value"]);
+					bonusAmount = BBSystemHelper.intFromHashObject(chunk["value"]);
 				}
-				sprite = Mathf.Abs(sprite);
-				this.setSpriteValue(sprite);
+				bonusAmount = Mathf.Abs(bonusAmount);
+				this.setSpriteValue(bonusAmount);
 				
 
 				
