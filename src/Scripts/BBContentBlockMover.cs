@@ -138,7 +138,7 @@ public class BBContentBlockMover : MonoBehaviour {
 		BBBelreLinPrefab mmPrefab = (BBBelreLinPrefab)this.GetComponent( typeof( BBBelreLinPrefab ) );
 		
 		if( mmPrefab != null ) {
-			if( mmPrefab.mmLayer() == BBMMPrefabLayer.scrollBack || mmPrefab.mmLayer() == 0 ) {
+			if( mmPrefab.mmLayer() == BBMMPrefabLayer.scrollBack || mmPrefab.mmLayer() == BBMMPrefabLayer.scrollFront ) {
 				this.transform.parent = BBMasterLayout.instance.stagingNode.transform;
 			}
 		} else {
@@ -174,7 +174,7 @@ public class BBContentBlockMover : MonoBehaviour {
 		BBBelreLinPrefab mmPrefab = (BBBelreLinPrefab)this.GetComponent( typeof( BBBelreLinPrefab ) );
 		
 		if( mmPrefab != null ) {
-			if( mmPrefab.mmLayer() == BBMMPrefabLayer.scrollBack || mmPrefab.mmLayer() == 0 ) {
+			if( mmPrefab.mmLayer() == BBMMPrefabLayer.scrollBack || mmPrefab.mmLayer() == BBMMPrefabLayer.scrollFront ) {
 				this.transform.parent = BBMasterLayout.instance.stagingNode.transform;
 			}
 		} else {
