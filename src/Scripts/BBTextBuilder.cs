@@ -120,13 +120,13 @@ public class BBTextBuilder {
 
 		if(value == null || itemIDs == null) return;
 		
-		string[] cardIDs = itemIDs.Split(new char[]{'/'});
+		string[] gameIDs = itemIDs.Split(new char[]{'/'});
 		string[] possibilities = value.Split(new char[]{'/'});
 		
 		string defaultString = possibilities[possibilities.Length - 1];
 		
-		for(int i=0; i<cardIDs.Length;i++) {
-			int thisQty = BBGameController.instance.character.inventoryItemQuantity(cardIDs[i]);
+		for(int i=0; i<gameIDs.Length;i++) {
+			int thisQty = BBGameController.instance.character.inventoryItemQuantity(gameIDs[i]);
 			if(thisQty > 0) {
 				if(i<possibilities.Length) {
 					defaultString = possibilities[i];
@@ -159,8 +159,8 @@ public class BBTextBuilder {
 	}
 
 	public void handleAchievementQuantity(BBHashTable chunk) {
-		string cardValue = chunk["value"] as string;
-		int quantity = BBAchievementController.instance.itemQuantity(cardValue);
+		string gameID = chunk["value"] as string;
+		int quantity = BBAchievementController.instance.itemQuantity(gameID);
 		string quantityValue = quantity.ToString();
 		
 		if(content.Length > 0) {
