@@ -35,8 +35,7 @@ public class BBBelreLinPrefab : MonoBehaviour {
 	}
 	public BBContentArea parentContentArea(){
 		if(transform.parent == null){ 	return null; }
-		BBContentArea theArea = transform.parent.gameObject.GetComponent<BBContentArea>();
-		return theArea;
+		return transform.parent.gameObject.GetComponent<BBContentArea>();
 	}
 	
 	public float widthForCatagory(BBMMPrefabColumnCategory category){

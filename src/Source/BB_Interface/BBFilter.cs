@@ -11,7 +11,7 @@ public class BBFilter
 			evaluator = new BBLogicEvaluator(); // instancing this class populates the operator dictionary
 		}
 
-		int result = evaluator.evaluateString(raw, delegate(string theToken) 
+		return evaluator.evaluateString(raw, delegate(string theToken) 
 		{
 			if(BBGameController.instance == null)
 			{
@@ -43,8 +43,6 @@ public class BBFilter
 
 			return quantity; // pull the integer off the player character
 		});
-
-		return result;
 	}
 
 	// returns true if filter should prevent rendering
