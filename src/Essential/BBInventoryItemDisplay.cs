@@ -34,7 +34,7 @@ public class BBInventoryItemDisplay : MonoBehaviour
 		updateDisplay(this.gameID, BBGameController.instance.character.inventoryItemQuantity(this.gameID), this.format);
 	}
 	
-	public void updateDisplay(string newGameID,int qantity, string aFormat)
+	public void updateDisplay(string newGameID,int quantity, string aFormat)
 	{
 		gameID = newGameID;
 		plusButton.gameID = gameID;
@@ -58,7 +58,7 @@ public class BBInventoryItemDisplay : MonoBehaviour
 		int min = BBGameController.instance.character.minForGameID(gameID);
 		int max = BBGameController.instance.character.maxForGameID(gameID);
 		
-		string title = format.Replace("<name>", BBBookController.instance.book.nameForGameID(gameID)).Replace("<qty>",""+qantity).Replace("<min>",""+min).Replace("<max>",""+max);
+		string title = format.Replace("<name>", BBBookController.instance.book.nameForGameID(gameID)).Replace("<qty>",""+quantity).Replace("<min>",""+min).Replace("<max>",""+max);
 		
 		label.setLabelContent(title);
 		

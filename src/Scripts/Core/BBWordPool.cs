@@ -39,9 +39,9 @@ public class BBWordPool : MonoBehaviour {
 		GameObject wordObject = (GameObject)GameObject.Instantiate(wordPrefab);
 		wordObject.transform.parent = this.transform;
 		wordObject.SetActive(false);
-		BBLayoutWord wordObj = wordObject.GetComponent<BBLayoutWord>();
-		wordObj.cacheMesh();
-		pool.Add(wordObj);
+		BBLayoutWord word = wordObject.GetComponent<BBLayoutWord>();
+		word.cacheMesh();
+		pool.Add(word);
 	}
 	
 	public BBLayoutWord nextAvailableWord() {
