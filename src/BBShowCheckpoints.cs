@@ -64,7 +64,7 @@ using System.Collections.Generic;
 
             this.injectBreak();
 
-            int replaceCount = 6;
+            int turntosBeforePause = 6;
 
             string checkpointString = "THINGS:";
 
@@ -103,15 +103,15 @@ using System.Collections.Generic;
                     this.insertTurnto(block[valueText] as string, this.sectionIDFromKey(key));
                     checkpointString += "\n" + block[valueText];
                     this.injectBreak();
-                    replaceCount--;
+                    turntosBeforePause--;
 
-                    if(replaceCount == 0)
+                    if(turntosBeforePause == 0)
                     {
                         this.injectText("tap for more...","rightTwoThirds");
                         this.injectBreak();
                         this.injectWaitForTap();
                         this.injectBreak();
-                        replaceCount = 6;
+                        turntosBeforePause = 6;
                     }
                     break;
                 }
