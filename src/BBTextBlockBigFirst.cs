@@ -155,15 +155,15 @@ public class BBTextBlockBigFirst: BBBelreLinPrefab {
         bigFirst.gameObject.transform.localPosition = existingPos;
 
         //scale
-        float labelScale = 1;
-        bigFirst.MakePixelPerfect(labelScale);
+        float letterScale = 1;
+        bigFirst.MakePixelPerfect(letterScale);
         float targetSize = sprite.gameObject.transform.localScale.y * bigFirstScale;
         if(targetSize > bigFirstMaxHeight){
             targetSize = bigFirstMaxHeight;
         }
         while(bigFirst.gameObject.transform.localScale.y > targetSize){
-            labelScale -= 0.1f;
-            bigFirst.MakePixelPerfect(labelScale);
+            letterScale -= 0.1f;
+            bigFirst.MakePixelPerfect(letterScale);
         }
 	}
 
