@@ -76,20 +76,20 @@ public class BBAvatarImage : BBInlineImage
 	
 	public override void setImage(string textureName) {
 
-		string nm = textureName.Replace(".png", string.Empty).Replace(".jpg", string.Empty).Replace(".jpeg", string.Empty);;
+		string baseName = textureName.Replace(".png", string.Empty).Replace(".jpg", string.Empty).Replace(".jpeg", string.Empty);
 		if(textureName=="automatic") {
 			//resolve the correct name
 			BBCharacter character = BBGameController.instance.character;
-			nm = "HeroGen" + powerKey( character ) + genderKey( character ) + lookKey( character );
+			baseName = "HeroGen" + powerKey( character ) + genderKey( character ) + lookKey( character );
 		}
-		string lookID = nm.Substring(nm.Length - 1);
+		string lookID = baseName.Substring(baseName.Length - 1);
 
 		if(atlasCopy != null) {
 			Destroy (atlasCopy.spriteMaterial);
 			Destroy (atlasCopy.gameObject);
 		}
-		GameObject o = GameObject.Instantiate(atlasFromName(nm).gameObject) as GameObject;
-		atlasCopy = o.GetComponent<UIAtlas>();
+		GameObject atlasObject = GameObject.Instantiate(atlasFromName(baseName).gameObject) as GameObject;
+		atlasCopy = atlasObject.GetComponent<UIAtlas>();
 		atlasCopy.spriteMaterial = new Material(atlasCopy.spriteMaterial);
 		head.atlas = atlasCopy;
 		body.atlas = atlasCopy;
@@ -113,7 +113,7 @@ public class BBAvatarImage : BBInlineImage
 		
 		name = name + textureName;
 		
-		imageName = nm;
+		imageName = baseName;
 
 	}
 	
@@ -216,8 +216,7 @@ public class BBAvatarImage : BBInlineImage
 		float r = BBGameController.instance.character.inventoryItemQuantity(redID) / 255.0f;
 		float g = BBGameController.instance.character.inventoryItemQuantity(greenID) / 255.0f;
 		float b = BBGameController.instance.character.inventoryItemQuantity(blueID) / 255.0f;
-		Color color = new Color(r, g, b);
-		return color;
+		return new Color(r, g, b);
 	}
 	
 	

@@ -83,9 +83,9 @@ public class BBAvatarColorChooser : BBBelreLinPrefab {
 
 	public override float blockHeight() {
 		float scaleFactor = (columnWidth/ normalWidth);
-		float fSectionHeight = normalHeight;
-		fSectionHeight *= scaleFactor;
-		return fSectionHeight;
+		float height = normalHeight;
+		height *= scaleFactor;
+		return height;
 	}
 
 	public void setQuad(FaceQuad theQuad, Color colorA, Color colorB, Color colorC, BBAvatarBodySprite avatar) {

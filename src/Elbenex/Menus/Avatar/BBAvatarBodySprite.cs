@@ -96,8 +96,7 @@ public class BBAvatarBodySprite : MonoBehaviour
 		string lookNum = lookKey(character);
 		incognito.spriteName = key + lookNum;
 		incognito.MakePixelPerfect();
-		UIAtlas as_atlas = atlasFromName(key);
-		forceChangeToAtlas(as_atlas, lookNum);
+		forceChangeToAtlas(atlasFromName(key), lookNum);
 		setColorsToCharacter();
 		imageShiftHack(key);
 	}
@@ -221,10 +220,8 @@ public class BBAvatarBodySprite : MonoBehaviour
 	
 	public void imageShiftHack(string hackName)
 	{
-		Vector3 ass = transform.localPosition;
-		Vector3 scale = transform.localScale;
-		scale.x = 1f;
-		ass.x = 0f;
+		Vector3 position = transform.localPosition;
+		position.x = 0f;
 		makeFloaty(false);
 		energyBallMale.SetActive(false);
 		energyBallFemale.SetActive(false);
@@ -232,46 +229,46 @@ public class BBAvatarBodySprite : MonoBehaviour
 		if(hackName == "HeroGenSSFemale")
 		{
 			makeFloaty(true);
-			ass.x += femaleSSOffset;
-			transform.localPosition = ass;
+			position.x += femaleSSOffset;
+			transform.localPosition = position;
 		}
 		if(hackName == "HeroGenPSIFemale")
 		{
-			ass.x += femalePSIOffset;
-			transform.localPosition = ass;
+			position.x += femalePSIOffset;
+			transform.localPosition = position;
 		}
 		if(hackName == "HeroGenETSFemale")
 		{
-			ass.x += femaleETSOffset;
-			transform.localPosition = ass;
+			position.x += femaleETSOffset;
+			transform.localPosition = position;
 		}
 		if(hackName == "HeroGenEBFemale")
 		{
-			ass.x += femaleEBOffset;
-			transform.localPosition = ass;
+			position.x += femaleEBOffset;
+			transform.localPosition = position;
 			energyBallFemale.SetActive(true);
 		}
 		if(hackName == "HeroGenEBMale")
 		{
-			ass.x += maleEBOffset;
-			transform.localPosition = ass;
+			position.x += maleEBOffset;
+			transform.localPosition = position;
 			energyBallMale.SetActive(true);
 		}
 		if(hackName == "HeroGenETSMale")
 		{
-			ass.x += maleETSOffset;
-			transform.localPosition = ass;
+			position.x += maleETSOffset;
+			transform.localPosition = position;
 		}
 		if(hackName == "HeroGenSSMale")
 		{
-			ass.x += maleSSOffset;
-			transform.localPosition = ass;
+			position.x += maleSSOffset;
+			transform.localPosition = position;
 			makeFloaty(true);
 		}
 		if(hackName == "HeroGenPSIMale")
 		{
-			ass.x += malePSIOffset;
-			transform.localPosition = ass;
+			position.x += malePSIOffset;
+			transform.localPosition = position;
 		}
 	}	
 	

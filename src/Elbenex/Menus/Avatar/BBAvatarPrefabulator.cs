@@ -14,33 +14,33 @@ public class BBAvatarPrefabulator : MonoBehaviour
 	
 	private string prefabNameForCharacter()
 	{
-		string strStart = string.Empty;
+		string genderPrefix = string.Empty;
 		if(BBGameController.instance.character.inventoryItemQuantity("avatarmale") > 0)
 		{
-			strStart = "male";
+			genderPrefix = "male";
 		}
 		else
 		{
-			strStart = "female";
+			genderPrefix = "female";
 		}
 		
 		if(BBGameController.instance.character.inventoryItemQuantity("avatarETS") > 0)
 		{
-			return strStart + "ETS";
+			return genderPrefix + "ETS";
 		}
 		if(BBGameController.instance.character.inventoryItemQuantity("avatarPsionic") > 0)
 		{
-			return strStart + "PSI";
+			return genderPrefix + "PSI";
 		}
 		if(BBGameController.instance.character.inventoryItemQuantity("avatarEnergyBlast") > 0)
 		{
-			return strStart + "Energy";
+			return genderPrefix + "Energy";
 		}
 		if(BBGameController.instance.character.inventoryItemQuantity("avatarStrength") > 0)
 		{
-			return strStart + "Strength";
+			return genderPrefix + "Strength";
 		}
-		return strStart + "ETS";
+		return genderPrefix + "ETS";
 	}
 	
 	public void panelDidMoveOut()

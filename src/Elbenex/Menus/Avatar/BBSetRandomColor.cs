@@ -7,15 +7,15 @@ public class BBSetRandomColor : MonoBehaviour
 	{
 		BBCharacter character = BBGameController.instance.character;
 		
-		Color prim = BBColorPicker.randomPrimaryColor();
-		Color secoo = BBColorPicker.randomSecondaryColor();
-		character.setItem("AvatarPrimaryRed",(int)(prim.r * 255));
-		character.setItem("AvatarPrimaryGreen",(int)(prim.g * 255));
-		character.setItem("AvatarPrimaryBlue",(int)(prim.b * 255));
+		Color primary = BBColorPicker.randomPrimaryColor();
+		Color secondary = BBColorPicker.randomSecondaryColor();
+		character.setItem("AvatarPrimaryRed",(int)(primary.r * 255));
+		character.setItem("AvatarPrimaryGreen",(int)(primary.g * 255));
+		character.setItem("AvatarPrimaryBlue",(int)(primary.b * 255));
 		
-		character.setItem("AvatarSecondaryRed",(int)(secoo.r * 255));
-		character.setItem("AvatarSecondaryGreen",(int)(secoo.g * 255));
-		character.setItem("AvatarSecondaryBlue",(int)(secoo.b * 255));
+		character.setItem("AvatarSecondaryRed",(int)(secondary.r * 255));
+		character.setItem("AvatarSecondaryGreen",(int)(secondary.g * 255));
+		character.setItem("AvatarSecondaryBlue",(int)(secondary.b * 255));
 		
 	}
 }

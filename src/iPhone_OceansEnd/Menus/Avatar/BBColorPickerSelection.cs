@@ -11,8 +11,8 @@ public class BBColorPickerSelection : MonoBehaviour
 	
 	public void selectMe(GameObject objectToSelect)
 	{
-		Vector3 durrr = objectToSelect.transform.localPosition;
-		durrr.z = transform.localPosition.z;
-		transform.localPosition = durrr;
+		Vector3 position = objectToSelect.transform.localPosition;
+		position.z = transform.localPosition.z;
+		transform.localPosition = position;
 	}
 }
