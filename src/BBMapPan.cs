@@ -92,9 +92,7 @@ public class BBMapPan : MonoBehaviour
 	void LateUpdate(){
 		if(!GamepadController.instance.gamepadIsActive){ return; }
 		
-		Vector3 xyVector = Vector3.zero;
-		
-		xyVector = movementTarget.transform.localPosition;		
+		Vector3 xyVector = movementTarget.transform.localPosition;		
 		xyVector.x += (GamepadController.instance.xValue * -2.0f);
 		xyVector.y += (GamepadController.instance.yValue * -2.0f);		
 		
@@ -240,11 +238,10 @@ public class BBMapPan : MonoBehaviour
     {
         Vector3 positionObject = panToObj.transform.position;
         Vector3 screenPosition = new Vector3(positionObject.x, positionObject.y, 0);
-        Vector3 viewportPointPosition = screenPosition;
 
         Vector3 distanceMovedVector = movementTarget.transform.position;
-        distanceMovedVector.x -= viewportPointPosition.x;
-        distanceMovedVector.y -= viewportPointPosition.y;
+        distanceMovedVector.x -= screenPosition.x;
+        distanceMovedVector.y -= screenPosition.y;
         movementTarget.transform.position = distanceMovedVector;
 
         snapbackInstant();
@@ -255,7 +252,7 @@ public class BBMapPan : MonoBehaviour
     {
         Vector3 upperLeftVector = panCam.WorldToViewportPoint(upperLeft.transform.position);
         Vector3 lowerRightVector = panCam.WorldToViewportPoint(lowerRight.transform.position);
-        Vector3 lowerLeftVector = panCam.WorldToViewportPoint(upperLeft.transform.position);
+        Vector3 cornerVector = panCam.WorldToViewportPoint(upperLeft.transform.position);
 
         Vector3 endMovement = Vector3.zero;
         Vector3 upperLeftTarget = panCam.ViewportToWorldPoint(new Vector3(0f, 1f, 0.0f));
@@ -268,34 +265,34 @@ public class BBMapPan : MonoBehaviour
         } else
         {
 
-            if (lowerLeftVector.x > 0.0f && lowerLeftVector.x < 1.0f)
+            if (cornerVector.x > 0.0f && cornerVector.x < 1.0f)
             {
                 endMovement.x = upperLeftTarget.x - upperLeft.transform.position.x;
             }
-            if (lowerLeftVector.y > 0.0f && lowerLeftVector.y < 1.0f)
+            if (cornerVector.y > 0.0f && cornerVector.y < 1.0f)
             {
                 endMovement.y = upperLeftTarget.y - upperLeft.transform.position.y;
             }
         }
 
-        lowerLeftVector = panCam.WorldToViewportPoint(lowerRight.transform.position);
+        cornerVector = panCam.WorldToViewportPoint(lowerRight.transform.position);
         Vector3 lowerRightTarget = panCam.ViewportToWorldPoint(new Vector3(1f, 0f, 0.0f));
 
         if ((upperLeftVector.y - lowerRightVector.y) < 1f)
         {
             endMovement.y = (-movementTarget.transform.position.y);
-            if (lowerLeftVector.x > 0.0f && lowerLeftVector.x < 1.0f && !xWasFixed)
+            if (cornerVector.x > 0.0f && cornerVector.x < 1.0f && !xWasFixed)
             {
                 endMovement.x = lowerRightTarget.x - lowerRight.transform.position.x;
             }
         } else
         {
 
-            if (lowerLeftVector.x > 0.0f && lowerLeftVector.x < 1.0f)
+            if (cornerVector.x > 0.0f && cornerVector.x < 1.0f)
             {
                 endMovement.x = lowerRightTarget.x - lowerRight.transform.position.x;
             }
-            if (lowerLeftVector.y > 0.0f && lowerLeftVector.y < 1.0f)
+            if (cornerVector.y > 0.0f && cornerVector.y < 1.0f)
             {
                 endMovement.y = lowerRightTarget.y - lowerRight.transform.position.y;
             }
@@ -312,7 +309,7 @@ public class BBMapPan : MonoBehaviour
         //Fix movements for upper left corner and lower right corner
         Vector3 upperLeftVector = panCam.WorldToViewportPoint(upperLeft.transform.position);
         Vector3 lowerRightVector = panCam.WorldToViewportPoint(lowerRight.transform.position);
-        Vector3 lowerLeftVector = panCam.WorldToViewportPoint(upperLeft.transform.position);
+        Vector3 cornerVector = panCam.WorldToViewportPoint(upperLeft.transform.position);
 
         Vector3 endMovement = Vector3.zero;
         Vector3 upperLeftTarget = panCam.ViewportToWorldPoint(new Vector3(0f, 1f, 0.0f));
@@ -327,16 +324,16 @@ public class BBMapPan : MonoBehaviour
             return;
         }
 
-        if (lowerLeftVector.x > 0.0f && lowerLeftVector.x < 1.0f)
+        if (cornerVector.x > 0.0f && cornerVector.x < 1.0f)
         {
             endMovement.x = upperLeftTarget.x - upperLeft.transform.position.x;
         }
-        if (lowerLeftVector.y > 0.0f && lowerLeftVector.y < 1.0f)
+        if (cornerVector.y > 0.0f && cornerVector.y < 1.0f)
         {
             endMovement.y = upperLeftTarget.y - upperLeft.transform.position.y;
         }
 
-        lowerLeftVector = panCam.WorldToViewportPoint(lowerRight.transform.position);
+        cornerVector = panCam.WorldToViewportPoint(lowerRight.transform.position);
         Vector3 lowerRightTarget = panCam.ViewportToWorldPoint(new Vector3(1f, 0f, 0.0f));
 
         if ((upperLeftVector.y - lowerRightVector.y) < 1f)
@@ -346,11 +343,11 @@ public class BBMapPan : MonoBehaviour
             resetPanSnap();
             return;
         }
-        if (lowerLeftVector.x > 0.0f && lowerLeftVector.x < 1.0f)
+        if (cornerVector.x > 0.0f && cornerVector.x < 1.0f)
         {
             endMovement.x = lowerRightTarget.x - lowerRight.transform.position.x;
         }
-        if (lowerLeftVector.y > 0.0f && lowerLeftVector.y < 1.0f)
+        if (cornerVector.y > 0.0f && cornerVector.y < 1.0f)
         {
             endMovement.y = lowerRightTarget.y - lowerRight.transform.position.y;
         }

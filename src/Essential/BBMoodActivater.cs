@@ -24,13 +24,13 @@ public class BBMoodActivater : MonoBehaviour
 			return;
 		}
 
-		foreach(MoodActive md in moodActiveData)
+		foreach(MoodActive moodActive in moodActiveData)
 		{
-			if(md.moodString == newMood)
+			if(moodActive.moodString == newMood)
 			{
-				foreach(GameObject t in targetList)
+				foreach(GameObject target in targetList)
 				{
-					t.SetActive(md.isActive); 
+					target.SetActive(moodActive.isActive); 
 					
 				}
 				
@@ -39,9 +39,9 @@ public class BBMoodActivater : MonoBehaviour
 		
 		}
 		
-		foreach(GameObject t in targetList)
+		foreach(GameObject target in targetList)
 		{
-			t.SetActive(true);
+			target.SetActive(true);
 		}
 	}
 

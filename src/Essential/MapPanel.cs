@@ -19,8 +19,8 @@ public class MapPanel : MonoBehaviour
 		mapInstance.SetActive(true);
 		mapScale = mapInstance.GetComponent<BBMapScale>();
 		
-		List<string> cps = BBMasterLayout.instance.checkpoints();
-		mapScale.BroadcastMessage("updateDisplayWithList", cps, SendMessageOptions.DontRequireReceiver);
+		List<string> checkpoints = BBMasterLayout.instance.checkpoints();
+		mapScale.BroadcastMessage("updateDisplayWithList", checkpoints, SendMessageOptions.DontRequireReceiver);
 		
 		mapScale.BroadcastMessage("updateYouAreHere", SendMessageOptions.DontRequireReceiver);
 		

@@ -17,9 +17,9 @@ public class YouAreHereMarker : MonoBehaviour
 			return;
 		}
 
-		List<string> cps = BBMasterLayout.instance.checkpoints();
+		List<string> checkpoints = BBMasterLayout.instance.checkpoints();
 
-		if(cps.Count == 0)
+		if(checkpoints.Count == 0)
 		{
 			transform.localPosition = homeMarker.gameObject.transform.localPosition;
 			
@@ -31,7 +31,7 @@ public class YouAreHereMarker : MonoBehaviour
 			return;
 		}
 		
-		string curCheckpointName = cps[0];
+		string curCheckpointName = checkpoints[0];
 		
 		if(curCheckpointName == null || curCheckpointName.Length == 0)
 		{

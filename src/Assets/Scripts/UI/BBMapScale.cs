@@ -152,13 +152,13 @@ public class BBMapScale : MonoBehaviour
 			return;
 		}		
 		
-		Vector3 diff01 = downLocation0 - downLocation1;
-		float diff01Mag = diff01.magnitude;
+		Vector3 previousSpan = downLocation0 - downLocation1;
+		float previousDistance = previousSpan.magnitude;
 		
-		Vector2 d01 = touch1 - touch2;
-		float d01Mag = d01.magnitude;
+		Vector2 currentSpan = touch1 - touch2;
+		float currentDistance = currentSpan.magnitude;
 		
-		float factor = d01Mag / diff01Mag;
+		float factor = currentDistance / previousDistance;
 		
 		if(scaleTarget.transform.localScale.x * factor  < minScale * bounceFactor)
 		{
