@@ -39,37 +39,37 @@ public class FacebookAvatarImage : MonoBehaviour
     {
         Debug.Log("captureImage");
 
-        int imageHeight = 384;
-        int imageWidth = 512;
-        Texture2D testScreenshot = new Texture2D(imageHeight, imageWidth, TextureFormat.ARGB32, false);
-        testScreenshot.wrapMode = TextureWrapMode.Clamp;
+        int imageWidth = 384;
+        int imageHeight = 512;
+        Texture2D screenshot = new Texture2D(imageWidth, imageHeight, TextureFormat.ARGB32, false);
+        screenshot.wrapMode = TextureWrapMode.Clamp;
 		screenshotCam.enabled= true;
         if (screenshotCam.targetTexture == null)
         {
-            screenshotCam.targetTexture = new RenderTexture(imageWidth, imageWidth, 24);
+            screenshotCam.targetTexture = new RenderTexture(imageHeight, imageHeight, 24);
         }
         screenshotCam.Render();
         RenderTexture.active = screenshotCam.targetTexture;
 		
 		
-		testScreenshot.ReadPixels(new Rect((imageWidth-imageHeight)/2f, 0, imageHeight, imageWidth), 0, 0);
+		screenshot.ReadPixels(new Rect((imageHeight-imageWidth)/2f, 0, imageWidth, imageHeight), 0, 0);
 		
 		
-        testScreenshot.Apply(false, false);
+        screenshot.Apply(false, false);
 
 		Destroy(lastScreenshot);
-		lastScreenshot = testScreenshot;
-		this.renderingObject.renderer.material.mainTexture = testScreenshot;
+		lastScreenshot = screenshot;
+		this.renderingObject.renderer.material.mainTexture = screenshot;
 		
-		StartCoroutine(encodeScreenshot(testScreenshot));
+		StartCoroutine(encodeScreenshot(screenshot));
 		
     }
 	
-	IEnumerator encodeScreenshot(Texture2D testScreenshot)
+	IEnumerator encodeScreenshot(Texture2D screenshot)
 	{
 		yield return null;
 		Debug.Log("ENCODING JPEG");
-		JPGEncoder jpgEncoder = new JPGEncoder(testScreenshot, 100);
+		JPGEncoder jpgEncoder = new JPGEncoder(screenshot, 100);
 		jpgEncoder.doEncoding();
 		while (!jpgEncoder.isDone)
 		{
