@@ -62,11 +62,11 @@ using UnityEngine;
 
             public void insertOptionBlock(string content, string notification)
             {
-                BBHashTable d = new BBHashTable();
-                d["value"] = content;
-                d["type"] = "dynamicOption";
-                d["dynamicNotification"] = notification;
-                BBMasterLayout.instance.addInjectionTag(d);
+                BBHashTable option = new BBHashTable();
+                option["value"] = content;
+                option["type"] = "dynamicOption";
+                option["dynamicNotification"] = notification;
+                BBMasterLayout.instance.addInjectionTag(option);
                 BBMasterLayout.instance.addInjectionTag("gradientUpper","faceblue");
                 BBMasterLayout.instance.addInjectionTag("gradientLower","faceblue");
                 BBMasterLayout.instance.addInjectionTag("fontColor","white");
@@ -98,17 +98,17 @@ using UnityEngine;
                 string personToTrade = nameForID(block.notificationMessage);
 
                 //when we specify a card to share, just set the facebook things here
-                BBHashTable item3_fbPersonToTrade = new BBHashTable();
-                item3_fbPersonToTrade["configKey"] = "card person to trade";
-                item3_fbPersonToTrade["configValue"] = personToTrade;
-                item3_fbPersonToTrade["type"] = "pickupConfig";
-                BBGameController.instance.character.applyTag(item3_fbPersonToTrade);
+                BBHashTable personRecord = new BBHashTable();
+                personRecord["configKey"] = "card person to trade";
+                personRecord["configValue"] = personToTrade;
+                personRecord["type"] = "pickupConfig";
+                BBGameController.instance.character.applyTag(personRecord);
 
-                BBHashTable item3_fbIDToTrade = new BBHashTable();
-                item3_fbIDToTrade["configKey"] = "card fb id to trade";
-                item3_fbIDToTrade["configValue"] = block.notificationMessage;
-                item3_fbIDToTrade["type"] = "pickupConfig";
-                BBGameController.instance.character.applyTag(item3_fbIDToTrade);
+                BBHashTable facebookIDRecord = new BBHashTable();
+                facebookIDRecord["configKey"] = "card fb id to trade";
+                facebookIDRecord["configValue"] = block.notificationMessage;
+                facebookIDRecord["type"] = "pickupConfig";
+                BBGameController.instance.character.applyTag(facebookIDRecord);
 
                 BBMasterLayout.instance.loadSectionWithName("tradecardareyousure");
             }

@@ -30,11 +30,11 @@ using UnityEngine;
 
             public void insertOptionBlock(string content, string notification)
             {
-                BBHashTable d = new BBHashTable();
-                d["value"] = content;
-                d["type"] = "dynamicOption";
-                d["dynamicNotification"] = notification;
-                BBMasterLayout.instance.addInjectionTag(d);
+                BBHashTable option = new BBHashTable();
+                option["value"] = content;
+                option["type"] = "dynamicOption";
+                option["dynamicNotification"] = notification;
+                BBMasterLayout.instance.addInjectionTag(option);
 
                 BBNotificationServer.instance.addObserver(this.gameObject,notification);
             }

@@ -52,13 +52,13 @@ public class BBFacebookTradeCard : BBBelreLinPrefab {
 	
 	
 	public void insertTurnto(string content, int sectionID) {
-		BBHashTable theDyno = new BBHashTable();
-		theDyno["link"] = content;
-		theDyno["sectionID"] = sectionID.ToString();
+		BBHashTable subblock = new BBHashTable();
+		subblock["link"] = content;
+		subblock["sectionID"] = sectionID.ToString();
 		
 		
 		BBHashTable injectBlock = new BBHashTable();
-		injectBlock["value"] = theDyno;
+		injectBlock["value"] = subblock;
 		injectBlock["type"] = "turnto";
 		
 		BBMasterLayout.instance.addInjectionTag(injectBlock);

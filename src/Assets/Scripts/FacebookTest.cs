@@ -164,10 +164,10 @@ public class FacebookTest : MonoBehaviour {
         BBArrayList datalist = parse["data"] as BBArrayList;
 
         for (int i = 0; i < datalist.Count; i++) {
-            BBHashTable f = datalist[i] as BBHashTable;
-            if (f.ContainsKey("installed")) {
-                Debug.Log("FOUND ONE! " + f["id"]);
-                    tryToGetOtherProfile(f["id"] as string);
+            BBHashTable friend = datalist[i] as BBHashTable;
+            if (friend.ContainsKey("installed")) {
+                Debug.Log("FOUND ONE! " + friend["id"]);
+                    tryToGetOtherProfile(friend["id"] as string);
             }
         }
         if (parse.ContainsKey("paging")) {
@@ -175,10 +175,10 @@ public class FacebookTest : MonoBehaviour {
             if (paging.ContainsKey("next")) {
                 Debug.Log("PAGING! " + paging["next"]);
 
-                string thenext = paging["next"] as string;
-                thenext = thenext.Replace("https://graph.facebook.com/", string.Empty);
+                string nextPage = paging["next"] as string;
+                nextPage = nextPage.Replace("https://graph.facebook.com/", string.Empty);
                 theStatus.text += "tryToGetMOARFriends\n";
-                FB.API(thenext, Facebook.HttpMethod.GET, friendsCallback);
+                FB.API(nextPage, Facebook.HttpMethod.GET, friendsCallback);
             }
         }
     }

@@ -49,8 +49,8 @@ public class BBAbstractImage : BBBelreLinPrefab {
 	}
 
 	public Color moodColorWithLetter(string letter) {
-		string base2 = BBConfigManager.instance.stringForKey("mood");
-		string aliasKey = base2 + " mood gradient " + letter;
+		string mood = BBConfigManager.instance.stringForKey("mood");
+		string aliasKey = mood + " mood gradient " + letter;
 		Color foundColor = BBConfigManager.instance.colorForKey(aliasKey);
 		foundColor.r += moodPunchupFactor;
 		foundColor.g += moodPunchupFactor;

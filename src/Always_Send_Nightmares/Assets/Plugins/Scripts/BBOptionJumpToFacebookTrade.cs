@@ -52,19 +52,19 @@ public class BBOptionJumpToFacebookTrade : MonoBehaviour {
 		}
 		if (optionBlock.linkRecord.ContainsKey("cardID")) {
 			string cardID = optionBlock.linkRecord["cardID"] as string;
-			BBHashTable record = new BBHashTable();
-			record["configKey"] = "card to trade";
-			record["configValue"] = cardID;
-			record["type"] = "pickupConfig";
+			BBHashTable cardRecord = new BBHashTable();
+			cardRecord["configKey"] = "card to trade";
+			cardRecord["configValue"] = cardID;
+			cardRecord["type"] = "pickupConfig";
 			
-			BBGameController.instance.character.applyTag(record);
+			BBGameController.instance.character.applyTag(cardRecord);
 			
-			BBHashTable record2 = new BBHashTable();
-			record2["configKey"] = "card name to trade";
-			record2["configValue"] = BBConfigManager.instance.stringForKey("trading card title "+cardID);
-			record2["type"] = "pickupConfig";
+			BBHashTable cardNameRecord = new BBHashTable();
+			cardNameRecord["configKey"] = "card name to trade";
+			cardNameRecord["configValue"] = BBConfigManager.instance.stringForKey("trading card title "+cardID);
+			cardNameRecord["type"] = "pickupConfig";
 			
-			BBGameController.instance.character.applyTag(record2);
+			BBGameController.instance.character.applyTag(cardNameRecord);
 			
 		}
 		
