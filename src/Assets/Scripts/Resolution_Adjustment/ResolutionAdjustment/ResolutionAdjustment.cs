@@ -58,26 +58,24 @@ public class ResolutionAdjustment : MonoBehaviour
 	
     public static Rect fitToScreen(Rect source, float screenWidth, float screenHeight)
     {
-        Rect t1 = source;
-        float screenWidth_ = screenWidth;
-        float screenHeight_ = screenHeight;
+        Rect fitted = source;
 
         // first try fitting the height
-        float heightScale = screenHeight_ / source.height;
-        t1.width = source.width * heightScale;
-        t1.height = source.height * heightScale;
+        float heightScale = screenHeight / source.height;
+        fitted.width = source.width * heightScale;
+        fitted.height = source.height * heightScale;
 
-        if (t1.width <= screenWidth_)
+        if (fitted.width <= screenWidth)
         {
-            return t1;
+            return fitted;
             // it fits!
         }
 
-        heightScale = screenWidth_ / source.width;
-        t1.width = source.width * heightScale;
-        t1.height = source.height * heightScale;
+        heightScale = screenWidth / source.width;
+        fitted.width = source.width * heightScale;
+        fitted.height = source.height * heightScale;
 
-        return t1;
+        return fitted;
     }
 	
     public static Rect fitToScreen(Rect source)
@@ -98,25 +96,23 @@ public class ResolutionAdjustment : MonoBehaviour
 
     public static Rect fillScreen(Rect source, float screenWidth, float screenHeight)
     {
-        Rect t1 = source;
-        float screenWidth_ = screenWidth;
-        float screenHeight_ = screenHeight;
+        Rect filled = source;
 
         // first try fitting the height
-        float heightScale = screenHeight_ / source.height;
-        t1.width = source.width * heightScale;
-        t1.height = source.height * heightScale;
+        float heightScale = screenHeight / source.height;
+        filled.width = source.width * heightScale;
+        filled.height = source.height * heightScale;
 
-        if (t1.width >= screenWidth_)
+        if (filled.width >= screenWidth)
         {
-            return t1;
+            return filled;
             // it fits!
         }
 
-        heightScale = screenWidth_ / source.width;
-        t1.width = source.width * heightScale;
-        t1.height = source.height * heightScale;
+        heightScale = screenWidth / source.width;
+        filled.width = source.width * heightScale;
+        filled.height = source.height * heightScale;
 
-        return t1;
+        return filled;
     }
 }
