@@ -103,15 +103,15 @@ public class BBFontController : MonoBehaviour
 				return;
 			}
 
-			float screenWidth = Screen.width / Screen.dpi;
+			float screenWidthInches = Screen.width / Screen.dpi;
 
 			
-			if(screenWidth < 3)
+			if(screenWidthInches < 3)
 			{
 				currentFontAdjust = 6;
 				return;
 			}
-			if(screenWidth < 5)
+			if(screenWidthInches < 5)
 			{
 				currentFontAdjust = 4;
 				return;

@@ -13,12 +13,12 @@ public class BBUIAtlasSwitcher : MonoBehaviour
 		{
 			referenceAtlas = GetComponent<UIAtlas>();
 		}
-		float height = Screen.height;
-		if(Screen.width > height)
+		float longerSide = Screen.height;
+		if(Screen.width > longerSide)
 		{
-			height = Screen.width;
+			longerSide = Screen.width;
 		}
-		if(height < hdResolutionCutoff)
+		if(longerSide < hdResolutionCutoff)
 		{
 			referenceAtlas.replacement = sdAtlas;
 		}

@@ -75,9 +75,9 @@ public class ResolutionController : MonoBehaviour
 	{
     	Debug.Log("adjustToNewRez: " + Screen.width + " " + Screen.height);
 
-		string versionString = string.Empty + Screen.width + "x" + Screen.height;
+		string resolutionString = string.Empty + Screen.width + "x" + Screen.height;
 
-        BBConfigManager.instance.addGameConfigEntryForKey(versionString, "currentscreenresolution");
+        BBConfigManager.instance.addGameConfigEntryForKey(resolutionString, "currentscreenresolution");
 
 		BBFontController.instance.BBAdjustToNewResolution();
 		visualRoot.BroadcastMessage("BBAdjustToNewResolution");
