@@ -100,7 +100,6 @@ public class BBPopupPanel : MonoBehaviour {
 	
 	public void layoutPanel() {
 		Vector3 position = Vector3.zero;
-		Vector3 zero = Vector3.zero;
 		Vector3 inputPosition = Vector3.zero;
 		Vector3 inputPosition2 = Vector3.zero;
 		
@@ -121,7 +120,7 @@ public class BBPopupPanel : MonoBehaviour {
 		
 		position.y += 15.0f;
 		this.textParent.transform.localPosition = position;
-		this.buttonParent.transform.localPosition = zero;
+		this.buttonParent.transform.localPosition = Vector3.zero;
 		this.textArea.SendMessage("MarkAsChanged", SendMessageOptions.DontRequireReceiver);
 	}
 	

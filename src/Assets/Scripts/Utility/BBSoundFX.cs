@@ -210,7 +210,7 @@ public class BBSoundFX : MonoBehaviour
         string wantedName = narrateName.ToLower();
         Debug.Log("narration/" + wantedName);
 
-        AudioSource player = narratePlayer as AudioSource;
+        AudioSource player = narratePlayer;
         player.pitch = 1;
         player.Stop();
         player.clip = Resources.Load("narration/" + narrateName) as AudioClip;
