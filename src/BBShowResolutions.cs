@@ -12,7 +12,7 @@ using UnityEngine;
 
             this.injectBreak();
 
-            int i = 0;
+            int shownCount = 0;
 
             Resolution[] resolutions = Screen.resolutions;
 
@@ -41,9 +41,9 @@ using UnityEngine;
                 this.insertOptionBlock(resText,resText);
                 this.injectBreak();
 
-                i++;
+                shownCount++;
 
-                if(i == 7)
+                if(shownCount == 7)
                 {
                     BBHashTable autoScrollTO = new BBHashTable();
                     autoScrollTO["type"] = "noAutoScroll";

@@ -4,7 +4,7 @@ public class BBScreenTouchEffect : MonoBehaviour
 {
 	public ParticleSystem system;
 	private Vector3 touchPosition = Vector3.zero;
-	private Vector2 touchPosition2 = Vector3.zero;
+	private Vector2 touchScreenPosition = Vector3.zero;
 
 	void Update()
 	{
@@ -22,10 +22,10 @@ public class BBScreenTouchEffect : MonoBehaviour
 		{
 			if (Input.GetTouch(0).phase == TouchPhase.Ended)
 			{
-				touchPosition2 = Input.GetTouch(0).position;
+				touchScreenPosition = Input.GetTouch(0).position;
 
-				touchPosition.x = touchPosition2.x;
-				touchPosition.y = touchPosition2.y;
+				touchPosition.x = touchScreenPosition.x;
+				touchPosition.y = touchScreenPosition.y;
 				
 				playEffect(this.touchPosition);
 			}

@@ -31,7 +31,7 @@ public class BBTextMeshWordWrap : BBTextMesh {
 		
 		List<string>	splitContent = new List<string>();
 		splitContent.Add(string.Empty);
-		int lineCount = 0;
+		int lineIndex = 0;
 		string modified = content;
 
 		string[] tagsToTrim = BBConfigManager.instance.stringArrayForKey("tags to trim");
@@ -58,10 +58,10 @@ public class BBTextMeshWordWrap : BBTextMesh {
 			theMesh.text = cumulative.ToString();
 			
 			if(this.meshWidth() <= wrapWidth) {
-				splitContent[lineCount] = theMesh.text;
+				splitContent[lineIndex] = theMesh.text;
 			}
 			else {
-				lineCount++;
+				lineIndex++;
 				
 				cumulative.Remove(0,cumulative.Length);
 				cumulative.Append(words[i]);

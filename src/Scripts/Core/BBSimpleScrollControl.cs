@@ -58,7 +58,7 @@ public class BBSimpleScrollControl : MonoBehaviour {
 		});
 	}
 	
-	private IEnumerator momemtumDrift() {
+	private IEnumerator momentumDrift() {
         float fStartTime = Time.time;
         float fLerpLength = momentumTimeFactor;
         float fCurrLerp = (Time.time - fStartTime) / fLerpLength;

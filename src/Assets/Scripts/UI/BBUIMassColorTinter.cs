@@ -24,10 +24,10 @@ public class BBUIMassColorTinter : MonoBehaviour
 	{
 		if(includeLabels)
 		{
-			UILabel lableToAdjust = widgetObject.GetComponent<UILabel>();
-			if(lableToAdjust != null)
+			UILabel labelToAdjust = widgetObject.GetComponent<UILabel>();
+			if(labelToAdjust != null)
 			{
-				lableToAdjust.color = colorTint;
+				labelToAdjust.color = colorTint;
 			}
 		}
 		if(includeAllWidgets)

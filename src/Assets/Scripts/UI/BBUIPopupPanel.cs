@@ -264,14 +264,14 @@ public class BBUIPopupPanel : MonoBehaviour
 				labelPos.y -= buttonPadding;
 		}
 		
-		foreach(GameObject wedge in widgetsToSize) {
+		foreach(GameObject widgetObject in widgetsToSize) {
 			
-			UIWidget wedgeWidget = wedge.GetComponent<UIWidget>();
+			UIWidget widget = widgetObject.GetComponent<UIWidget>();
 			
-			if(wedgeWidget != null) {
-				wedgeWidget.cachedTransform.localScale = new Vector3(panelWidth, totalContentsHeight, 1);				
+			if(widget != null) {
+				widget.cachedTransform.localScale = new Vector3(panelWidth, totalContentsHeight, 1);				
 			}else{
-				wedge.transform.localScale = new Vector3(panelWidth, totalContentsHeight, 1);
+				widgetObject.transform.localScale = new Vector3(panelWidth, totalContentsHeight, 1);
 			}
 			
 		}
