@@ -13,23 +13,23 @@ using UnityEngine;
 
             BBMasterLayout.instance.startInjectionList();
 
-                BBHashTable item1 = new BBHashTable();
-                item1["type"] = "config";
-                item1["configKey"] = "achievementTitle";
-                item1["configValue"] = BBAchievementController.instance.titleForID(achievementID);
-                BBMasterLayout.instance.addInjectionTag(item1);
+                BBHashTable titleTag = new BBHashTable();
+                titleTag["type"] = "config";
+                titleTag["configKey"] = "achievementTitle";
+                titleTag["configValue"] = BBAchievementController.instance.titleForID(achievementID);
+                BBMasterLayout.instance.addInjectionTag(titleTag);
 
-                BBHashTable item2 = new BBHashTable();
-                item2["type"] = "config";
-                item2["configKey"] = "achievementSubtitle";
-                item2["configValue"] = BBAchievementController.instance.descriptionForID(achievementID);
-                BBMasterLayout.instance.addInjectionTag(item2);
+                BBHashTable subtitleTag = new BBHashTable();
+                subtitleTag["type"] = "config";
+                subtitleTag["configKey"] = "achievementSubtitle";
+                subtitleTag["configValue"] = BBAchievementController.instance.descriptionForID(achievementID);
+                BBMasterLayout.instance.addInjectionTag(subtitleTag);
 
-                BBHashTable item3 = new BBHashTable();
-                item3["type"] = "config";
-                item3["configKey"] = "achievementId";
-                item3["configValue"] = achievementID;
-                BBMasterLayout.instance.addInjectionTag(item3);
+                BBHashTable idTag = new BBHashTable();
+                idTag["type"] = "config";
+                idTag["configKey"] = "achievementId";
+                idTag["configValue"] = achievementID;
+                BBMasterLayout.instance.addInjectionTag(idTag);
 
 
                 BBMasterLayout.instance.addInjectionTag("includeNamedSection","achievementGallery");

@@ -55,23 +55,23 @@ public class BBAchievementController : MonoBehaviour {
 	
 	public void showPopupForGameID(string gameID){
 		BBMasterLayout.instance.startInjectionList();
-		BBHashTable popupTagPack = new BBHashTable();
-		popupTagPack["type"] = "config";
-		popupTagPack["configKey"] = "achievementTitle";
-		popupTagPack["configValue"] = titleForID(gameID);
-		BBMasterLayout.instance.addInjectionTag(popupTagPack);
+		BBHashTable titleTag = new BBHashTable();
+		titleTag["type"] = "config";
+		titleTag["configKey"] = "achievementTitle";
+		titleTag["configValue"] = titleForID(gameID);
+		BBMasterLayout.instance.addInjectionTag(titleTag);
 		
-		BBHashTable popupTagPack2 = new BBHashTable();
-		popupTagPack2["type"] = "config";
-		popupTagPack2["configKey"] = "achievementSubtitle";
-		popupTagPack2["configValue"] = descriptionForID(gameID);
-		BBMasterLayout.instance.addInjectionTag(popupTagPack2);
+		BBHashTable subtitleTag = new BBHashTable();
+		subtitleTag["type"] = "config";
+		subtitleTag["configKey"] = "achievementSubtitle";
+		subtitleTag["configValue"] = descriptionForID(gameID);
+		BBMasterLayout.instance.addInjectionTag(subtitleTag);
 
-		BBHashTable popup3 = new BBHashTable();
-		popup3["type"] = "config";
-		popup3["configKey"] = "achievementId";
-		popup3["configValue"] = gameID;
-		BBMasterLayout.instance.addInjectionTag(popup3);
+		BBHashTable idTag = new BBHashTable();
+		idTag["type"] = "config";
+		idTag["configKey"] = "achievementId";
+		idTag["configValue"] = gameID;
+		BBMasterLayout.instance.addInjectionTag(idTag);
 		
 		
 		BBMasterLayout.instance.addInjectionTag("includeNamedSection", achieveSection);
