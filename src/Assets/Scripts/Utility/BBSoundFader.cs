@@ -16,8 +16,7 @@ public class BBSoundFader : MonoBehaviour
             audio.volume = 0.001f;
             audio.Play();
         }
-        StopAllCoroutines();
-        StartCoroutine(crossfade(playVolume));
+        startCrossfade(playVolume);
     }
 
     public void fadeToValue(float value, bool forcePlay = false)
@@ -38,16 +37,14 @@ public class BBSoundFader : MonoBehaviour
             {
                 audio.volume = 0.001f;
                 audio.Play();
-                StopAllCoroutines();
-                StartCoroutine(crossfade(playVolume));
+                startCrossfade(playVolume);
             }
             return;
         }
 
         playVolume = value;
         lowVolume = playVolume / 3f;
-        StopAllCoroutines();
-        StartCoroutine(crossfade(playVolume));
+        startCrossfade(playVolume);
     }
 
     public void fadeToLow()
@@ -57,8 +54,7 @@ public class BBSoundFader : MonoBehaviour
             audio.volume = 0.001f;
             audio.Play();
         }
-        StopAllCoroutines();
-        StartCoroutine(crossfade(lowVolume));
+        startCrossfade(lowVolume);
     }
 
     public bool alreadyPlaying()
@@ -68,8 +64,14 @@ public class BBSoundFader : MonoBehaviour
 
     public void fadeOut()
     {
+        startCrossfade(0f);
+    }
+
+    // a new fade stops the one still running
+    private void startCrossfade(float finalVolume)
+    {
         StopAllCoroutines();
-        StartCoroutine(crossfade(0f));
+        StartCoroutine(crossfade(finalVolume));
     }
 
     private IEnumerator crossfade(float finalVolume)
