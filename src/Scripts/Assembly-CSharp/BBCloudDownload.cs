@@ -190,13 +190,12 @@ public class BBCloudDownload : MonoBehaviour
 				BBSystemHelper.writeDataToFile( configSet.bookFilename + ".zip" , www.bytes , false );
 				List<string> unzippedFiles = BBSystemHelper.extractZipFile( configSet.bookFilename + ".zip" , "ZIP_PASSWORD_PLACEHOLDER" , BBSystemHelper.documentsDirectory() );
 			
-				if( unzippedFiles.Count > 0 && File.Exists( configSet.bookFilename ) )
-				{
-					File.Delete( configSet.bookFilename );
-				}
-			
 				if( unzippedFiles.Count > 0 )
 				{
+					if( File.Exists( configSet.bookFilename ) )
+					{
+						File.Delete( configSet.bookFilename );
+					}
 				
 					File.Move( unzippedFiles[0] , configSet.bookFilename );
 				}
